@@ -1,0 +1,12 @@
+namespace BridgeVarGen.Generator;
+
+/// <summary>
+/// Wing wall form at an abutment, None when absent.
+/// </summary>
+public enum WingWallType
+{
+	None,
+	Wall,
+	Cantilever,
+	Mixed
+}

@@ -1,0 +1,9 @@
+namespace SelvoFen
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class INSTRUKCJA_OBSLUGI
+    {
+    }
+}
