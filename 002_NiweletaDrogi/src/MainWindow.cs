@@ -230,7 +230,7 @@ namespace NiweletaDrogi
             TickSize = 5;
             // The editable design line is a copy of DN.NIWELETA as (x, y, radius) tuples. DN is
             // only updated again when OK is clicked.
-            lstPktPolyline = DN.NIWELETA.Select(item => (item.x, item.y, item.r)).ToList();
+            lstPktPolyline = DN.NIWELETA.Select(item => (item.distance, item.height, item.length)).ToList();
 
 
             this.DataContext = this;
@@ -1345,8 +1345,8 @@ namespace NiweletaDrogi
             double xStart = lstPktPolyline.Min(p => p.x);
             double xEnd = lstPktPolyline.Max(p => p.x);
 
-            double StartTereNut = DN.TEREN.Min(p => p.x);
-            double EndTereNut = DN.TEREN.Max(p => p.x);
+            double StartTereNut = DN.TEREN.Min(p => p.distance);
+            double EndTereNut = DN.TEREN.Max(p => p.distance);
 
             double xS = Math.Max(xStart, StartTereNut);
             double xE = Math.Min(xEnd, EndTereNut);
