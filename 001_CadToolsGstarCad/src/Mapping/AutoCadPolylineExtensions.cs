@@ -26,7 +26,7 @@ public static class AutoCadPolylineExtensions
     /// <summary>
     /// Gives the same result as ToCorePoints.
     /// </summary>
-    public static List<Point2> ReadPolyline(Polyline poly)
+    public static List<Point2> ReadPolyline(this Polyline poly)
     {
         var polygon = new List<Point2>();
         for (int i = 0; i < poly.NumberOfVertices; i++)

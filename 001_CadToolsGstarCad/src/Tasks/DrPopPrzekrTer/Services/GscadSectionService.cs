@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CadTools.CoreTasks.DrPopPrzekrTer.Models;
 using CadTools.CoreTasks.DrPopPrzekrTer.Services;
-using CadTools.Infrastructure.Logging;
 using CadTools.Infrastructure.Progress;
 using CadTools.GstarCad.Geometry;
 using Gssoft.Gscad.ApplicationServices;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Gssoft.Gscad.DatabaseServices;
+using Gssoft.Gscad.Runtime;
 
 namespace CadTools.GstarCad.Tasks.MTPrzTerPL.Lisp
 {

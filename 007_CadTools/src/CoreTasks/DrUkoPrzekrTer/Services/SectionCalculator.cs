@@ -57,7 +57,7 @@ namespace CadTools.CoreTasks.DrUkoPrzekrTer.Services
             // halfDiag is half the box side, so the default box is 0.1 by 0.1 around the point.
             double halfDiag = smallBoxSize / 2.0;
             long total = pointsAlongLine.Count;
-            progress.Start(total, sampleEvery: 60, setWindowStepPx: 500, writeLogStep: 300);
+            progress.Start(total);
 
             foreach (var item in pointsAlongLine)
             {

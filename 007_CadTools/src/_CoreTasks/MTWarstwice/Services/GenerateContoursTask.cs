@@ -26,7 +26,7 @@ namespace CadTools._CoreTasks.MTWarstwice.Services
             var results = new List<(double, List<(Point3 A, Point3 B)> segments)>();
 
             // One progress unit is reported per level, which matches the total passed here.
-            progress.Start(levels.Count, sampleEvery: 60, setWindowStepPx: 500, writeLogStep: 300);
+            progress.Start(levels.Count);
 
             foreach (var level in levels)
             {
