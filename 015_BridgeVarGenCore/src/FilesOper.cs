@@ -1,9 +1,6 @@
 using BridgeVarGen.Core;
-using BridgeVarGen.Infrastructure.Helpers;
-using BridgeVarGen.Infrastructure.Messages.Utils;
 using LC_CDM;
 using LC_DWGJson;
-using LC_Szkicownik;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -19,7 +16,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Xml;
 using System.Xml.Serialization;
-using XmlShapes;
 
 namespace BridgeVarGen.Core
 {
@@ -316,6 +312,24 @@ namespace BridgeVarGen.Core
                 }
             }
             else return null;
+        }
+
+        /// <summary>
+        /// Dialogowe okienko wyboru pliku mapy tła (różne formaty graficzne); zwraca ścieżkę lub null, gdy anulowano
+        /// </summary>
+        public static string OpenFileDialog_GetPicturePath(string initialDir, string lastPathFile)
+        {
+            OpenFileDialog dlg = new OpenFileDialog
+            {
+                Title = "Import mapy z pliku graficznego",
+                Filter = "Pliki graficzne|*.bmp;*.jpg;*.jpeg;*.png;|Wszystkie pliki|*.*",
+                InitialDirectory = initialDir
+            };
+
+            if (dlg.ShowDialog() != true)
+                return null;
+            SaveLastDirectory(lastPathFile, Path.GetDirectoryName(dlg.FileName));
+            return dlg.FileName;
         }
 
         /// <summary>

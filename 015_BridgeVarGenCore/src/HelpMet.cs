@@ -77,6 +77,14 @@ namespace BridgeVarGen.Core
 
 
         /// <summary>
+        /// Name of the PNG file an obstacle's drawing is rendered to for the report; Nr and Id keep it unique.
+        /// </summary>
+        public static string GiveObstacleBitmapName(IObstacle obstacle)
+        {
+            return $"obstacle_{obstacle.Nr}_{obstacle.Id}.png";
+        }
+
+        /// <summary>
         /// Accepts either ',' or '.' as the decimal mark by mapping the other one onto the current
         /// culture's mark, for example "2.5" and "2,5" both give 2.5. Blank or unparsable text
         /// gives 0, so 0 cannot be told apart from a failure. Thousands separators are not

@@ -31,33 +31,33 @@ public static class CADoptions
     public static string kotaStructureTag = "%%P000.000";
 
     // Szerokości linii ustrojowych
-    public static eWidth UNlineThin = eWidth.width25;
+    public static eWidth UNlineThin = eWidth.G025;
     /// <summary>
     /// UN lines use 0.25 and 0.35. Obstacle lines cover five steps, from 0.18 to 0.70.
     /// </summary>
-    public static eWidth UNlineThick = eWidth.width35;
-    public static eWidth SuplineThick = eWidth.width35;
-    public static eWidth SuplineNormal = eWidth.width25;
+    public static eWidth UNlineThick = eWidth.G035;
+    public static eWidth SuplineThick = eWidth.G035;
+    public static eWidth SuplineNormal = eWidth.G025;
 
     // Szerokości linii obiektów
-    public static eWidth ObsLineThin = eWidth.width18;
-    public static eWidth ObsLineNormal = eWidth.width25;
-    public static eWidth ObsLineMid = eWidth.width35;
-    public static eWidth ObsLineThick = eWidth.width50;
-    public static eWidth ObsLineVeryThick = eWidth.width70;
+    public static eWidth ObsLineThin = eWidth.G018;
+    public static eWidth ObsLineNormal = eWidth.G025;
+    public static eWidth ObsLineMid = eWidth.G035;
+    public static eWidth ObsLineThick = eWidth.G050;
+    public static eWidth ObsLineVeryThick = eWidth.G070;
 
     // Osie
-    public static eWidth UNAxisLine = eWidth.width25;
-    public static eWidth ObsAxisLine = eWidth.width25;
+    public static eWidth UNAxisLine = eWidth.G025;
+    public static eWidth ObsAxisLine = eWidth.G025;
     // Teksty - wysokość
-    public static eWidth TextHeightNormal = eWidth.width25;
+    public static eWidth TextHeightNormal = eWidth.G025;
 
     // Teksty - szerokość linii
-    public static eWidth TextColorThin = eWidth.width25;
-    public static eWidth TextColorThick = eWidth.width35;
+    public static eWidth TextColorThin = eWidth.G025;
+    public static eWidth TextColorThick = eWidth.G035;
 
     // Wymiaros
-    public static eWidth DimsLineNormal = eWidth.width25;
+    public static eWidth DimsLineNormal = eWidth.G025;
 
     // Typy linii
     public static string UNAxisLineName = "CENTER";

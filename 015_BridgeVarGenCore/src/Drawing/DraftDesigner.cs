@@ -27,7 +27,7 @@ public class DraftDesigner
     /// </summary>
     /// <param name="MyCanvas"></param>
     /// <param name="elems"></param>
-    public void DrawOnCanvas(Canvas MyCanvas, ElementyDoNarysowania elems, TBEventHandlers2 TBcanvasHandler2)
+    public void DrawOnCanvas(Canvas MyCanvas, ElementyDoNarysowania elems, TBEventHandlers2 TBcanvasHandler2 = null)
     {
 
         // With an empty or missing collection a new one is created; otherwise earlier objects are

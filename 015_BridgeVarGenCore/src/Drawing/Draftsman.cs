@@ -12,7 +12,7 @@ namespace BridgeVarGen.Core.Drawing;
 public static class Draftsman
 {
     public static void DodajObiektyNaCanvas(CDMKolekcjaObiektowNarysowanych kolekcjaObjNaCanvas, ElementyDoNarysowania ElemDoNar, Canvas myCanvas,
-           TBEventHandlers2 TBcanvasHandler2)
+           TBEventHandlers2 TBcanvasHandler2 = null)
     {
         // A null ElemDoNar draws nothing. Each list inside it is expected to be non-null.
         if (ElemDoNar != null)
@@ -357,10 +357,10 @@ public static class Draftsman
     }
 
     //myCanvas przekazywany jako obiekt od zew. systemu. W moim razie przekazany myCanvas powinien zawierać elementy, np. window
-    public static void WysrodkujOrazSkalujMyCanvasa(Canvas myCanvas, Canvas baseCanvas, bool czyWysrodkowac, bool nativeElements)
+    public static void WysrodkujOrazSkalujMyCanvasa(Canvas myCanvas, Canvas baseCanvas, bool initialOffset = true, bool withInitial = false)
     {
 
-        if (czyWysrodkowac)
+        if (initialOffset)
         {
 
             // The transform is reset first, so the measurements and the later ScaleAtPrepend start
@@ -399,8 +399,8 @@ public static class Draftsman
                         continue;
                     }
 
-                    if (nativeElements && (myShape is Label || myShape is Ellipse || myShape is TextBox || myShape is System.Windows.Controls.Image || myShape is Polyline || myShape is Rectangle) ||
-                            !nativeElements && (myShape is Label || myShape is Ellipse || myShape is TextBox))
+                    if (withInitial && (myShape is Label || myShape is Ellipse || myShape is TextBox || myShape is System.Windows.Controls.Image || myShape is Polyline || myShape is Rectangle) ||
+                            !withInitial && (myShape is Label || myShape is Ellipse || myShape is TextBox))
                     {
                         var original_bottom = (double)myShape.GetValue(Canvas.TopProperty);
                         var original_top = (double)myShape.GetValue(Canvas.LeftProperty);

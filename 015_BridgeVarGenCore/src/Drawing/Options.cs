@@ -108,6 +108,7 @@ namespace BridgeVarGen.Core.Drawing
         public static SolidColorBrush brushLineObstacleAxis = Brushes.Blue;
         public static SolidColorBrush brushLineBridgeAxis = Brushes.Black;
         public static SolidColorBrush brushBridgeArea = Brushes.LightPink;
+        public static SolidColorBrush brushBridgeAreaKm = Brushes.MediumVioletRed;
         public static SolidColorBrush brushUNtopViewPolygon = Brushes.CadetBlue;
         public static SolidColorBrush brushSuperstructureDark = Brushes.LightSlateGray;
         public static SolidColorBrush brushSuperstructureLight = Brushes.Silver;
@@ -127,10 +128,14 @@ namespace BridgeVarGen.Core.Drawing
         // ── Scale / Sizing ──────────────────────────────────────────────────────────
         public static Skala DrawingObstaclesScale = Skala.Skala_8cm;
         public static Skala DrawingInLevelsScale = Skala.Skala_12cm;
+        // Top view drawn from the launching CAD program's route: the same km range as the levels
+        public static Skala DrawingInTopViewMapBCScale = Skala.Skala_12cm;
 
         // ── Simple support drawing ──────────────────────────────────────────────────
         // Gap between support bridge-axis line and road symbol line (axis moves up)
         public static double supportAxisLineAboveRoadLineDy = 4.0;
+        // Length of the piles drawn under a foundation (m)
+        public static double pilesDrawingLength = 3.0;
 
         // ── Dimension positions ─────────────────────────────────────────────────────
         public static double dimsLower0 = 2.0;
@@ -156,6 +161,9 @@ namespace BridgeVarGen.Core.Drawing
         /// </summary>
         public static SolidColorBrush inclinationBackground2 = (SolidColorBrush)new BrushConverter().ConvertFrom("#33C97F8F");
         public static double inclinationFontSize = 9;
+        // Level marks (kota): on the levels canvas, and when an obstacle is being defined
+        public static double levelsFontSize = 8;
+        public static double levelsFontSizeML = 12;
         public static double inclinationDy = 0.45;
         public static double slopeDy = 0.15;
         public static double slopeDx = 0.5;

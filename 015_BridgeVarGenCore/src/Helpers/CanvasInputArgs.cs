@@ -17,5 +17,8 @@ namespace BridgeVarGen.Core.Helpers
             Sender = sender;
             EventArgs = eventArgs;
         }
+
+        /// <summary>The event args as the concrete routed event type the handler expects.</summary>
+        public T GetArgs<T>() where T : RoutedEventArgs => (T)EventArgs;
     }
 }

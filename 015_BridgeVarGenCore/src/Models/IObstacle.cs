@@ -17,7 +17,7 @@ namespace BridgeVarGen.Core.Models
         ObstacleType ObstacleType { get; set; }
         double DistanceGaugeSuperstructure { get; set; }
         double ObstacleAngle { get; set; }
-        int RouteKm { get; set; }
+        double RouteKm { get; set; }
         double AbsoluteAltitude { get; set; }
         bool definingObstacleDrawingMode { get; set; }
         double drawingLinesScale { get; set; }

@@ -11,7 +11,7 @@ namespace BridgeVarGen.Core.Models;
 /// <summary>
 /// Abstrakcyjna klasa bazowa dla obiektów pojawiających się w prześwitach pionowych i poziomych mostu (drogi, linie kolejowe, rzeki, jary) 
 /// </summary>
-public abstract class ObstacleBase : IObstacle, ICopyable<ObstacleBase>
+public abstract class ObstacleBase : IObstacle, ICopyable<ObstacleBase>, INotifyPropertyChanged
 {
     private System.Guid _id;
     /// <summary>
@@ -81,11 +81,11 @@ public abstract class ObstacleBase : IObstacle, ICopyable<ObstacleBase>
         }
     }
 
-    private int _routeKm;
+    private double _routeKm;
     /// <summary>
-    /// Kilometer INT na drodze dla PKP i dróg - string. Uzywać jako etykiete dla przeszkod w prześwicie poziomym tak jak nr.
+    /// Kilometer na drodze dla PKP i dróg - string. Uzywać jako etykiete dla przeszkod w prześwicie poziomym tak jak nr.
     /// </summary>
-    public int RouteKm { get => _routeKm; set { _routeKm = value; NotifyChange(); } }
+    public double RouteKm { get => _routeKm; set { _routeKm = value; NotifyChange(); } }
 
     private double _absoluteAltitude;
     /// <summary>

@@ -13,6 +13,6 @@ public interface IReportRenderService
     /// beforeRender is passed in so the caller can prepare the canvas before it is rendered into
     /// fileName.
     /// </summary>
-    Task<string> RenderCanvasAsync(CanvasNames canvasName, Action beforeRender, string fileName, double dpi);
+    Task<string> RenderCanvasAsync(CanvasNames canvasName, Action beforeRender, string fileName, double dpi = 150);
     void PassCanvasProvider(ICanvasProvider canvasProvider);
 }
