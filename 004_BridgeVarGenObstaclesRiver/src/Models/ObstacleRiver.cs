@@ -198,7 +198,7 @@ namespace BridgeVarGen.Obstacles.River.Models
 
         /// <summary>
         /// Leaves every value at its default. Results and the mode are not set, so CalculateResults
-        /// returns early, or throws if Ramowy is later set while Results is still null.
+        /// returns early, or throws if BridgeGenerator is later set while Results is still null.
         /// </summary>
         public ObstacleRiver()
         {
@@ -209,7 +209,7 @@ namespace BridgeVarGen.Obstacles.River.Models
             ProgramWorkingMode = programMode;
             Id = System.Guid.NewGuid();
             Name = "Rzeka";
-            ObstacleType = ObstacleType.Rzeka;
+            ObstacleType = ObstacleType.River;
 
             LeftWallIsConsidered = false;
             RightWallIsConsidered = false;
@@ -244,8 +244,8 @@ namespace BridgeVarGen.Obstacles.River.Models
             // Set again even though the LvlWaterMeasured setter has already assigned it.
             AbsoluteAltitude = altitude;
             Id = System.Guid.NewGuid();
-            ObstacleType = ObstacleType.Rzeka;
-            ProgramWorkingMode = ProgramMode.Ramowy;
+            ObstacleType = ObstacleType.River;
+            ProgramWorkingMode = ProgramMode.BridgeGenerator;
             // Must come after LvlWaterMeasured, because the start levels are offsets from it.
             SetSomeStartData();
             CalculateResults();
@@ -260,7 +260,7 @@ namespace BridgeVarGen.Obstacles.River.Models
             Nr = nr;
             RouteKm = routeKm;
             Name = "Rzeka1";
-            ObstacleType = ObstacleType.Rzeka;
+            ObstacleType = ObstacleType.River;
             ObstacleAngle = angle;
             LvlWaterMeasured = absoluteAlt;
             AbsoluteAltitude = absoluteAlt;
@@ -290,7 +290,7 @@ namespace BridgeVarGen.Obstacles.River.Models
 
         public static ObstacleRiver CreateTestData(int nr, int routeKm, double absoluteAlt, double angle)
         {
-            var riv = new ObstacleRiver(ProgramMode.Ramowy, nr, routeKm, absoluteAlt, angle);
+            var riv = new ObstacleRiver(ProgramMode.BridgeGenerator, nr, routeKm, absoluteAlt, angle);
             riv.CalculateResults();
             riv.GiveElementsToDraw(5000, 10000, 0.5, 0.5, Skala.m_1_100, Jednostki.mm, true, null);
             return riv;
@@ -341,10 +341,10 @@ namespace BridgeVarGen.Obstacles.River.Models
 
         public override void CalculateResults()
         {
-            // Results are filled only in Ramowy mode. In any other mode the earlier Results values
+            // Results are filled only in BridgeGenerator mode. In any other mode the earlier Results values
             // are left as they are, so the dimensions that read Results show whatever they held
             // before.
-            if (ProgramWorkingMode != ProgramMode.Ramowy) return;
+            if (ProgramWorkingMode != ProgramMode.BridgeGenerator) return;
 
             var dy1 = DepthToRiverBottom * SlopeLeft;
             var dy2 = DepthToRiverBottom * SlopeRight;
@@ -419,7 +419,7 @@ namespace BridgeVarGen.Obstacles.River.Models
         {
 
             // preparace
-            if(ProgramWorkingMode == ProgramMode.Ramowy && !definingObstacle) TopObstaclePoints = new List<CDMPunkt>();
+            if(ProgramWorkingMode == ProgramMode.BridgeGenerator && !definingObstacle) TopObstaclePoints = new List<CDMPunkt>();
             definingObstacleDrawingMode = definingObstacle;
             drawingLinesScale = Options.GiveLineScale(definingObstacle);
             var eleDoNarysowania = new ElementyDoNarysowania(canvasH, canvasW, coordX, coordY, units, scale);
@@ -507,7 +507,7 @@ namespace BridgeVarGen.Obstacles.River.Models
             var pSr = new CDMPunkt(pShelfEndR.X, yStructBottom);
             eleDoNarysowania.DodajLiniePrzerywana(pSl, pSr, Options.brushObstaclesSuperstructure, Options.lineThicknessObstacleAxis / drawingLinesScale, drawingLinesScale * 0.7, drawingLinesScale * 0.3);
 
-            if (ProgramWorkingMode == Core.Models.ProgramMode.Ramowy && !definingObstacle)
+            if (ProgramWorkingMode == Core.Models.ProgramMode.BridgeGenerator && !definingObstacle)
             {
                 // Stored relative to the placement offsets, in the same way as the bottom points.
                 TopObstaclePoints.Add(new CDMPunkt(pSl.X - offsetX, pSl.Y - offsetY));
@@ -557,8 +557,8 @@ namespace BridgeVarGen.Obstacles.River.Models
                 CADgen.AddLine_fromCDM(basePoint.PolarG(2.5), basePoint.PolarD(2), true, layrA, CADoptions.ObsAxisLine, CADoptions.ObsAxisLineName);
 
                 if(!string.IsNullOrEmpty(Name)) CADgen.AddText_fromCDM(Name, basePoint.PolarL(0.15).PolarG(1.0), 
-                    true, CADoptions.TextHeightNormal, 90, LC_DWGJson.MeasurementMode.mm, 
-                    LC_DWGJson.TextHorizontalJustification.Center, layrTxt, CADoptions.TextColorThick, CADoptions.TextWidthFactor);
+                    true, CADoptions.TextHeightNormal, 90, LC_DWGJson.MeasurementMode.EnumWidth, 
+                    LC_DWGJson.TextHorizontalJustification.Center, layrTxt, CADoptions.TextColorThick, CADoptions.TextWidthFactor, false);
 
                 CADgen.AddInsert_fromCDM(CADoptions.kotaObst, LC_CDM.CDM.Symetria(pWwl, pWwp), true, 1, 1, 1, 0.0,
                    new List<BlockAttribute>() { new BlockAttribute() { sTag=CADoptions.kotaObstTag, sValue=$"{AbsoluteAltitude:F2}" } },
@@ -624,7 +624,7 @@ namespace BridgeVarGen.Obstacles.River.Models
             elem.DodajWymiar(pShelfEndL, pShelfEndR, KierOdsuniecia.W_DoI, pBottomL.PolarD(dimsLower3), Brushes.Black,
                 "CSP", TotalWidth.ToString("F2"), false, 2, Options.obstacleDimsOpacity, 12, 70d, 20, 7);
             // The axis dimensions read Results, so CalculateResults must have filled them. In a
-            // mode other than Ramowy they keep older values.
+            // mode other than BridgeGenerator they keep older values.
             elem.DodajWymiar(pShelfEndL, basePoint.PolarD(2.5), KierOdsuniecia.W_DoI, pBottomL.PolarD(dimsLower2), Brushes.Black,
                 "OOL", Results!.LeftAxisDistans.ToString("F2"), false, 2, Options.obstacleDimsOpacity, 12, 70d, 20, 7);
             elem.DodajWymiar(basePoint.PolarD(2.5), pShelfEndR, KierOdsuniecia.W_DoI, pBottomL.PolarD(dimsLower2), Brushes.Black,

@@ -24,7 +24,7 @@ public class ObstacleOthers: ObstacleBase, ICopyable<ObstacleOthers>
     {
 		Id = System.Guid.NewGuid();
 		Name = "Inna";
-        ObstacleType = ObstacleType.other;
+        ObstacleType = ObstacleType.Others;
         ObstSymType = ObstacleSymType.symmetrical;
         DistAxisLeft = 10;
 		DistAxisRight = 10;
@@ -42,7 +42,7 @@ public class ObstacleOthers: ObstacleBase, ICopyable<ObstacleOthers>
         AbsoluteAltitude = altitude;
 		Id = System.Guid.NewGuid();
 
-        ObstacleType = ObstacleType.other;
+        ObstacleType = ObstacleType.Others;
         ObstSymType = ObstacleSymType.symmetrical;
         DistAxisLeft = 10;
         DistAxisRight = 10;
@@ -207,7 +207,7 @@ public class ObstacleOthers: ObstacleBase, ICopyable<ObstacleOthers>
 			CADgen.AddLine_fromCDM(p0.PolarG(TotalHeight + 0.5), p0.PolarD(1), true, CADoptions.layerObst + "-L", CADoptions.ObsAxisLine, CADoptions.ObsAxisLineName);
 			// The name label is left out when Name is null or empty.
 			if (string.IsNullOrEmpty(Name) == false)
-				CADgen.AddText_fromCDM(Name, p0.PolarL(0.15).PolarG(1), true, CADoptions.TextHeightNormal, 90, LC_DWGJson.MeasurementMode.nonMetric, LC_DWGJson.TextHorizontalJustification.left,
+				CADgen.AddText_fromCDM(Name, p0.PolarL(0.15).PolarG(1), true, CADoptions.TextHeightNormal, 90, LC_DWGJson.MeasurementMode.EnumWidth, LC_DWGJson.TextHorizontalJustification.Left,
 							CADoptions.layerObst + "-T", CADoptions.TextColorThick, CADoptions.TextWidthFactor, false, "Continuous", 0);
 			CADgen.AddInsert_fromCDM(CADoptions.kotaObst, p0, true, 1.0, 1.0, 1.0, 0.0,
 				new List<BlockAttribute>() { new BlockAttribute() { sTag = CADoptions.kotaObstTag, sValue = $"{AbsoluteAltitude:F2}" } }, CADoptions.layerObst + "-T", CADoptions.TextHeightNormal);

@@ -85,6 +85,17 @@ public partial class ObstacleOthersView : UserControl
 	private void myCanvas_MouseDown(object sender, MouseButtonEventArgs e)
 		=> ExecuteCanvasCommand(sender, e, vm => vm.MouseDownCommand);
 
+	/// <summary>
+	/// Enter moves focus on to the next control, as Tab does.
+	/// </summary>
+	private void Textbox_PreviewKeyDown(object sender, KeyEventArgs e)
+	{
+		if (e.Key != Key.Enter)
+			return;
+		e.Handled = true;
+		(sender as UIElement).MoveFocus(new TraversalRequest(FocusNavigationDirection.Next) { Wrapped = true });
+	}
+
 	private void StackPanel_MouseDown(object sender, MouseButtonEventArgs e)
 	{
 		// Clicks on text elements are left alone so the text cursor does not change; clicks

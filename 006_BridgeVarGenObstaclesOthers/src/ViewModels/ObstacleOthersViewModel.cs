@@ -5,7 +5,6 @@ using BridgeVarGen.UI.Shared.ValidationRules;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Data;
-using ToastNotifications;
 
 namespace BridgeVarGen.Obstacles.Others.ViewModels;
 
@@ -101,7 +100,7 @@ public class ObstacleOthersViewModel : ObstacleViewModelBase<Models.ObstacleOthe
 		// end.
 		firstLoad = true;
 
-		TextBoxBindingProviderFactory.Register(ObstacleType.other, () => new OthersTextBoxBindingProvider());
+		TextBoxBindingProviderFactory.Register(ObstacleType.Others, () => new OthersTextBoxBindingProvider());
 
 		InitializeRedrawingDispatchers();
 

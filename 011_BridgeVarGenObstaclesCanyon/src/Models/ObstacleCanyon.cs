@@ -1,7 +1,4 @@
-using BridgeVarGen.Core.Data;
 using BridgeVarGen.Core.Drawing;
-using BridgeVarGen.Core.Infrastructure.Math3D;
-using BridgeVarGen.Core.Interfaces;
 using BridgeVarGen.Core.Models;
 using LC_CDM;
 using LC_DWGJson.Document;
@@ -240,7 +237,7 @@ namespace BridgeVarGen.Obstacles.Canyon.Models
 
             Id = Guid.NewGuid();
             Name = "Jar";
-            ObstacleType = ObstacleType.WodaJar;
+            ObstacleType = ObstacleType.Canyon;
 
             // DepthToBottom is assigned after both shelves, so the bottom recomputed by its setter
             // is the one that counts. The earlier setter calls run with depth 0.
@@ -264,8 +261,8 @@ namespace BridgeVarGen.Obstacles.Canyon.Models
             ObstacleAngle = angle;
 
             Id = Guid.NewGuid();
-            ObstacleType = ObstacleType.WodaJar;
-            ProgramWorkingMode = ProgramMode.FillingVariants;
+            ObstacleType = ObstacleType.Canyon;
+            ProgramWorkingMode = ProgramMode.BridgeGenerator;
 
             LvlShelfLeft = altitude;
             LvlShelfRight = altitude;
@@ -310,9 +307,9 @@ namespace BridgeVarGen.Obstacles.Canyon.Models
 
         public override void CalculateResults()
         {
-            // Results are computed only in FillingVariants mode. In any other mode they keep
+            // Results are computed only in BridgeGenerator mode. In any other mode they keep
             // whatever values they had before.
-            if (ProgramWorkingMode != ProgramMode.FillingVariants)
+            if (ProgramWorkingMode != ProgramMode.BridgeGenerator)
                 return;
 
             // Axis distances are measured from the centre of the upper width to each shelf's outer
@@ -367,7 +364,7 @@ namespace BridgeVarGen.Obstacles.Canyon.Models
         {
             // Top points are cleared only in the branch that refills them further down, so other
             // modes keep the previous list.
-            if (ProgramWorkingMode == ProgramMode.FillingVariants && definingObstacle == false) TopObstaclePoints = new List<CDMPunkt>();
+            if (ProgramWorkingMode == ProgramMode.BridgeGenerator && definingObstacle == false) TopObstaclePoints = new List<CDMPunkt>();
 
             definingObstacleDrawingMode = definingObstacle;
             drawingLinesScale = Options.GiveLineScale(definingObstacle);
@@ -439,7 +436,7 @@ namespace BridgeVarGen.Obstacles.Canyon.Models
 
             // The stored points are relative to the offsets, matching the convention of the bottom
             // points.
-            if (ProgramWorkingMode == ProgramMode.FillingVariants && definingObstacle == false)
+            if (ProgramWorkingMode == ProgramMode.BridgeGenerator && definingObstacle == false)
             {
                 TopObstaclePoints.Add(new CDMPunkt(pStructL.X - offsetX, pStructL.Y - offsetY));
                 TopObstaclePoints.Add(new CDMPunkt(pStructR.X - offsetX, pStructR.Y - offsetY));
@@ -503,7 +500,7 @@ namespace BridgeVarGen.Obstacles.Canyon.Models
                 {
                     CADgen.AddText_fromCDM(Name,
                     basePoint.PolarL(0.15).PolarG(1), true, CADoptions.TextHeightNormal, 90, 0, 0,
-                    CADoptions.layerObst + "-T", CADoptions.TextColorThick, CADoptions.TextWidthFactor);
+                    CADoptions.layerObst + "-T", CADoptions.TextColorThick, CADoptions.TextWidthFactor, false);
                 }
 
                 CADgen.AddInsert_fromCDM(CADoptions.kotaObst,

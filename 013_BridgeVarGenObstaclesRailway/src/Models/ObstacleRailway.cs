@@ -75,14 +75,14 @@ namespace BridgeVarGen.Obstacles.Railway.Models
         //Constructors:
         public ObstacleRailway()
         {
-            ObstacleType = ObstacleType.RAILWAY;
+            ObstacleType = ObstacleType.Railway;
             GaugesDictionary = GaugeDataLoader.LoadData();
         }
 
         public ObstacleRailway(ProgramMode programWorkingMode)
         {
             ProgramWorkingMode = programWorkingMode;
-            ObstacleType = ObstacleType.RAILWAY;
+            ObstacleType = ObstacleType.Railway;
             GaugesDictionary = GaugeDataLoader.LoadData();
             TrenchLeft = new Trench(true, ProgramWorkingMode);
             TrenchRight = new Trench(false, ProgramWorkingMode); 
@@ -100,8 +100,8 @@ namespace BridgeVarGen.Obstacles.Railway.Models
             RouteKm = km;
             ObstacleAngle = angle;
             AbsoluteAltitude = altitude;
-            ObstacleType = ObstacleType.RAILWAY;
-            ProgramWorkingMode = ProgramMode.OBSTACLE_OPENING_LEVELS;
+            ObstacleType = ObstacleType.Railway;
+            ProgramWorkingMode = ProgramMode.BridgeGenerator;
             GaugesDictionary = GaugeDataLoader.LoadData();
             TrenchLeft = new Trench(true, ProgramWorkingMode);
             TrenchRight = new Trench(false, ProgramWorkingMode);
@@ -183,12 +183,12 @@ namespace BridgeVarGen.Obstacles.Railway.Models
             {
                 // A missing target trench is created with this object's working mode before
                 // copying into it.
-                target.TrenchLeft ??= new Trench(isLeftTrench: true, ProgramWorkingMode);
+                target.TrenchLeft ??= new Trench(left: true, ProgramWorkingMode);
                 this.TrenchLeft.CopyToOriginal(target.TrenchLeft);
             }
             if (this.TrenchRight != null)
             {
-                target.TrenchRight ??= new Trench(isLeftTrench: false, ProgramWorkingMode);
+                target.TrenchRight ??= new Trench(left: false, ProgramWorkingMode);
                 this.TrenchRight.CopyToOriginal(target.TrenchRight);
             }
 
@@ -201,9 +201,9 @@ namespace BridgeVarGen.Obstacles.Railway.Models
 
         public override void CalculateResults()
         {
-            // Opening widths and height are only produced in the opening-levels mode; other modes
+            // Opening widths and height are only produced in BridgeGenerator mode; other modes
             // leave Results untouched.
-            if (this.ProgramWorkingMode != ProgramMode.OBSTACLE_OPENING_LEVELS) return;
+            if (this.ProgramWorkingMode != ProgramMode.BridgeGenerator) return;
 
             // Widths are horizontal distances from the scheme axis (basePoint) to each trackbed
             // edge. They are 0 when the trackbed has not been built yet.
@@ -365,7 +365,7 @@ namespace BridgeVarGen.Obstacles.Railway.Models
             CADgen = CAD;
             // The top profile is recreated on every draw, so repeated redraws do not stack gauge
             // points.
-            if (ProgramWorkingMode == ProgramMode.OBSTACLE_OPENING_LEVELS && !definingObstacleDrawingMode)
+            if (ProgramWorkingMode == ProgramMode.BridgeGenerator && !definingObstacleDrawingMode)
                 TopObstaclePoints = new List<CDMPunkt>();
 
             ElementyDoNarysowania elem = new ElementyDoNarysowania(canvasH, canvasW, coordX, coordY, units, scale);
@@ -395,7 +395,7 @@ namespace BridgeVarGen.Obstacles.Railway.Models
             AddSuperstructureLine(elem);
             AddResultsDimensions(elem, basePoint, scaleFactor);
 
-            if (this.ProgramWorkingMode == ProgramMode.OBSTACLE_OPENING_LEVELS && !definingObstacle)
+            if (this.ProgramWorkingMode == ProgramMode.BridgeGenerator && !definingObstacle)
             {
                 // Runs after drawing because both lists are built from points computed during it.
                 FillListOfBottomPointsForSupportsHeightLocalization(offsetX, offsetY);
@@ -537,7 +537,7 @@ namespace BridgeVarGen.Obstacles.Railway.Models
             if (topGaugePoint == null || highestPoint.Y < topGaugePoint.Y)
                 topGaugePoint = highestPoint;
 
-            if (ProgramWorkingMode == ProgramMode.OBSTACLE_OPENING_LEVELS && !definingObstacleDrawingMode)
+            if (ProgramWorkingMode == ProgramMode.BridgeGenerator && !definingObstacleDrawingMode)
             {
                 // The profile point lies the superstructure clearance above the gauge top,
                 // converted to coordinates relative to the obstacle origin.
@@ -597,7 +597,7 @@ namespace BridgeVarGen.Obstacles.Railway.Models
                 CADgen.AddLine_fromCDM(horizontalLinePoint, axisP.PolarD(distDown), true, layerObst + "-L", ObsAxisLine, ObsAxisLineName);
                 if (!String.IsNullOrEmpty(Name))
                     CADgen.AddText_fromCDM(Name, axisP.PolarL(0.15).PolarG(1), true, TextHeightNormal, 90.0,
-                        LC_DWGJson.MeasurementMode.Kilometers, LC_DWGJson.TextHorizontalJustification.Left, layerObst + "-T", TextColorThick, TextWidthFactor);
+                        LC_DWGJson.MeasurementMode.EnumWidth, LC_DWGJson.TextHorizontalJustification.Left, layerObst + "-T", TextColorThick, TextWidthFactor, false);
             }
         }
 
@@ -836,7 +836,7 @@ namespace BridgeVarGen.Obstacles.Railway.Models
 
         private void AddSuperstructureLine(ElementyDoNarysowania elem)
         {
-            if (ProgramWorkingMode == ProgramMode.OBSTACLE_OPENING_LEVELS && maxHeightPoint != null)
+            if (ProgramWorkingMode == ProgramMode.BridgeGenerator && maxHeightPoint != null)
             {
                 // The superstructure line is drawn the clearance distance above the controlling
                 // highest point.
@@ -1056,7 +1056,7 @@ namespace BridgeVarGen.Obstacles.Railway.Models
         private void AddResultsDimensions(ElementyDoNarysowania elem, CDMPunkt axis, double scaleFactor)
         {
             if (topGaugePoint == null || maxHeightPoint == null) return;
-            if (ProgramWorkingMode != ProgramMode.OBSTACLE_OPENING_LEVELS) return;
+            if (ProgramWorkingMode != ProgramMode.BridgeGenerator) return;
             double dimsLower = 0.5;
 
             // The dimension line sits 0.5 above the superstructure line.

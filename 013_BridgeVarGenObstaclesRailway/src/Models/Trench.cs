@@ -133,8 +133,8 @@ namespace BridgeVarGen.Obstacles.Railway.Models
         {
             ProgramWorkingMode = programWorkingMode;
             LeftSide = left;
-            // A trench is included in the drawing by default only in RealProject mode.
-            IsConsidered = ProgramWorkingMode == ProgramMode.RealProject;
+            // A trench is included in the drawing by default only in BridgeGenerator mode.
+            IsConsidered = ProgramWorkingMode == ProgramMode.BridgeGenerator;
             // Each setter below recalculates the width. At this point no grade point is stored, so
             // CalculateTotalWidth returns early.
             RightSideSlope = 1.5;

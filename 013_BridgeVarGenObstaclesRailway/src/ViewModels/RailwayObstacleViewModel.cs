@@ -1,4 +1,3 @@
-using BridgeVarGen.Core.Constants;
 using BridgeVarGen.Core.Drawing;
 using BridgeVarGen.Core.Models;
 using BridgeVarGen.Core.ViewModels;
