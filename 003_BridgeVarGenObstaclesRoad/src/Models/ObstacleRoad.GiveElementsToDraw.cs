@@ -19,15 +19,15 @@ namespace BridgeVarGen.Obstacles.Road.Models
         private List<CDMPunkt> tempUpperSectionPointsForDWGpoprzeczki;
         private List<CDMPunkt> tempLowerSectionPointsForDWGpoprzeczki;
         /// <summary>
-        /// Builds the road cross-section for the canvas and, outside Details mode, rebuilds the CAD
+        /// Builds the road cross-section for the canvas and, outside generator mode, rebuilds the CAD
         /// document; later steps read corner points stored by earlier ones, so the call order below
         /// matters.
         /// </summary>
         public override ElementyDoNarysowania GiveElementsToDraw(int canvasH, int canvasW, double coordX, double coordY, Skala scale, Jednostki units, bool definingObstacle, CadDocument CAD, double imposedScaleFactor = 0, double offsetX = 0, double offsetY = 0)
         {
-            // Outside Details mode the CAD document and the point lists are rebuilt on every call,
+            // Outside generator mode the CAD document and the point lists are rebuilt on every call,
             // so repeated calls do not add to a previous drawing.
-            if (ProgramWorkingMode != ProgramMode.Details)
+            if (ProgramWorkingMode != ProgramMode.BridgeGenerator)
             {
                 CADdoc = new CadDocument();
                 tempBcDataForDrawing = new List<CDMPunkt>();
@@ -38,9 +38,9 @@ namespace BridgeVarGen.Obstacles.Road.Models
             this.definingObstacleDrawingMode = definingObstacle;
             drawingLinesScale = BridgeVarGen.Core.Drawing.Options.GiveLineScale(definingObstacle);
             CADgen = CAD;
-            // Top points are collected again on each Details redraw; AddGauge appends to this
+            // Top points are collected again on each generator redraw; AddGauge appends to this
             // list, so it has to exist before the road is drawn.
-            if (ProgramWorkingMode == ProgramMode.Details && !definingObstacleDrawingMode) TopObstaclePoints = new List<CDMPunkt>();
+            if (ProgramWorkingMode == ProgramMode.BridgeGenerator && !definingObstacleDrawingMode) TopObstaclePoints = new List<CDMPunkt>();
             ElementyDoNarysowania elem = new ElementyDoNarysowania(canvasH, canvasW, coordX, coordY, units, scale);
 
             // When nothing is considered, the empty element set is returned before p1 is set and
@@ -78,14 +78,14 @@ namespace BridgeVarGen.Obstacles.Road.Models
             AddSuperstructureLine(elem);
             AddResultsDimensions(elem, p1, data, scaleFactor);
 
-            if (ProgramWorkingMode == ProgramMode.Details && !definingObstacle)
+            if (ProgramWorkingMode == ProgramMode.BridgeGenerator && !definingObstacle)
             {
                 FillListOfBottomPointsForSupportsHeightLocalization(offsetX, offsetY);
                 FillTrenchTopPointsIfNeededForSupersctructureHeightAnalysis(offsetX, offsetY);
             }
 
             // DWG dla poprzeczek.
-            if (ProgramWorkingMode != ProgramMode.Details)
+            if (ProgramWorkingMode != ProgramMode.BridgeGenerator)
             {
                 // The lower outline is built from the upper points and the layer-bottom points
                 // gathered while drawing, so it must come after all the drawing steps.
@@ -99,20 +99,20 @@ namespace BridgeVarGen.Obstacles.Road.Models
         }
 
         /// <summary>
-        /// The title is added to the CAD document only in Search mode; it is placed HSK + 2 above
+        /// The title is added to the CAD document only in BC mode; it is placed HSK + 2 above
         /// p1, or 4 above it when no road is considered.
         /// </summary>
         private void AddDrawingTitle_DWG()
         {
-            if (ProgramWorkingMode != ProgramMode.Search) return;
+            if (ProgramWorkingMode != ProgramMode.BC_przeszkoda) return;
             if (CADdoc == null) return;
 
             double dWidth = RoadsData.RoadIsConsidered ? RoadsData.CurrentRoadData.HSK + 2 : 4.0;
 
             string DWGtitle = RoadsData.RoadIsConsidered ? $"PRZEKRÓJ POPRZECZNY (droga klasy {RoadsData.CurrentRoadData.KLD}, typ {RoadsData.CurrentRoadData.TPR})" : $"PRZEKRÓJ POPRZECZNY";
 
-            CADdoc.AddText_fromCDM(DWGtitle, p1.PolarG(dWidth), true, eWidth.wid50, 0, MeasurementMode.Metric, TextHorizontalJustification.MiddleCenter,
-                "DRPrzTyp-T", eWidth.wid50, 0.8, true);
+            CADdoc.AddText_fromCDM(DWGtitle, p1.PolarG(dWidth), true, eWidth.G050, 0, MeasurementMode.EnumWidth, TextHorizontalJustification.Center,
+                "DRPrzTyp-T", eWidth.G050, 0.8, true);
         }
     }
 }

@@ -62,8 +62,8 @@ namespace BridgeVarGen.Obstacles.Road.Models
             double dimScale = definingObstacleDrawingMode ? 12 : 8;
             elem.DodajZnakKoty(gradeLinePoint, System.Math.Round(AbsoluteAltitude, 2), 0.5 * drawingLinesScale, 1 / (2 * drawingLinesScale), dimScale, 16, System.Windows.Media.Brushes.Black,
                 Core.Drawing.Options.brushDistinctColor, System.Windows.Media.Brushes.Black);
-            if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddInsert_fromCDM("00kota3", gradeLinePoint, true, 1, 1, 1, 0,
-                new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude:F3}" } }, "DRPrzTyp-T", eWidth.wid25);
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddInsert_fromCDM("00kota3", gradeLinePoint, true, 1, 1, 1, 0,
+                new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude:F3}" } }, "DRPrzTyp-T", eWidth.G025);
 
             AddDimensions_singleCarriageway(elem, leftCorner, data, scaleFactor);
 
@@ -77,10 +77,10 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     System.Windows.VerticalAlignment.Center);
             }
 
-            if (ProgramWorkingMode == ProgramMode.Search)
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
             {
-                CADdoc.AddGrade_fromCDM(CDM.Symetria(pLu, crownPoint), true, System.Math.Round(-RoadsData.RoadInclination_L_L, 2), "DRPrzTyp-W", eWidth.wid18);
-                CADdoc.AddGrade_fromCDM(CDM.Symetria(crownPoint, pRu), true, System.Math.Round(RoadsData.RoadInclination_L_R, 2), "DRPrzTyp-W", eWidth.wid18);
+                CADdoc.AddGrade_fromCDM(CDM.Symetria(pLu, crownPoint), true, System.Math.Round(-RoadsData.RoadInclination_L_L, 2), "DRPrzTyp-W", eWidth.G018);
+                CADdoc.AddGrade_fromCDM(CDM.Symetria(crownPoint, pRu), true, System.Math.Round(RoadsData.RoadInclination_L_R, 2), "DRPrzTyp-W", eWidth.G018);
                 // Edge IDs JL and JP, together with the crown, are stored in left-to-right order
                 // for the lower-outline builder, which searches these lists.
                 tempBcDataForDrawing.Add(pLu);
@@ -91,17 +91,17 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 // Edge levels are given as AbsoluteAltitude minus the drawing Y. The block on the
                 // right edge is mirrored with an X scale of -1.
                 CADdoc.AddInsert_fromCDM("00kota3", pLu, true, 1, 1, 1, 0,
-                    new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude - pLu.Y:F3}" } }, "DRPrzTyp-T", eWidth.wid25);
+                    new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude - pLu.Y:F3}" } }, "DRPrzTyp-T", eWidth.G025);
                 CADdoc.AddInsert_fromCDM("00kota3", pRu, true, -1, 1, 1, 0,
-                    new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude - pRu.Y:F3}" } }, "DRPrzTyp-T", eWidth.wid25);
+                    new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude - pRu.Y:F3}" } }, "DRPrzTyp-T", eWidth.G025);
             }
 
-            if (CADgen != null && ProgramWorkingMode == ProgramMode.Details && !definingObstacleDrawingMode)
+            if (CADgen != null && ProgramWorkingMode == ProgramMode.BridgeGenerator && !definingObstacleDrawingMode)
             {
                 CADgen.AddInsert_fromCDM("00kota3", gradeLinePoint, true, 1, 1, 1, 0,
-                    new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude:F3}" } }, "DRPrzTyp-T", eWidth.wid25);
-                CADgen.AddGrade_fromCDM(CDM.Symetria(pLu, crownPoint), true, System.Math.Round(-RoadsData.RoadInclination_L_L, 2), "DRPrzTyp-W", eWidth.wid18);
-                CADgen.AddGrade_fromCDM(CDM.Symetria(crownPoint, pRu), true, System.Math.Round(RoadsData.RoadInclination_L_R, 2), "DRPrzTyp-W", eWidth.wid18);
+                    new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude:F3}" } }, "DRPrzTyp-T", eWidth.G025);
+                CADgen.AddGrade_fromCDM(CDM.Symetria(pLu, crownPoint), true, System.Math.Round(-RoadsData.RoadInclination_L_L, 2), "DRPrzTyp-W", eWidth.G018);
+                CADgen.AddGrade_fromCDM(CDM.Symetria(crownPoint, pRu), true, System.Math.Round(RoadsData.RoadInclination_L_R, 2), "DRPrzTyp-W", eWidth.G018);
             }
         }
 
@@ -118,14 +118,14 @@ namespace BridgeVarGen.Obstacles.Road.Models
             pRu.ID = "JP";
 
             // Do poprzeczek w DWG
-            if (ProgramWorkingMode == ProgramMode.Details || (ProgramWorkingMode == ProgramMode.Search && (RoadLayerss?.CurrentUpperLayersGroup == null || RoadLayerss?.CurrentLowerLayersGroup == null)))
+            if (ProgramWorkingMode == ProgramMode.BridgeGenerator || (ProgramWorkingMode == ProgramMode.BC_przeszkoda && (RoadLayerss?.CurrentUpperLayersGroup == null || RoadLayerss?.CurrentLowerLayersGroup == null)))
             {
                 CDMKolekcjaPunktow col = GiveSingleRoadLayerPointCol_crownedCS(pLu, crownPoint, pRu, 0.5, scaleFactor, 1);      // GIVE DEFAULT LAYER 0.5m THICKNESS
                 devTemp = 0.5 * BridgeVarGen.Core.Drawing.Options.lineThicknessObstacle;
                 elem.DodajPoligon(col, Core.Drawing.Options.roadObstacleTexture, Core.Drawing.Options.brushObstaclesMain, devTemp / drawingLinesScale);
-                if (ProgramWorkingMode == ProgramMode.Search)
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                 {
-                    CADdoc.AddPolyline_fromCDM(col, true, true,"DRPrzTyp-L", eWidth.wid35);
+                    CADdoc.AddPolyline_fromCDM(col, true, true,"DRPrzTyp-L", eWidth.G035);
 
                     // Polygon order is crown, right top, right bottom, crown bottom, left bottom,
                     // left top. Counting from the end, [^2] is the bottom left, [^3] the crown
@@ -144,7 +144,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 // Projekt
                 if (CADgen != null && !definingObstacleDrawingMode)
                 {
-                    CADgen.AddPolyline_fromCDM(col, true, true, "DRPrzTyp-L", eWidth.wid25);
+                    CADgen.AddPolyline_fromCDM(col, true, true, "DRPrzTyp-L", eWidth.G025);
                 }
             }
             else
@@ -205,13 +205,13 @@ namespace BridgeVarGen.Obstacles.Road.Models
                         var lTemp = layer.ColorBrush != null ? (SolidColorBrush)layer.ColorBrush : Core.Drawing.Options.roadObstacleTexture;
                         elem.DodajPoligon(polygon, lTemp, Core.Drawing.Options.brushObstaclesMain, devTemp / drawingLinesScale);
 
-                        if (ProgramWorkingMode == ProgramMode.Search)
+                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                         {
-                            CADdoc.AddPolyline_fromCDM(polygon, true, true, "DRPrzTyp-L", eWidth.wid35);
+                            CADdoc.AddPolyline_fromCDM(polygon, true, true, "DRPrzTyp-L", eWidth.G035);
 
                             // Ślad na warstwie.
                             var layerData = upper ? RoadLayerss.UpperLayersDic[layer.ID] : RoadLayerss.BottomLayersDic[layer.ID];
-                            CADdoc.AddHatch_fromCDM(polygon, true, true, "DRPrzTyp-S", eWidth.wid18, layerData.HatchPatterns,
+                            CADdoc.AddHatch_fromCDM(polygon, true, true, "DRPrzTyp-S", eWidth.G018, layerData.HatchPatterns,
                                 layerData.HatchScale, layerData.R, layerData.G, layerData.B, layerData.HatchAngle);                         
                         }
 
@@ -225,7 +225,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     // The bottom of the last lower layer marks the lower outline. If that last
                     // layer has zero thickness, the bottom points of the previous layer are used
                     // instead.
-                    if (ProgramWorkingMode != ProgramMode.Details && !upper && currentLayerIndex == Group.Layers.Count - 1)
+                    if (ProgramWorkingMode != ProgramMode.BridgeGenerator && !upper && currentLayerIndex == Group.Layers.Count - 1)
                     {
                         pLUnew.ID = "RLL";
                         crownNew.ID = "RLC";
@@ -328,8 +328,8 @@ namespace BridgeVarGen.Obstacles.Road.Models
             double dimScale = definingObstacleDrawingMode ? 12 : 8;
             elem.DodajZnakKoty(gradeLinePoint, System.Math.Round(AbsoluteAltitude,2), 0.5* drawingLinesScale, 1 / (2* drawingLinesScale), dimScale, 16, 
                 System.Windows.Media.Brushes.Black, Core.Drawing.Options.brushDistinctColor, System.Windows.Media.Brushes.Black);
-            if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddInsert_fromCDM("00kota3", gradeLinePoint, true, 1, 1, 1, 0,
-                new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude:F3}" } }, "DRPrzTyp-T", eWidth.wid25);
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddInsert_fromCDM("00kota3", gradeLinePoint, true, 1, 1, 1, 0,
+                new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude:F3}" } }, "DRPrzTyp-T", eWidth.G025);
 
             if (RoadsData.RoadTypeee == RoadType.singleCarriageway) AddDimensions_singleCarriageway(elem, leftCorner, data, scaleFactor);
             else AddDimensions_dualCarriageway(elem, leftCorner, left, data, scaleFactor);
@@ -342,12 +342,12 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     System.Windows.VerticalAlignment.Center);
             }
 
-            if (ProgramWorkingMode == ProgramMode.Search)
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
             {
                 // The grade sign written to the CAD document is the negated inclination of the
                 // side being drawn.
                 double gradeTemp = left ? -RoadsData.RoadInclination_L_L : -RoadsData.RoadInclination_R;
-                CADdoc.AddGrade_fromCDM(CDM.Symetria(pLu, pRu), true, System.Math.Round(gradeTemp, 2), "DRPrzTyp-W", eWidth.wid18);
+                CADdoc.AddGrade_fromCDM(CDM.Symetria(pLu, pRu), true, System.Math.Round(gradeTemp, 2), "DRPrzTyp-W", eWidth.G018);
                 // Inner-edge IDs JLW and JPW are used only on dual carriageways; the lower-outline
                 // builder looks up points by these IDs.
                 if (RoadsData.RoadTypeee == RoadType.singleCarriageway)
@@ -373,17 +373,17 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 tempUpperSectionPointsForDWGpoprzeczki.Add(pLu);
                 tempUpperSectionPointsForDWGpoprzeczki.Add(pRu);                
                 CADdoc.AddInsert_fromCDM("00kota3", pLu, true, 1, 1, 1, 0,
-                    new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude - pLu.Y:F3}" } }, "DRPrzTyp-T", eWidth.wid25);
+                    new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude - pLu.Y:F3}" } }, "DRPrzTyp-T", eWidth.G025);
                 CADdoc.AddInsert_fromCDM("00kota3", pRu, true, -1, 1, 1, 0,
-                    new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude - pRu.Y:F3}" } }, "DRPrzTyp-T", eWidth.wid25);
+                    new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude - pRu.Y:F3}" } }, "DRPrzTyp-T", eWidth.G025);
             }
 
-            if (CADgen != null && ProgramWorkingMode == ProgramMode.Details && !definingObstacleDrawingMode)
+            if (CADgen != null && ProgramWorkingMode == ProgramMode.BridgeGenerator && !definingObstacleDrawingMode)
             {
                 CADgen.AddInsert_fromCDM("00kota3", gradeLinePoint, true, 1, 1, 1, 0,
-                    new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude:F3}" } }, "DRPrzTyp-T", eWidth.wid25);
+                    new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude:F3}" } }, "DRPrzTyp-T", eWidth.G025);
                 double gradeTemp = left ? -RoadsData.RoadInclination_L_L : -RoadsData.RoadInclination_R;
-                CADgen.AddGrade_fromCDM(CDM.Symetria(pLu, pRu), true, System.Math.Round(gradeTemp, 2), "DRPrzTyp-W", eWidth.wid18);
+                CADgen.AddGrade_fromCDM(CDM.Symetria(pLu, pRu), true, System.Math.Round(gradeTemp, 2), "DRPrzTyp-W", eWidth.G018);
             }
         }
 
@@ -398,14 +398,14 @@ namespace BridgeVarGen.Obstacles.Road.Models
             pRu = gradeLinePoint.PolarP(widthR * scaleFactor).PolarD(Give_dy_fromInclination(-incl, widthR));   // Prawa górna krawędź
 
             // Do poprzeczek w DWG
-            if (ProgramWorkingMode == ProgramMode.Details || (ProgramWorkingMode == ProgramMode.Search && (RoadLayerss?.CurrentUpperLayersGroup == null || RoadLayerss?.CurrentLowerLayersGroup == null)))
+            if (ProgramWorkingMode == ProgramMode.BridgeGenerator || (ProgramWorkingMode == ProgramMode.BC_przeszkoda && (RoadLayerss?.CurrentUpperLayersGroup == null || RoadLayerss?.CurrentLowerLayersGroup == null)))
             {
                 CDMKolekcjaPunktow col = GiveSingleRoadLayerPointCol_slopedCS(pLu, gradeLinePoint, pRu, 0.5, incl, scaleFactor, 1);      // GIVE DEFAULT LAYER 0.5m THICKNESS
                 double devTemp = 0.5 * BridgeVarGen.Core.Drawing.Options.lineThicknessObstacle;
                 elem.DodajPoligon(col, Core.Drawing.Options.roadObstacleTexture, Core.Drawing.Options.brushObstaclesMain, devTemp / drawingLinesScale);
-                if (ProgramWorkingMode == ProgramMode.Search)
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                 {
-                    CADdoc.AddPolyline_fromCDM(col, true, true, "DRPrzTyp-L", eWidth.wid35);
+                    CADdoc.AddPolyline_fromCDM(col, true, true, "DRPrzTyp-L", eWidth.G035);
                     // Same polygon order as the crowned case: [^2] is the bottom left and [^4] the
                     // bottom right. The carriageway side picks the RLL/RLR or RRL/RRR IDs.
                     CDMPunkt RLpoint = col.listaPkt[^2];
@@ -419,7 +419,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 // Projekt
                 if (CADgen != null && !definingObstacleDrawingMode)
                 {
-                    CADgen.AddPolyline_fromCDM(col, true, true, "DRPrzTyp-L", eWidth.wid25);
+                    CADgen.AddPolyline_fromCDM(col, true, true, "DRPrzTyp-L", eWidth.G025);
                 }
             }
             else
@@ -472,13 +472,13 @@ namespace BridgeVarGen.Obstacles.Road.Models
                         var lTemp = layer.ColorBrush != null ? (SolidColorBrush)layer.ColorBrush : Core.Drawing.Options.roadObstacleTexture;
                         elem.DodajPoligon(polygon, lTemp, Core.Drawing.Options.brushObstaclesMain, devTemp / drawingLinesScale);
 
-                        if (ProgramWorkingMode == ProgramMode.Search)
+                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                         {
-                            CADdoc.AddPolyline_fromCDM(polygon, true, true, "DRPrzTyp-L", eWidth.wid35);
+                            CADdoc.AddPolyline_fromCDM(polygon, true, true, "DRPrzTyp-L", eWidth.G035);
 
                             // Ślad na warstwie.
                             var layerData = upper ? RoadLayerss.UpperLayersDic[layer.ID] : RoadLayerss.BottomLayersDic[layer.ID];
-                            CADdoc.AddHatch_fromCDM(polygon, true, true, "DRPrzTyp-S", eWidth.wid18, layerData.HatchPatterns,
+                            CADdoc.AddHatch_fromCDM(polygon, true, true, "DRPrzTyp-S", eWidth.G018, layerData.HatchPatterns,
                                 layerData.HatchScale, layerData.R, layerData.G, layerData.B, layerData.HatchAngle);
                         }
 
@@ -489,7 +489,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                         pRUnew = polygon.listaPkt[^4].PolarP(edgeOffsetFromNextlayer).PolarD(Give_dy_fromInclination(-incl, edgeOffsetFromNextlayer));
                     }
 
-                    if (ProgramWorkingMode != ProgramMode.Details && !upper && currentLayerIndex == Group.Layers.Count - 1)
+                    if (ProgramWorkingMode != ProgramMode.BridgeGenerator && !upper && currentLayerIndex == Group.Layers.Count - 1)
                     {
                         pLUnew.ID = leftRoad ? "RLL" : "RRL";
                         pRUnew.ID = leftRoad ? "RLR" : "RRR";
@@ -527,7 +527,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 return;
 
             // DWG.
-            if (ProgramWorkingMode == ProgramMode.Search && RoadsData.RoadIsConsidered)
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && RoadsData.RoadIsConsidered)
             {
                 // The ladder is anchored 0.75 m left of the carriageway's middle and roadOds above
                 // the edge. The legend is written only once, on the left pass.
@@ -536,13 +536,13 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 List<string> upperCodesList = RoadLayerss.CurrentUpperLayersGroup.GiveGroupLadderDescriptionList();
                 List<string> lowerCodesList = RoadLayerss.CurrentLowerLayersGroup.GiveGroupLadderDescriptionList();
                 List<string> finalCodesList = upperCodesList.Concat(lowerCodesList).ToList();
-                CADdoc.AddLader_fromCDM(startingPoint, startingPoint.PolarD(2), finalCodesList, true, eWidth.wid25, "DRPrzTyp-T", eWidth.wid18, 0.8);
+                CADdoc.AddLader_fromCDM(startingPoint, startingPoint.PolarD(2), finalCodesList, true, eWidth.G025, "DRPrzTyp-T", eWidth.G018, 0.8);
 
                 if (leftRoad)
                 {
                     List<string> legendTemp = RoadLayerss.GiveLegendRoadLayersListToCAD();
                     CDMPunkt legendPoint = RoadsData.RoadTypeee == RoadType.singleCarriageway ? pLu : p1;
-                    CADdoc.AddLegend_fromCDM(legendPoint.PolarD(5), legendTemp, "LEGENDA (droga):", true, eWidth.wid25, eWidth.wid35, "DRPrzTyp-T", eWidth.wid18, 0.8);
+                    CADdoc.AddLegend_fromCDM(legendPoint.PolarD(5), legendTemp, "LEGENDA (droga):", true, eWidth.G025, eWidth.G035, "DRPrzTyp-T", eWidth.G018, 0.8);
                 }
             }
         }
@@ -593,7 +593,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
             col.Add(pRu);
             elem.DodajPolilinie(col, Core.Drawing.Options.brushObstaclesGauge, Core.Drawing.Options.lineThicknessObstacleThin / drawingLinesScale);
 
-            if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddPolyline_fromCDM(col, false, true, "DRPrzSkr-L", eWidth.wid18, "DASHED");
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddPolyline_fromCDM(col, false, true, "DRPrzSkr-L", eWidth.G018, "DASHED");
 
             // The smallest Y is the highest point here, since the drawing's Y axis grows downward
             // (PolarG lowers Y). Matching is done on values rounded to two decimals.
@@ -610,7 +610,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     if (topGaugePoint != null && x2wlot < topGaugePoint.Y) topGaugePoint = col.listaPkt.Find(a => System.Math.Round(a.Y, 2) == x2wlot);
                 }
             }
-            if (ProgramWorkingMode == ProgramMode.Details && !definingObstacleDrawingMode)
+            if (ProgramWorkingMode == ProgramMode.BridgeGenerator && !definingObstacleDrawingMode)
             {
                 // Top points are shifted back by the offset and raised by the
                 // gauge-to-superstructure distance, giving the lowest allowed underside of the
@@ -623,7 +623,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
             // Projekt
             if (CADgen != null && !definingObstacleDrawingMode)
             {
-                CADgen.AddPolyline_fromCDM(col, false, true, "DRPrzSkr-L", eWidth.wid18, "DASHED");
+                CADgen.AddPolyline_fromCDM(col, false, true, "DRPrzSkr-L", eWidth.G018, "DASHED");
             }
         }
 
@@ -636,12 +636,12 @@ namespace BridgeVarGen.Obstacles.Road.Models
             if (road_L_RightCorner == null || road_R_LeftCorner == null) return;
 
             elem.DodajLinie(road_L_RightCorner, road_R_LeftCorner, Core.Drawing.Options.brushObstaclesMain, Core.Drawing.Options.lineThicknessObstacle / drawingLinesScale);
-            if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddLine_fromCDM(road_L_RightCorner, road_R_LeftCorner, true, "DRPrzTyp-L", eWidth.wid50);
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddLine_fromCDM(road_L_RightCorner, road_R_LeftCorner, true, "DRPrzTyp-L", eWidth.G050);
 
             // Projekt
             if (CADgen != null && !definingObstacleDrawingMode)
             {
-                CADgen.AddLine_fromCDM(road_L_RightCorner, road_R_LeftCorner, true, "DRPrzTyp-L", eWidth.wid50);
+                CADgen.AddLine_fromCDM(road_L_RightCorner, road_R_LeftCorner, true, "DRPrzTyp-L", eWidth.G050);
             }
         }
 
@@ -687,9 +687,9 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 CDMPunkt pprzTemp;
                 pprzTemp = p1.PolarL(data.PBL * scaleFactor).PolarD(Give_dy_fromInclination(RoadsData.sPBL, data.PBL));
                 elem.DodajLinie(pprzTemp, pleweTemp, Core.Drawing.Options.brushObstaclesMain, Core.Drawing.Options.lineThicknessObstacle / drawingLinesScale);
-                if (ProgramWorkingMode == ProgramMode.Search)
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                 {
-                    CADdoc.AddLine_fromCDM(pprzTemp, pleweTemp, true, "DRPrzTyp-L", eWidth.wid50);
+                    CADdoc.AddLine_fromCDM(pprzTemp, pleweTemp, true, "DRPrzTyp-L", eWidth.G050);
                     // The left shoulder end goes to the front of the upper list and the right end
                     // to the back, which keeps the list ordered left to right.
                     if (tempUpperSectionPointsForDWGpoprzeczki != null) tempUpperSectionPointsForDWGpoprzeczki.Insert(0, pprzTemp);
@@ -698,7 +698,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 // Projekt
                 if (CADgen != null && !definingObstacleDrawingMode)
                 {
-                    CADgen.AddLine_fromCDM(pprzTemp, pleweTemp, true, "DRPrzTyp-L", eWidth.wid50);
+                    CADgen.AddLine_fromCDM(pprzTemp, pleweTemp, true, "DRPrzTyp-L", eWidth.G050);
                 }
 
                 shoulderEndPoint = pprzTemp;
@@ -710,16 +710,16 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 CDMPunkt pprzTemp;
                 pprzTemp = p1.PolarP(data.PBP * scaleFactor).PolarD(Give_dy_fromInclination(RoadsData.sPBP, data.PBP));
                 elem.DodajLinie(pleweTemp, pprzTemp, Core.Drawing.Options.brushObstaclesMain, Core.Drawing.Options.lineThicknessObstacle / drawingLinesScale);
-                if (ProgramWorkingMode == ProgramMode.Search)
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                 {
-                    CADdoc.AddLine_fromCDM(pleweTemp, pprzTemp, true, "DRPrzTyp-L", eWidth.wid50);
+                    CADdoc.AddLine_fromCDM(pleweTemp, pprzTemp, true, "DRPrzTyp-L", eWidth.G050);
                     if (tempUpperSectionPointsForDWGpoprzeczki != null) tempUpperSectionPointsForDWGpoprzeczki.Add(pprzTemp);
                 }
 
                 // Projekt
                 if (CADgen != null && !definingObstacleDrawingMode)
                 {
-                    CADgen.AddLine_fromCDM(pleweTemp, pprzTemp, true, "DRPrzTyp-L", eWidth.wid50);
+                    CADgen.AddLine_fromCDM(pleweTemp, pprzTemp, true, "DRPrzTyp-L", eWidth.G050);
                 }
 
                 shoulderEndPoint = pprzTemp;
@@ -819,24 +819,24 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     System.Windows.Media.Brushes.Transparent, Brushes.Transparent, 1, 8, String.Format("{0:F0}", RouteKm), 50, 16, 0, 0, HorizontalAlignment.Left);
             }
 
-            if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddLine_fromCDM(axisP.PolarG(0.5), axisP.PolarD(1), true, "DRPrzTyp-L", eWidth.wid25, "CENTER2");
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddLine_fromCDM(axisP.PolarG(0.5), axisP.PolarD(1), true, "DRPrzTyp-L", eWidth.G025, "CENTER2");
 
             // Projekt
             if (CADgen != null && !definingObstacleDrawingMode)
             {
-                CADgen.AddLine_fromCDM(axisP.PolarG(2.5), axisP.PolarD(1), true, "DRPrzTyp-L", eWidth.wid25, "CENTER2");
-                if (!string.IsNullOrEmpty(Name)) CADgen.AddText_fromCDM(Name, axisP.PolarL(0.15).PolarG(1), true, eWidth.wid25, 90, MeasurementMode.Metric, 
-                    TextHorizontalJustification.Left, "DRPrzTyp-T", eWidth.wid35, 0.8, false);
+                CADgen.AddLine_fromCDM(axisP.PolarG(2.5), axisP.PolarD(1), true, "DRPrzTyp-L", eWidth.G025, "CENTER2");
+                if (!string.IsNullOrEmpty(Name)) CADgen.AddText_fromCDM(Name, axisP.PolarL(0.15).PolarG(1), true, eWidth.G025, 90, MeasurementMode.EnumWidth, 
+                    TextHorizontalJustification.Left, "DRPrzTyp-T", eWidth.G035, 0.8, false);
             }
         }
 
         /// <summary>
         /// Shows the superstructure level DistanceGaugeSuperstructure above the highest obstacle
-        /// point; only in Details mode.
+        /// point; only in generator mode.
         /// </summary>
         private void AddSuperstructureLine(ElementyDoNarysowania elem)
         {
-            if (ProgramWorkingMode == ProgramMode.Details && maxHeightPoint != null)
+            if (ProgramWorkingMode == ProgramMode.BridgeGenerator && maxHeightPoint != null)
             {
                 CDMPunkt newSupLinePnt = maxHeightPoint.PolarG(DistanceGaugeSuperstructure);
                 elem.DodajLiniePrzerywana(newSupLinePnt.PolarL(3),newSupLinePnt.PolarP(3),Core.Drawing.Options.brushObstaclesSuperstructure,

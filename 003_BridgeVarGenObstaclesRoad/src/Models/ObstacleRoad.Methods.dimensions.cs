@@ -94,28 +94,28 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 p2 = p1.PolarP(data.OZP * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(data.OZP * scaleFactor, true, p1));
                 elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                        System.Windows.Media.Brushes.Black, "OZP", $"{data.OZP:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, shortLabW);
-                if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true,p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1);
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true,p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
 
                 p1 = pLu;
                 p2 = p1.PolarP(data.OZL * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(data.OZL * scaleFactor, true, p1));
                 elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "OZL", $"{data.OZL:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, shortLabW);
-                if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1);
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                 p1 = p2;
                 p2 = p1.PolarP(data.JZL * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(data.JZL * scaleFactor, true, p1));
                 elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "JZL", $"{data.JZL:F2}",false, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point,2);
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point,2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                 p2 = pLu.PolarP(data.OZL * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(data.OZL * scaleFactor, true, pLu)); 
                 p1 = p2.PolarL(data.Sk1L*scaleFactor);
                 elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                        System.Windows.Media.Brushes.Black, "Sk1L", $"{data.Sk1L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2);
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                 p1 = pLu.PolarP((data.OZL + data.JZL) * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims((data.OZL + data.JZL) * scaleFactor, true, pLu));
                 p2 = p1.PolarP(data.Sk2L * scaleFactor);
                 elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                       System.Windows.Media.Brushes.Black, "Sk2L", $"{data.Sk2L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2);
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
 
                 if(this.p1 != null) elem.DodajWymiar(this.p1, this.p1.PolarG(data.HSK), KierOdsuniecia.Top, this.p1.PolarP(0.75), System.Windows.Media.Brushes.Black,
                         "HSK", $"{data.HSK:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
@@ -124,16 +124,16 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 elem.DodajWymiar(pLu, p2.PolarP(RoadsData.RoadProfileLineDx_L),
                     KierOdsuniecia.Left, pLu.PolarG(dimsUpper2),
                        System.Windows.Media.Brushes.Black, "NxL", $"{RoadsData.RoadProfileLineDx_L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-	    		if (ProgramWorkingMode == ProgramMode.Search)
+	    		if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                 {
                     CDMPunkt p3 = pLu.PolarP(RoadsData.RoadProfileLineDx_L).PolarG(Give_dy_fromInclination_forLanesDims(RoadsData.RoadProfileLineDx_L* scaleFactor, true, pLu));
-                    CADdoc.AddDimension_fromCDM(true,pLu, p3, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0);
+                    CADdoc.AddDimension_fromCDM(true,pLu, p3, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
 
                     double JLWw = data.JLtotalWidth - RoadsData.RoadProfileLineDx_L;    // Pozostałość?
                     if(JLWw>0)
                     {
                         CDMPunkt p4 = p3.PolarP(JLWw * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(JLWw * scaleFactor, true, p3));
-                        CADdoc.AddDimension_fromCDM(true, p3, p4, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0);
+                        CADdoc.AddDimension_fromCDM(true, p3, p4, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     }
                 }
 		        if (RoadsData.RoadCSShape == RoadCrossSectionShape.crowned && crownPoint != null)
@@ -142,10 +142,10 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     elem.DodajWymiar(pLu, crownPoint,
                          KierOdsuniecia.Left, pLu.PolarG(dimsUpper3),
                          System.Windows.Media.Brushes.Black, "WJx", $"{RoadsData.RoadCrownDx:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-		    		if(ProgramWorkingMode == ProgramMode.Search && !(System.Math.Round(RoadsData.RoadProfileLineDx_L, 2) == System.Math.Round(RoadsData.RoadCrownDx, 2)))
+		    		if(ProgramWorkingMode == ProgramMode.BC_przeszkoda && !(System.Math.Round(RoadsData.RoadProfileLineDx_L, 2) == System.Math.Round(RoadsData.RoadCrownDx, 2)))
                     {
                         CDMPunkt p3 = pLu.PolarP(RoadsData.RoadCrownDx).PolarG(Give_dy_fromInclination_forLanesDims(RoadsData.RoadCrownDx* scaleFactor, true, pLu));
-                        CADdoc.AddDimension_fromCDM(true, pLu, p3, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point,-1);
+                        CADdoc.AddDimension_fromCDM(true, pLu, p3, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point,-1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     }
                 }
             }
@@ -170,14 +170,14 @@ namespace BridgeVarGen.Obstacles.Road.Models
                         p2 = p1.PolarP(data.PAL * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.PAL * scaleFactor));
                         elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                             System.Windows.Media.Brushes.Black, "PAL", $"{data.PAL:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                        if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2);
+                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     }
                     else
                     {
                         p2 = p1.PolarP(data.OZL * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.OZL * scaleFactor));
                         elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                             System.Windows.Media.Brushes.Black, "OZL", $"{data.OZL:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                        if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point,1);
+                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point,1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     }
                     p1 = p2;
                 }
@@ -192,14 +192,14 @@ namespace BridgeVarGen.Obstacles.Road.Models
                         p2 = p1.PolarP(data.PAP * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.PAP * scaleFactor));
                         elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                             System.Windows.Media.Brushes.Black, "PAP", $"{data.PAP:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                        if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2);
+                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     }
                     else
                     {
                         p2 = p1.PolarP(data.OZP * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.OZP * scaleFactor));
                         elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                             System.Windows.Media.Brushes.Black, "OZP", $"{data.OZP:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                        if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1);
+                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     }
                     p1 = p2;
                 }
@@ -211,26 +211,26 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     p2 = p1.PolarP(data.JZL * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.JZL * scaleFactor)); ;
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "JZL", $"{data.JZL:F2}",false, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point,2);
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point,2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     p1 = p2;
                     p2 = p1.PolarP(data.OWL * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.OWL * scaleFactor));
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "OWL", $"{data.OWL:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL? 2:1);
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL? 2:1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     elem.DodajWymiar(p2, p2.PolarP(data.PDZ * scaleFactor), KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "PDZ", $"{data.PDZ:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if(ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p2, p2.PolarP(data.PDZ * scaleFactor), BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? 2 : 1);
+                    if(ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p2, p2.PolarP(data.PDZ * scaleFactor), BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? 2 : 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     p2 = leftLaneIsPAL ? pLu : pLu.PolarP(data.OZL * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.OZL * scaleFactor));
                     p1 = p2.PolarL(data.Sk1L * scaleFactor);
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                        System.Windows.Media.Brushes.Black, "Sk1L", $"{data.Sk1L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? -1: 2);
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? -1: 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     p1 = leftLaneIsPAL ? pLu.PolarP(data.PAL + data.JZL).PolarG(Give_dy_fromInclination(incTemp, (data.PAL + data.JZL) * scaleFactor)) : 
                         pLu.PolarP(data.OZL + data.JZL).PolarG(Give_dy_fromInclination(incTemp, (data.OZL + data.JZL) * scaleFactor));
                     p2 = p1.PolarP(data.Sk2L);
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                           System.Windows.Media.Brushes.Black, "Sk2L", $"{data.Sk2L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? -1 : 2);
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? -1 : 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
 
                     elem.DodajWymiar(pLu, pLu.PolarG(data.HSK), KierOdsuniecia.Top, pLu.PolarP(1.5), System.Windows.Media.Brushes.Black,
                         "HSK", $"{data.HSK:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
@@ -241,22 +241,22 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     p2 = p1.PolarP(data.OWP * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.OWP * scaleFactor));
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "OWP", $"{data.OWP:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? 2 : 1);
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? 2 : 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     p1 = p2;
                     p2 = p1.PolarP(data.JZP * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.JZP * scaleFactor));
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "JZP", $"{data.JZP:F2}",false, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2);
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     p1 = pLu.PolarP((data.OWP - data.Sk2P) * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, (data.OWP - data.Sk2P) * scaleFactor));
                     p2 = p1.PolarP(data.Sk2P * scaleFactor);
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                           System.Windows.Media.Brushes.Black, "Sk2P", $"{data.Sk2P:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? -1 : 2);
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? -1 : 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     p1 = pLu.PolarP((data.OWP + data.JZP + data.PAP) * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, (data.OWP + data.JZP + data.PAP) * scaleFactor));
                     p2 = p1.PolarP(data.Sk1P * scaleFactor);
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                                 System.Windows.Media.Brushes.Black, "Sk1P", $"{data.Sk1P:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? -1 : 2);
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? -1 : 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                     // Etykieta przy prawej krawędzi.
                     if (road_R_RightCorner != null) elem.DodajWymiar(road_R_RightCorner, road_R_RightCorner.PolarG(data.HSK), KierOdsuniecia.NonStandard, road_R_RightCorner.PolarL(1.5),
                             System.Windows.Media.Brushes.Black, "HSK", $"{data.HSK:F2}",false, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
@@ -268,14 +268,14 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     CDMPunkt startPointTemp = endPointTemp.PolarL(RoadsData.RoadProfileLineDx_L).PolarG(-Give_dy_fromInclination(incTemp, RoadsData.RoadProfileLineDx_L * scaleFactor));
                     elem.DodajWymiar(startPointTemp, endPointTemp, KierOdsuniecia.Left, road_L_RightCorner.PolarG(dimsUpper2),
                         System.Windows.Media.Brushes.Black, "NxL", $"{RoadsData.RoadProfileLineDx_L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.Search)
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                     {
-                        CADdoc.AddDimension_fromCDM(true, startPointTemp, endPointTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0);
+                        CADdoc.AddDimension_fromCDM(true, startPointTemp, endPointTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                         double JLWw = data.JLtotalWidth - RoadsData.RoadProfileLineDx_L;    // Pozostałość?
                         if (JLWw > 0)
                         {
                             CDMPunkt startPointTemp2 = startPointTemp.PolarL(JLWw*scaleFactor).PolarG(-Give_dy_fromInclination(incTemp, JLWw * scaleFactor));
-                            CADdoc.AddDimension_fromCDM(true, startPointTemp2, startPointTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0);
+                            CADdoc.AddDimension_fromCDM(true, startPointTemp2, startPointTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                         }
                     }
                 }
@@ -284,14 +284,14 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     CDMPunkt endPointTemp = pLu.PolarP(RoadsData.RoadProfileLineDx_R).PolarG(Give_dy_fromInclination(incTemp, RoadsData.RoadProfileLineDx_R * scaleFactor)); ;
                     elem.DodajWymiar(pLu, endPointTemp, KierOdsuniecia.Left, pLu.PolarG(dimsUpper2),
                         System.Windows.Media.Brushes.Black, "NxP", $"{RoadsData.RoadProfileLineDx_R:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.Search)
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                     {
-                        CADdoc.AddDimension_fromCDM(true, pLu, endPointTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0);
+                        CADdoc.AddDimension_fromCDM(true, pLu, endPointTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                         double JPWw = data.JPtotalWidth - RoadsData.RoadProfileLineDx_R;    // Pozostałość?
                         if (JPWw > 0)
                         {
                             CDMPunkt endPointTemp2 = endPointTemp.PolarP(JPWw*scaleFactor).PolarG(Give_dy_fromInclination(incTemp, JPWw * scaleFactor));
-                            CADdoc.AddDimension_fromCDM(true, endPointTemp, endPointTemp2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0);
+                            CADdoc.AddDimension_fromCDM(true, endPointTemp, endPointTemp2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                         }
                     }
                 }
@@ -327,7 +327,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 pRTemp = pLTemp.PolarP(dx1 * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(dx1 * scaleFactor, left, pLTemp));
                 elem.DodajWymiar(pLTemp, pRTemp, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower1point,
                         System.Windows.Media.Brushes.Black, id1, $"{dx1:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, pLTemp, pRTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1);
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, pLTemp, pRTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                 pLTemp = pRTemp;
             }
             if (System.Math.Round(dx2, 2) > 0)
@@ -335,7 +335,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 pRTemp = pLTemp.PolarP(dx2 * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(dx2 * scaleFactor, left, pLTemp));
                 elem.DodajWymiar(pLTemp, pRTemp, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower1point,
                         System.Windows.Media.Brushes.Black, id2, $"{dx2:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, pLTemp, pRTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1);
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, pLTemp, pRTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                 pLTemp = pRTemp;
             }
             if (System.Math.Round(dx3, 2) > 0)
@@ -343,7 +343,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 pRTemp = pLTemp.PolarP(dx3 * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(dx3 * scaleFactor, left, pLTemp));
                 elem.DodajWymiar(pLTemp, pRTemp, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower1point,
                         System.Windows.Media.Brushes.Black, id3, $"{dx3:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, pLTemp, pRTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1);
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, pLTemp, pRTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                 pLTemp = pRTemp;
             }
             if (System.Math.Round(dx4, 2) > 0)
@@ -351,7 +351,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 pRTemp = pLTemp.PolarP(dx4 * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(dx4 * scaleFactor, left, pLTemp));
                 elem.DodajWymiar(pLTemp, pRTemp, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower1point,
                         System.Windows.Media.Brushes.Black, id4, $"{dx4:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, pLTemp, pRTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1);
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, pLTemp, pRTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
                 pLTemp = pRTemp;
             }
         }
@@ -391,36 +391,36 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 }
                 elem.DodajWymiar(p3, p4, KierOdsuniecia.Bottom, inclinationPoint,
                         System.Windows.Media.Brushes.Black, strTemp, $"{dxTemp:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, shortLabW);
-                if (ProgramWorkingMode == ProgramMode.Search) CADdoc.AddDimension_fromCDM(true, p3, p4, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0);
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p3, p4, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
 
                 elem.DodajTekst1(CDM.Symetria(p3, p4).PolarG(Core.Drawing.Options.inclinationDy), Core.Drawing.Options.inclinationFontColor, Core.Drawing.Options.inclinationBackground, System.Windows.Media.Brushes.Transparent,
                     0.8, Core.Drawing.Options.inclinationFontSize, inclinationText, 40, 14, 1, 0, System.Windows.HorizontalAlignment.Center,
                     System.Windows.VerticalAlignment.Center);
-                if (ProgramWorkingMode == ProgramMode.Search)
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                 {
                     double gradeTemp = left ? -RoadsData.sPBL : RoadsData.sPBP;
-                    CADdoc.AddGrade_fromCDM(CDM.Symetria(p3, p4), true, System.Math.Round(gradeTemp, 2), "DRPrzTyp-W", eWidth.wid18);
+                    CADdoc.AddGrade_fromCDM(CDM.Symetria(p3, p4), true, System.Math.Round(gradeTemp, 2), "DRPrzTyp-W", eWidth.G018);
                     CDMPunkt cenzliP = left ? p3 : p4;
                     CADdoc.AddInsert_fromCDM("00kota3", cenzliP, true, left ? -1 : 1, 1, 1, 0,
-                        new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude - cenzliP.Y:F3}" } }, "DRPrzTyp-T", eWidth.wid25);
+                        new List<BlockAttribute> { new BlockAttribute { sTag = "%%P000.000", sValue = $"{AbsoluteAltitude - cenzliP.Y:F3}" } }, "DRPrzTyp-T", eWidth.G025);
                 }
                 if(CADgen != null)
                 {
                     double gradeTemp = left ? -RoadsData.sPBL : RoadsData.sPBP;
-                    CADgen.AddGrade_fromCDM(CDM.Symetria(p3, p4), true, System.Math.Round(gradeTemp, 2), "DRPrzTyp-W", eWidth.wid18);
+                    CADgen.AddGrade_fromCDM(CDM.Symetria(p3, p4), true, System.Math.Round(gradeTemp, 2), "DRPrzTyp-W", eWidth.G018);
                 }                
             }
         }
 
         /// <summary>
-        /// Details mode only. The width dimensions are placed 0.5 below the superstructure line;
+        /// generator mode only. The width dimensions are placed 0.5 below the superstructure line;
         /// maxHeightPoint must already be set by CalculateResults.
         /// </summary>
         private void AddResultsDimensions(ElementyDoNarysowania elem, CDMPunkt axis, SingleRoadData data, double scaleFactor)
         {
             if (topGaugePoint == null) return;
 
-            if (ProgramWorkingMode != ProgramMode.Details) return;
+            if (ProgramWorkingMode != ProgramMode.BridgeGenerator) return;
 
             double DistanceFromMaxPointToBCdemarcation = 0.5;
             // Gdy mamy poprzeczki, wymiary nad drogą i rowami muszą minimalnie odstawać - linie dociągnięte do wymiaru centralnego.

@@ -16,7 +16,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
     {
         public Core.Models.ProgramMode ProgramWorkingMode { get; set; }
         /// <summary>
-        /// Rebuilt on every draw outside Details mode.
+        /// Rebuilt on every draw outside generator mode.
         /// </summary>
         private CadDocument CADdoc { get; set; }                    // CAD, ktory budujemy od nowa, przy przeszukiwaniu i wymaga konwersji
         private CadDocument CADgen { get; set; }                    // Przekazane dwgjson wygenerowane z pionu i planu.
@@ -62,7 +62,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
 
         public ObstacleRoad()
         {
-            ProgramWorkingMode = ProgramMode.Search;
+            ProgramWorkingMode = ProgramMode.BC_przeszkoda;
             this.RoadsData = new RoadsData();
             
             this.RoadTypes = GiveListOfRoadTypes();
@@ -72,7 +72,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
             this.TrenchLeft=new Trench(true, ProgramWorkingMode);
             this.TrenchRight = new Trench(false, ProgramWorkingMode);
 
-            if (ProgramWorkingMode != ProgramMode.Details) this.CADdoc = new CadDocument();
+            if (ProgramWorkingMode != ProgramMode.BridgeGenerator) this.CADdoc = new CadDocument();
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
             base.Nr = nr;
             UsualCS = true;
             base.Name = "Droga1";
-            base.ObstacleType = ObstacleType.OdrywSieciLubDroga;
+            base.ObstacleType = ObstacleType.Road;
             base.DistanceGaugeSuperstructure = 0.5;
             base.AbsoluteAltitude = absoluteAlt;
             base.RouteKm = routeKm;
@@ -103,7 +103,24 @@ namespace BridgeVarGen.Obstacles.Road.Models
             CurrentRoadType = RoadTypes[roadTypeID];
         }
 
-        public ObstacleRoad(ProgramMode _programWorkingMode, bool skipLoadingRoadCSV)
+        /// <summary>
+        /// A road imported from the launching CAD program: generator mode, with sidewalks and
+        /// trenches, and the catalogue road at roadTypeIdx.
+        /// </summary>
+        public ObstacleRoad(int nr, string name, double km, double angle, double altitude, int roadTypeIdx)
+            : this(ProgramMode.BridgeGenerator, nr, 0, altitude, angle, roadTypeIdx)
+        {
+            base.Id = System.Guid.NewGuid();
+            base.Name = name;
+            base.RouteKm = km;
+            SidewalkLeft = new Sidewalk(true, ProgramWorkingMode);
+            SidewalkRight = new Sidewalk(false, ProgramWorkingMode);
+            TrenchLeft = new Trench(true, ProgramWorkingMode);
+            TrenchRight = new Trench(false, ProgramWorkingMode);
+            CalculateResults();
+        }
+
+        public ObstacleRoad(ProgramMode _programWorkingMode, bool skipLoadingRoadCSV = false)
         {
             this.ProgramWorkingMode = _programWorkingMode;
 
@@ -114,7 +131,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
 
             UsualCS = true;
             base.Name = "Droga";
-            base.ObstacleType = ObstacleType.OdrywSieciLubDroga;
+            base.ObstacleType = ObstacleType.Road;
             base.DistanceGaugeSuperstructure = 0.5;
             base.AbsoluteAltitude = 0;
 
@@ -125,7 +142,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
             TrenchLeft = new Trench(true, ProgramWorkingMode);
             TrenchRight = new Trench(false, ProgramWorkingMode);
 
-            if (ProgramWorkingMode != ProgramMode.Details)
+            if (ProgramWorkingMode != ProgramMode.BridgeGenerator)
             {
                 if (!skipLoadingRoadCSV)
                 {
@@ -137,13 +154,13 @@ namespace BridgeVarGen.Obstacles.Road.Models
         }
 
         /// <summary>
-        /// Builds a Details-mode test obstacle and draws it once, so its corner and gauge points
+        /// Builds a generator-mode test obstacle and draws it once, so its corner and gauge points
         /// exist.
         /// </summary>
         public static ObstacleRoad CreateTestData(int nr, int routeKm, double absoluteAlt, double angle, int roadTypeID, bool isLeftSidewalk, 
             bool isRightSidewalk, bool isTrenchLeft, bool isTrenchRight)
         {
-            ProgramMode programMode = ProgramMode.Details;
+            ProgramMode programMode = ProgramMode.BridgeGenerator;
             var result = new ObstacleRoad(programMode, nr, routeKm, absoluteAlt, angle, roadTypeID);
             result.SidewalkLeft = new Sidewalk(true, programMode, isLeftSidewalk);
             result.SidewalkRight = new Sidewalk(false, programMode, isRightSidewalk);
@@ -220,12 +237,12 @@ namespace BridgeVarGen.Obstacles.Road.Models
         }
 
         /// <summary>
-        /// Only runs in Details mode. It reads points stored by the last drawing pass, so results
+        /// Only runs in generator mode. It reads points stored by the last drawing pass, so results
         /// lag behind until the obstacle is drawn again.
         /// </summary>
         public override void CalculateResults()
         {
-            if (this.ProgramWorkingMode != ProgramMode.Details) return;
+            if (this.ProgramWorkingMode != ProgramMode.BridgeGenerator) return;
 
             var data = RoadsData.CurrentRoadData;
             double distanceLeft = 0;

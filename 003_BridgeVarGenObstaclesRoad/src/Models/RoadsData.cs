@@ -97,7 +97,7 @@ public class RoadsData : RoadsBase, BridgeVarGen.Core.Models.ICopyable<RoadsData
         CurrentRoadData = RoadsDictionary?.Values.ToList()[roadTypeID];
         RoadTypeee = CurrentRoadData.GiveRoadType();
         RoadCSShape = CurrentRoadData.GiveStandardRoadCS(RoadTypeee);
-        RoadCrownDx = (RoadTypeee == RoadType.Motorway && RoadCSShape == RoadCrossSectionShape.FlatCrown) ? 2.5 : 0;
+        RoadCrownDx = (RoadTypeee == RoadType.dualCarriageway && RoadCSShape == RoadCrossSectionShape.crowned) ? 2.5 : 0;
         RoadInclination_L_L = 2.5;
         RoadInclination_L_R = 2.5;
         RoadInclination_R = 2.5;

@@ -320,11 +320,11 @@ namespace BridgeVarGen.Obstacles.Road.Models
             // geometry.
             CalculateTotalWidth();
             // dodanie wyniku do kadencviceUserControl.CADdoc
-            if (ProgramWorkingMode == ProgramMode.modeCADKadencViceZ && CADdoc != null)
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && CADdoc != null)
             {
-                CADdoc.AddPolyline_fromCDM(col0, false, true, "DRPrzTyp-L", eWidth.L35, "Continuous");
-                CADdoc.AddPolyline_fromCDM(col1, false, true, "DRPrzTyp-L", eWidth.L35, "Continuous");
-                CADdoc.AddPolyline_fromCDM(col3, false, true, "DRPrzSkr-L", eWidth.L18, "DASHED");
+                CADdoc.AddPolyline_fromCDM(col0, false, true, "DRPrzTyp-L", eWidth.G035, "Continuous");
+                CADdoc.AddPolyline_fromCDM(col1, false, true, "DRPrzTyp-L", eWidth.G035, "Continuous");
+                CADdoc.AddPolyline_fromCDM(col3, false, true, "DRPrzSkr-L", eWidth.G018, "DASHED");
                 // poprzeczki BC przypisane do chodnika (dodawane są one po rozciągnięciu całej kolekcji)
                 if(tempBcDataForDrawing != null)
                 {
@@ -365,26 +365,26 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 // The level attribute is -Y with three decimals, because Y grows downwards here.
                 // Example: Y = -0.140 is written as 0.140.
                 CADdoc.AddInsert_fromCDM("00kota3", Pbase1leftDn, true, LeftSide ? 1 : -1, 1.0, 1.0, 0.0, new List<BlockAttribute> {new BlockAttribute { sTag = "%%P000.000", sValue = string.Format("{0:F3}", (-Pbase1leftDn.Y))}},
-                                                        "DRPrzTyp-T", eWidth.L25, "Continuous");
+                                                        "DRPrzTyp-T", eWidth.G025, "Continuous");
                 CADdoc.AddInsert_fromCDM("00kota3", Pbase1right, true, LeftSide ? -1 : 1, 1.0, 1.0, 0.0, new List<BlockAttribute> {new BlockAttribute { sTag = "%%P000.000", sValue = string.Format("{0:F3}", (-Pbase1right.Y))}},
-                                                        "DRPrzTyp-T", eWidth.L25, "Continuous");
+                                                        "DRPrzTyp-T", eWidth.G025, "Continuous");
                 CADdoc.AddInsert_fromCDM("00kota3", Pbase2, true, LeftSide ? 1 : -1, 1.0, 1.0, 0.0, new List<BlockAttribute> {new BlockAttribute { sTag = "%%P000.000", sValue = string.Format("{0:F3}", (-Pbase2.Y)) }},
-                                                        "DRPrzTyp-T", eWidth.L25, "Continuous");
+                                                        "DRPrzTyp-T", eWidth.G025, "Continuous");
                 // The layer ladder is anchored at the point that lies to the left on screen. That
                 // is the outer edge for the left sidewalk and the inner edge for the right one.
                 AddLadderRoadLayersDescriptionAndLegendToCAD(CADdoc, SidewalkLayers, LeftSide ? Pbase2 : Pbase1right);
             }
             // dodanie wyniku do kadencviceGenUserControl.CADgen
-            if(CADgen != null && ProgramWorkingMode == ProgramMode.modeCADKadencViceZgen && !definingObstacleDrawingMode)
+            if(CADgen != null && ProgramWorkingMode == ProgramMode.BridgeGenerator && !definingObstacleDrawingMode)
             {
-                CADgen.AddPolyline_fromCDM(col0, false, true, "DRPrzTyp-L", eWidth.L25, "Continuous");
-                CADgen.AddPolyline_fromCDM(col1, false, true, "DRPrzTyp-L", eWidth.L25, "Continuous");
-                CADgen.AddPolyline_fromCDM(col3, false, true, "DRPrzSkr-L", eWidth.L18, "DASHED");
+                CADgen.AddPolyline_fromCDM(col0, false, true, "DRPrzTyp-L", eWidth.G025, "Continuous");
+                CADgen.AddPolyline_fromCDM(col1, false, true, "DRPrzTyp-L", eWidth.G025, "Continuous");
+                CADgen.AddPolyline_fromCDM(col3, false, true, "DRPrzSkr-L", eWidth.G018, "DASHED");
                 // The grade sign is the opposite of k1, so the exported arrow follows the fall
                 // away from the road on each side.
                 double k2 = LeftSide ? 1.0 : -1.0;
-                CADgen.AddGrade_fromCDM(CDM.Symetria(Pbase1right, Pbase2), with_roadway_marginal_edge: true, Math.Round(k2 * SidewalkSlope, 2), "DRPrzTyp-W", eWidth.L18);
-                CADgen.AddGrade_fromCDM(CDM.Symetria(leftPoint, Pbase1right), with_roadway_marginal_edge: true, Math.Round(k2 * GroundSlope, 2), "DRPrzTyp-W", eWidth.L18);
+                CADgen.AddGrade_fromCDM(CDM.Symetria(Pbase1right, Pbase2), revert_coordY: true, Math.Round(k2 * SidewalkSlope, 2), "DRPrzTyp-W", eWidth.G018);
+                CADgen.AddGrade_fromCDM(CDM.Symetria(leftPoint, Pbase1right), revert_coordY: true, Math.Round(k2 * GroundSlope, 2), "DRPrzTyp-W", eWidth.G018);
             }
         }
         /// <summary>
@@ -398,15 +398,15 @@ namespace BridgeVarGen.Obstacles.Road.Models
                                double scaleFactor, ref List<CDMPunkt> tempLowerSectionPointsForDWGpoprzeczki)
         {
             // jeżeli brak warstw w chodniku, lub brak zdefiniowanych ladderoadlayers to dodanie po prostu wariant defaultowy rysowania (kolor szary)
-            if (ProgramWorkingMode == ProgramMode.modeCADKadencViceZgen || (ProgramWorkingMode == ProgramMode.modeCADKadencViceZ && (SidewalkLayers?.CurrentUpperLayersGroup == null || SidewalkLayers?.CurrentLowerLayersGroup == null)))
+            if (ProgramWorkingMode == ProgramMode.BridgeGenerator || (ProgramWorkingMode == ProgramMode.BC_przeszkoda && (SidewalkLayers?.CurrentUpperLayersGroup == null || SidewalkLayers?.CurrentLowerLayersGroup == null)))
             {
                 // kolekcja chodnik zawier wierzchołenik chodnika listaPkt[]: 0 - wewnętrzny wierzchołek chodnika na górze, 1 - wierzchołek chodnika na górze zewnętrzny, 2 - wierzchołek chodnika na dole zewnętrzny, 3 - wierzchołek chodnika na dole wewnętrzny, 4 - wierzchołek zamykający
                 var colWarstwy = chodnik;
                 elem.DodajPoligon(chodnik, Options.distinctColor, Options.brushObstaclesMain, Options.lineThicknessObstacleThin / drawingLinesScale, 1, 1);
 
-                if (ProgramWorkingMode == ProgramMode.modeCADKadencViceZ && CADdoc != null)
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && CADdoc != null)
                 {
-                    CADdoc.AddPolyline_fromCDM(colWarstwy, false, true, "DRPrzTyp-L", eWidth.L35, "Continuous");
+                    CADdoc.AddPolyline_fromCDM(colWarstwy, false, true, "DRPrzTyp-L", eWidth.G035, "Continuous");
                     CDMPunkt p0 = null; CDMPunkt p1 = null;
                     if (LeftSide)
                     {
@@ -428,7 +428,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 }
                 if (CADgen != null)
                 {
-                    CADgen.AddPolyline_fromCDM(colWarstwy, false, true, "DRPrzTyp-L", eWidth.L25, "Continuous");
+                    CADgen.AddPolyline_fromCDM(colWarstwy, false, true, "DRPrzTyp-L", eWidth.G025, "Continuous");
                 }
             }
             else // gdy są warstwy zdefiniowane to rozpocznij rysowanie warstw od góry zaczynając od linii chodnika 
@@ -492,11 +492,11 @@ namespace BridgeVarGen.Obstacles.Road.Models
                         // A layer with no brush of its own falls back to the default road texture.
                         var texture = Group.Layers[i].ColorBrush != null ? (SolidColorBrush)Group.Layers[i].ColorBrush : Options.roadObstacleTexture;
                         elem.DodajPoligon(col1, texture, Options.brushObstaclesMain, lineThicknessWarstwy / drawingLinesScale, 1.0, 0);
-                        if(ProgramWorkingMode == ProgramMode.modeCADKadencViceZ && CADdoc != null)
+                        if(ProgramWorkingMode == ProgramMode.BC_przeszkoda && CADdoc != null)
                         {
-                            CADdoc.AddPolyline_fromCDM(col1, true, true, "DRPrzTyp-L", eWidth.L35, "Continuous");
+                            CADdoc.AddPolyline_fromCDM(col1, true, true, "DRPrzTyp-L", eWidth.G035, "Continuous");
                             var layerDefinition = upper ? SidewalkLayers.UpperLayersDic[Group.Layers[i].ID] : SidewalkLayers.BottomLayersDic[Group.Layers[i].ID];
-                            CADdoc.AddHatch_fromCDM(col1, true, true, "DRPrzTyp-S", eWidth.L18,
+                            CADdoc.AddHatch_fromCDM(col1, true, true, "DRPrzTyp-S", eWidth.G018,
                                                     layerDefinition.HatchPatterns, layerDefinition.HatchScale,
                                                     layerDefinition.R, layerDefinition.G, layerDefinition.B, layerDefinition.HatchAngle,
                                                     "Continuous");
@@ -509,7 +509,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                         pRUnew = col1.listaPkt[2].PolarP(odsEdgeThisGroup, false, "").PolarD(Give_dy_fromInclination(-incl, odsEdgeThisGroup), false, "");
                     }
                     // jeżeli pierwsze übergang (z warstwy na tzw. szeroki obrys zewnętrzny chodnika/przeszkody), to pierwsze współrzędne KP
-                    if (ProgramWorkingMode != ProgramMode.modeCADKadencViceZgen && !upper && i == Group.Layers.Count - 1)
+                    if (ProgramWorkingMode != ProgramMode.BridgeGenerator && !upper && i == Group.Layers.Count - 1)
                     {
                         if (LeftSide)
                         {
@@ -632,7 +632,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
             }
             // CAD dimensions are exported only for values above zero, and only the on-screen
             // dimensions are always added.
-            if (ProgramWorkingMode == ProgramMode.modeCADKadencViceZ && ClearanceSpacing > 0) CADdoc.AddDimension_fromCDM(true, c1, zeroPoint, Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.L25, "DRPrzTyp-W", "Continuous", "", 32);
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && ClearanceSpacing > 0) CADdoc.AddDimension_fromCDM(true, c1, zeroPoint, Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W", "Continuous", "", 32);
 
             if (left)
             {
@@ -649,10 +649,10 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 elem.DodajWymiar(p3, c3, KierOdsuniecia.Dol, Options.dimsLower1point, Brushes.Black, "CPs",
                          $"{ClearanceOverSidewalk:F2}", false, 2, Options.obstacleDimsOpacity, 12.0, shortLabW, 20.0, 7.0);
             }
-            if (ProgramWorkingMode == ProgramMode.modeCADKadencViceZ && ClearanceOverSidewalk > 0)
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && ClearanceOverSidewalk > 0)
             {
-                CADdoc.AddDimension_fromCDM(true, c0, p2, Options.BCdim_upper_row0_point, -1, 90.0, 0.0, eWidth.L25, "DRPrzTyp-W", "Continuous", "", 32);
-                CADdoc.AddDimension_fromCDM(true, c3, p3, Options.BCdim_upper_row0_point, -1, 90.0, 0.0, eWidth.L25, "DRPrzTyp-W", "Continuous", "", 32);
+                CADdoc.AddDimension_fromCDM(true, c0, p2, Options.BCdim_upper_row0_point, -1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W", "Continuous", "", 32);
+                CADdoc.AddDimension_fromCDM(true, c3, p3, Options.BCdim_upper_row0_point, -1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W", "Continuous", "", 32);
             }
 
             if (left)
@@ -665,9 +665,9 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 elem.DodajWymiar(p2, p3, KierOdsuniecia.Dol, Options.dimsLower2point, Brushes.Black, "CP",
                          $"{SidewalkWidth:F2}", true, 2, Options.obstacleDimsOpacity, 12.0, shortLabW, 20.0, 7.0);
             }
-            if (ProgramWorkingMode == ProgramMode.modeCADKadencViceZ && SidewalkWidth > 0)
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && SidewalkWidth > 0)
             {
-                CADdoc.AddDimension_fromCDM(true, p2, p3, Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.L25, "DRPrzTyp-W", "Continuous", "", 32);
+                CADdoc.AddDimension_fromCDM(true, p2, p3, Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W", "Continuous", "", 32);
             }             
 
             if (left)
@@ -692,11 +692,11 @@ namespace BridgeVarGen.Obstacles.Road.Models
             string text_inclination2 = $"{GroundSlope:F1}%";
             elem.DodajTekst1(CDM.Symetria(p1, p2).PolarG(Options.inclinationDy, false, ""), Options.inclinationFontColor, Options.inclinationBackground, Brushes.Transparent, 0.8, Options.inclinationFontSize, text_inclination2, 40, 14, 1, 0.0, HorizontalAlignment.Center, VerticalAlignment.Center, 2);
 
-            if (ProgramWorkingMode == ProgramMode.modeCADKadencViceZ)
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
             {
                 double k2 = LeftSide ? 1.0 : -1.0;
-                CADdoc.AddGrade_fromCDM(CDM.Symetria(p2, p3), with_roadway_marginal_edge: true, Math.Round(k2 * SidewalkSlope, 2), "DRPrzTyp-W", eWidth.L18);
-                CADdoc.AddGrade_fromCDM(CDM.Symetria(p1, p2), with_roadway_marginal_edge: true, Math.Round(k2 * GroundSlope, 2), "DRPrzTyp-W", eWidth.L18);
+                CADdoc.AddGrade_fromCDM(CDM.Symetria(p2, p3), revert_coordY: true, Math.Round(k2 * SidewalkSlope, 2), "DRPrzTyp-W", eWidth.G018);
+                CADdoc.AddGrade_fromCDM(CDM.Symetria(p1, p2), revert_coordY: true, Math.Round(k2 * GroundSlope, 2), "DRPrzTyp-W", eWidth.G018);
 
             }
         }
@@ -709,7 +709,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
         {
             // Nothing is exported unless both layer lists and both current groups are set.
             if (SidewalkLayers == null || SidewalkLayers.UpperLayers == null || SidewalkLayers.BottomLayers == null || SidewalkLayers.CurrentUpperLayersGroup == null || SidewalkLayers.CurrentLowerLayersGroup == null) return;
-            if (ProgramWorkingMode == ProgramMode.modeCADKadencViceZ && IsConsidered)
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && IsConsidered)
             {
                 // The ladder leader is anchored near mid-width of the sidewalk, 0.5 m short of the
                 // middle and 0.2 m up, and it extends 2.0 down from there.
@@ -722,13 +722,13 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 // top-to-bottom order of drawing.
                 List<string> jointLadderUpAndDown = ladderLayersUpperList.Concat(ladderLayersBottomList).ToList();
 
-                CADdoc.AddLader_fromCDM(pBottomLadderEnd, pBottomLadderEnd.PolarD(2.0,false,""), jointLadderUpAndDown, true, eWidth.L25, "DRPrzTyp-T", eWidth.L18, 0.8, "CDMSTYLE", "Continuous");
+                CADdoc.AddLader_fromCDM(pBottomLadderEnd, pBottomLadderEnd.PolarD(2.0,false,""), jointLadderUpAndDown, true, eWidth.G025, "DRPrzTyp-T", eWidth.G018, 0.8, "CDMSTYLE", "Continuous");
 
                 // dodawanie legendy rodzaju warstw
                 List<string> legendRoadLayersList = SidewalkLayers.GiveLegendRoadLayersListToCAD();
                 string obocznicaName = LeftSide ? "lewy" : "prawy";
                 // The legend is placed 10.0 below the anchor point and its title names the side.
-                CADdoc.AddLegend_fromCDM(leftPoint.PolarD(10.0, false, ""), legendRoadLayersList, "LEGENDA (chodnik " + obocznicaName + "):", true, eWidth.L25, eWidth.L35, "DRPrzTyp-T", eWidth.L18, 0.8, "CDMSTYLE", "Continuous");
+                CADdoc.AddLegend_fromCDM(leftPoint.PolarD(10.0, false, ""), legendRoadLayersList, "LEGENDA (chodnik " + obocznicaName + "):", true, eWidth.G025, eWidth.G035, "DRPrzTyp-T", eWidth.G018, 0.8, "CDMSTYLE", "Continuous");
             }
         }
         #endregion

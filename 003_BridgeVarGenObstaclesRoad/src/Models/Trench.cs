@@ -143,8 +143,8 @@ namespace BridgeVarGen.Obstacles.Road.Models
             ProgramWorkingMode = programWorkingMode;
 
             LeftSide = left;
-            // A new ditch is considered by default only in obstacles mode.
-            IsConsidered = ProgramWorkingMode == ProgramMode.obstacles ? true : false;
+            // A new ditch is considered by default only in the generator mode.
+            IsConsidered = ProgramWorkingMode == ProgramMode.BridgeGenerator ? true : false;
 
             RightSideSlope = 1.5;
             LeftSideSlope = 1.5;
@@ -290,14 +290,14 @@ namespace BridgeVarGen.Obstacles.Road.Models
 
             // The CAD document gets the outline only in digital-model mode. The generated document
             // gets it in every mode except obstacle-definition drawing.
-            if (ProgramWorkingMode == ProgramMode.digitalModel && CADdoc != null)
+            if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && CADdoc != null)
             {
-                CADdoc.AddPolyline_fromCDM(colRL, false, true, "DRPrzSka-L", eWidth.LineWeight050, "Continuous", 0, 0);
+                CADdoc.AddPolyline_fromCDM(colRL, false, true, "DRPrzSka-L", eWidth.G050, "Continuous", 0, 0);
             }
 
             if (CADgen != null && !definingObstacleDrawingMode)
             {
-                CADgen.AddPolyline_fromCDM(colRL, false, true, "DRPrzSka-L", eWidth.LineWeight050, "Continuous", 0, 0);
+                CADgen.AddPolyline_fromCDM(colRL, false, true, "DRPrzSka-L", eWidth.G050, "Continuous", 0, 0);
             }
 
         }
@@ -375,12 +375,12 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 hp2 = CDM.Symetria(p2, p3).PolarG(Options.slopeDy).PolarL(Options.slopeDx);
                 elem.DodajTekst1(hp2, Options.inclinationFontColor, Options.inclinationBackground, Brushes.Transparent, 0.8, Options.inclinationFontSize, opis1, 40, 014, 1, 0, HorizontalAlignment.Center, VerticalAlignment.Center);
 
-                if (ProgramWorkingMode == ProgramMode.digitalModel && CADdoc != null && hp1 != null && hp2 != null)
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && CADdoc != null && hp1 != null && hp2 != null)
                 {
                     // The slope signs are opposite for the two slopes and mirror between sides, so
                     // each CAD slope symbol faces its own slope's fall.
-                    CADdoc.AddSlope_fromCDM(CDM.Symetria(_startPoint, p1), true, -RightSideSlope, "DRPrzSka-W", eWidth.LineWeight018, 0);
-                    CADdoc.AddSlope_fromCDM(CDM.Symetria(p2, p3), true, LeftSideSlope, "DRPrzSka-W", eWidth.LineWeight018, 0);
+                    CADdoc.AddSlope_fromCDM(CDM.Symetria(_startPoint, p1), true, -RightSideSlope, "DRPrzSka-W", eWidth.G018, 0);
+                    CADdoc.AddSlope_fromCDM(CDM.Symetria(p2, p3), true, LeftSideSlope, "DRPrzSka-W", eWidth.G018, 0);
                 }
             }
             else
@@ -390,10 +390,10 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 hp2 = CDM.Symetria(p2, p3).PolarG(Options.slopeDy).PolarP(Options.slopeDx);
                 elem.DodajTekst1(hp2, Options.inclinationFontColor, Options.inclinationBackground, Brushes.Transparent, 0.8, Options.inclinationFontSize, opis2, 40, 014, 1, 0, HorizontalAlignment.Center, VerticalAlignment.Center);
 
-                if (ProgramWorkingMode == ProgramMode.digitalModel && CADdoc != null && hp1 != null && hp2 != null)
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && CADdoc != null && hp1 != null && hp2 != null)
                 {
-                    CADdoc.AddSlope_fromCDM(CDM.Symetria(_startPoint, p1), true, LeftSideSlope, "DRPrzSka-W", eWidth.LineWeight018, 0);
-                    CADdoc.AddSlope_fromCDM(CDM.Symetria(p2, p3), true, -RightSideSlope, "DRPrzSka-W", eWidth.LineWeight018, 0);
+                    CADdoc.AddSlope_fromCDM(CDM.Symetria(_startPoint, p1), true, LeftSideSlope, "DRPrzSka-W", eWidth.G018, 0);
+                    CADdoc.AddSlope_fromCDM(CDM.Symetria(p2, p3), true, -RightSideSlope, "DRPrzSka-W", eWidth.G018, 0);
                 }
             }
 

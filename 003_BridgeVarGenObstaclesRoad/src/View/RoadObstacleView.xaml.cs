@@ -16,17 +16,19 @@ public partial class RoadObstacleView : UserControl
         // The canvases and drawing are handed over on Loaded rather than in the constructor,
         // because DataContext is usually not yet set there; the canvases must be assigned before
         // drawing and centering.
-        Loaded += (s, e) =>
+        Loaded += (s, e) => InitializeForRender();
+    }
+
+    public void InitializeForRender()
+    {
+        if (DataContext is RoadObstacleViewModel vm)
         {
-            if (DataContext is RoadObstacleViewModel vm)
-            {
-                vm.MyCanvas = myCanvas;
-                vm.BaseCanvas = baseCanvas;
-                vm.Initialize_TBcanvas();
-                vm.DrawObstacle();
-                vm.CenterCanvasDrawing();
-            }            
-        };
+            vm.MyCanvas = myCanvas;
+            vm.BaseCanvas = baseCanvas;
+            vm.Initialize_TBcanvas();
+            vm.DrawObstacle();
+            vm.CenterCanvasDrawing();
+        }            
     }
 
     /// <summary>

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using BridgeVarGen.Core.Drawing;
 using BridgeVarGen.Core.Models;
-using BridgeVarGen.Core.Models.Catalog;
 using BridgeVarGen.Core.ViewModels;
 using BridgeVarGen.Obstacles.Road.Models;
 using BridgeVarGen.Obstacles.Road.Models.Layers;
@@ -77,8 +76,8 @@ public class RoadObstacleViewModel : ObstacleViewModelBase<ObstacleRoad>
 
         ProgramWorkingMode = model.ProgramWorkingMode;
 
-        // Altitude can be edited only in Repair mode.
-        AltitudeIsEnabled = ProgramWorkingMode == ProgramMode.Repair;
+        // Altitude can be edited only in the generator mode (formerly Repair).
+        AltitudeIsEnabled = ProgramWorkingMode == ProgramMode.BridgeGenerator;
 
         // Registration runs on every construction, for every constructor.
         TextBoxBindingProviderFactory.Register(ObstacleType.Road, () => new RoadTextBoxBindingProvider());
@@ -199,15 +198,15 @@ public class RoadObstacleViewModel : ObstacleViewModelBase<ObstacleRoad>
         {
             Model.ProgramWorkingMode = value;
 
-            // Only Repair and Construction set the checkbox flags. Any other mode leaves them as
-            // they were.
-            if (Model.ProgramWorkingMode == ProgramMode.Repair) //Utrzymanie - Nie rysujemy przeszkody drogowej
+            // The generator mode (formerly Repair) and the BC mode (formerly Construction) set the
+            // checkbox flags.
+            if (Model.ProgramWorkingMode == ProgramMode.BridgeGenerator) //Utrzymanie - Nie rysujemy przeszkody drogowej
             {
                 RoadCheckboxIsEnabled = false;
                 TrenchCheckboxIsEnabled = true;
             }
 
-            if (Model.ProgramWorkingMode == ProgramMode.Construction) //Budowa - Rysujemy przeszkodę drogową
+            if (Model.ProgramWorkingMode == ProgramMode.BC_przeszkoda) //Budowa - Rysujemy przeszkodę drogową
             {
                 RoadCheckboxIsEnabled = true;
                 TrenchCheckboxIsEnabled = false;

@@ -1,4 +1,3 @@
-using BridgeVarGen.Core.Messages;
 using BridgeVarGen.Core.ViewModels;
 using BridgeVarGen.Obstacles.Road.Models.Layers;
 using System;
