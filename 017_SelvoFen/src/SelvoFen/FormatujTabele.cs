@@ -56,9 +56,9 @@ public class FormatujTabele
         rng.Select(); // Zaznaczenie danych komórek
         // Outside borders are those of the selected block, not of each cell.
         d.WordApp.Selection.Cells.Borders.OutsideLineStyle = d.Commands.GetLineStyle(lineStyle);
-        // With an empty line style, width and colour are skipped since there is no line to apply
-        // them to.
-        if (lineStyle != LineStyle.empty)
+        // With no line style, width and colour are skipped since there is no line to apply them
+        // to.
+        if (lineStyle != LineStyle.none)
         {
             d.WordApp.Selection.Cells.Borders.OutsideLineWidth = d.Commands.GetLineWidth(lineWidth);
             d.WordApp.Selection.Cells.Borders.OutsideColor = d.Commands.GetColor(lineColor);

@@ -27,6 +27,48 @@ namespace SelvoFen
         public void _PokazDokument() { d.WordApp.Visible = true; }
 
         /// <summary>
+        /// Sets the document styles the other members use: Normal (font, size, colour), Heading 1-4
+        /// (sizes, one colour), Caption (size, colour, bold, underline, italics) and Page Number
+        /// (font, size, colour).
+        /// </summary>
+        public void _UstawStyle(string fontName, float fontSize, Color fontColor,
+            float heading1Size, float heading2Size, float heading3Size, float heading4Size, Color headingColor,
+            float captionSize, Color captionColor, bool captionBold, bool captionUnderline, bool captionItalics,
+            string pageNumbersFontName, float pageNumbersSize, Color pageNumbersColor)
+        {
+            if (d.WordApp == null) return;
+
+            d.Normal = d.document.Styles[WdBuiltinStyle.wdStyleNormal];
+            d.Heading1 = d.document.Styles[WdBuiltinStyle.wdStyleHeading1];
+            d.Heading2 = d.document.Styles[WdBuiltinStyle.wdStyleHeading2];
+            d.Heading3 = d.document.Styles[WdBuiltinStyle.wdStyleHeading3];
+            d.Heading4 = d.document.Styles[WdBuiltinStyle.wdStyleHeading4];
+            d.Caption = d.document.Styles[WdBuiltinStyle.wdStyleCaption];
+            d.PageNumbers = d.document.Styles[WdBuiltinStyle.wdStylePageNumber];
+
+            d.Normal.Font.Name = fontName;
+            d.Normal.Font.Size = fontSize;
+            d.Normal.Font.Color = d.Commands.GetColor(fontColor);
+
+            d.Heading1.Font.Size = heading1Size;
+            d.Heading2.Font.Size = heading2Size;
+            d.Heading3.Font.Size = heading3Size;
+            d.Heading4.Font.Size = heading4Size;
+            foreach (Style heading in new[] { d.Heading1, d.Heading2, d.Heading3, d.Heading4 })
+                heading.Font.Color = d.Commands.GetColor(headingColor);
+
+            d.Caption.Font.Size = captionSize;
+            d.Caption.Font.Color = d.Commands.GetColor(captionColor);
+            d.Caption.Font.Bold = captionBold ? 1 : 0;
+            d.Caption.Font.Underline = captionUnderline ? WdUnderline.wdUnderlineSingle : WdUnderline.wdUnderlineNone;
+            d.Caption.Font.Italic = captionItalics ? 1 : 0;
+
+            d.PageNumbers.Font.Name = pageNumbersFontName;
+            d.PageNumbers.Font.Size = pageNumbersSize;
+            d.PageNumbers.Font.Color = d.Commands.GetColor(pageNumbersColor);
+        }
+
+        /// <summary>
         /// A zero argument means "leave unchanged", so zero spacing cannot be set through this
         /// method; each style is touched only for the values that are non-zero.
         /// </summary>

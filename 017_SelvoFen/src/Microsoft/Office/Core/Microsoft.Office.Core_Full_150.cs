@@ -1,3 +1,4 @@
+// Office interop enum kept from the first commit; compiled in the Word stand-in, stubs/OfficeWord.
 namespace Microsoft.Office.Core
 {
     using System.Runtime.CompilerServices;
@@ -7,7 +8,7 @@ namespace Microsoft.Office.Core
     /// <summary>
     /// Stub of the Office automation security enum, holding only the members this library needs.
     /// </summary>
-    [TypeIdentifier("2df8d04c-5bfa-101b-bde5-00aa0044de52", "Microsoft.Office.Core.MsoAutomationSecurity"), CompilerGenerated]
+    [CompilerGenerated]
     public enum MsoAutomationSecurity
     {
         msoAutomationSecurityLow = 1,

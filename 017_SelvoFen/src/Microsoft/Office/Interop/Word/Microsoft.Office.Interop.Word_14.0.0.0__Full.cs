@@ -1,3 +1,4 @@
+// Word interop types kept from the first commit (Bookmark, Borders, Bookmarks); compiled in the Word stand-in, stubs/OfficeWord.
 namespace Microsoft.Office.Interop.Word
 {
     using System;
@@ -10,7 +11,7 @@ namespace Microsoft.Office.Interop.Word
     /// Partial COM interface that keeps only the members this library calls; the remaining vtable
     /// slots are held by gap methods.
     /// </summary>
-    [ComImport, CompilerGenerated, TypeIdentifier, Guid("00020968-0000-0000-C000-000000000046"), DefaultMember("Name")]
+    [ComImport, CompilerGenerated, Guid("00020968-0000-0000-C000-000000000046"), DefaultMember("Name")]
     public interface Bookmark
     {
         [DispId(0)]
@@ -39,7 +40,7 @@ namespace Microsoft.Office.Interop.Word
     /// Only the line style, width and color members are declared; the gap methods hold the skipped
     /// slots.
     /// </summary>
-    [ComImport, TypeIdentifier, DefaultMember("Item"), Guid("0002093C-0000-0000-C000-000000000046"), CompilerGenerated]
+    [ComImport, DefaultMember("Item"), Guid("0002093C-0000-0000-C000-000000000046"), CompilerGenerated]
     public interface Borders : IEnumerable
     {
         [SpecialName]
@@ -68,12 +69,12 @@ namespace Microsoft.Office.Interop.Word
     /// <summary>
     /// Only the indexer is exposed; the index is a VARIANT, so a name or a number may be passed.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("00020967-0000-0000-C000-000000000046"), CompilerGenerated]
+    [ComImport, Guid("00020967-0000-0000-C000-000000000046"), CompilerGenerated]
     public interface Bookmarks : IEnumerable
     {
         [SpecialName]
         void _VtblGap1_9();
         [DispId(0)]
-        Microsoft.Office.Interop.Word.Bookmark this[[In, MarshalAs(UnmanagedType.Struct)] ref object Index] { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        Microsoft.Office.Interop.Word.Bookmark this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 }
