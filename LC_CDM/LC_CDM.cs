@@ -14,7 +14,7 @@ namespace LC_CDM
         public CDMPunkt() { }
         public CDMPunkt(double x, double y) { X = x; Y = y; }
         public CDMPunkt(double x, double y, double z) { X = x; Y = y; Z = z; }
-        public CDMPunkt(string typeP_K, double x, double y, double z, string name) { X = x; Y = y; Z = z; ID = name; }
+        public CDMPunkt(string typeP_K, double x, double y, double z, string name) { X = x; Y = y; Z = z; ID = typeP_K; }
 
         // each move returns a new point and leaves this one unchanged; a non-empty s names the new point
         public CDMPunkt PolarD(double d, bool wektorZlozony = false, string s = "") => Nowy(X, Y + d, s);

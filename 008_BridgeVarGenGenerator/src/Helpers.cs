@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using BridgeVarGen.Core;
 using BridgeVarGen.Core.CoreValidation;
-using BridgeVarGen.Generator.Enums;
 using BridgeVarGen.Generator.Settings;
-using BridgeVarGen.Generator.Supports;
 using LC_CDM;
 using static BridgeVarGen.Generator.Helpers.PilesCount;
 

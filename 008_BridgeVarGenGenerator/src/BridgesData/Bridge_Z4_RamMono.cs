@@ -1,12 +1,11 @@
 using BridgeVarGen.Generator.BridgesData.CSV;
 using BridgeVarGen.Generator.Models;
 using static BridgeVarGen.Core.HelpMet;
-using BridgeVarGen.Generator.Services.CsvServiceManager;
+using static BridgeVarGen.Generator.Services.CsvServiceManager;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using static BridgeVarGen.Generator.BridgesData.Bridge_Z3_Przeslo;
 using BridgeVarGen.Generator.Settings;
 using BridgeVarGen.Core.CoreValidation;
 using BridgeVarGen.Core.Errors;

@@ -1,6 +1,6 @@
 using BridgeVarGen.Generator.BridgesData.CSV;
 using BridgeVarGen.Generator.Models;
-using BridgeVarGen.Generator.Services.CsvServiceManager;
+using static BridgeVarGen.Generator.Services.CsvServiceManager;
 using static BridgeVarGen.Core.HelpMet;
 using System;
 using System.Collections.Generic;

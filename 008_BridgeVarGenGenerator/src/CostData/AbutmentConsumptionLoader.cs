@@ -2,7 +2,7 @@ using BridgeVarGen.Core;
 using BridgeVarGen.Core.CoreValidation;
 using BridgeVarGen.Core.Errors;
 using BridgeVarGen.Generator.CostData.CSV;
-using BridgeVarGen.Generator.Services.CsvServiceManager;
+using static BridgeVarGen.Generator.Services.CsvServiceManager;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,10 +64,10 @@ namespace BridgeVarGen.Generator.CostData
                         }
                         else
                         {
-                            // Wing walls and approach slabs get no rate from this file, and a None
-                            // material needs none; any other pair missing from the map fails the
-                            // load.
-                            if ((material.Type != MaterialType.None) && (component.ComponentType != ComponentType.WingWall) && (component.ComponentType != ComponentType.ApproachSlab))
+                            // Wing walls and approach slabs get no rate from this file, and None
+                            // and Concrete (its quantity comes from geometry) need none; any other
+                            // pair missing from the map fails the load.
+                            if ((material.Type != MaterialType.None) && (material.Type != MaterialType.Concrete) && (component.ComponentType != ComponentType.WingWall) && (component.ComponentType != ComponentType.ApproachSlab))
                                 throw new GeneratorException(
                                 "ERR_INVALID_DATA",
                                 $"AbutmentEstimation, wiersz {i + 1}. Dla komponentu '{component.ComponentType}' oraz materiału '{material.Type}' nie odnaleziono pasującej pozycji w słowniku mappera",

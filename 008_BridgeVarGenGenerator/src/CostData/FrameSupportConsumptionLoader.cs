@@ -2,7 +2,7 @@ using BridgeVarGen.Core;
 using BridgeVarGen.Core.CoreValidation;
 using BridgeVarGen.Core.Errors;
 using BridgeVarGen.Generator.CostData.CSV;
-using BridgeVarGen.Generator.Services.CsvServiceManager;
+using static BridgeVarGen.Generator.Services.CsvServiceManager;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,8 +58,8 @@ namespace BridgeVarGen.Generator.CostData
                         else
                         {
                             // Wing wall and approach slab materials are exempt from needing a
-                            // column; every other unmapped, non-None material throws.
-                            if ((material.Type != MaterialType.None) && (component.ComponentType != ComponentType.WingWall) && (component.ComponentType != ComponentType.ApproachSlab))
+                            // column; every other unmapped material except None and Concrete throws.
+                            if ((material.Type != MaterialType.None) && (material.Type != MaterialType.Concrete) && (component.ComponentType != ComponentType.WingWall) && (component.ComponentType != ComponentType.ApproachSlab))
                                 throw new GeneratorException(
                                 "ERR_INVALID_DATA",
                                 $"FrameSupportEstimation,  wiersz {i + 1}. Dla komponentu '{component.ComponentType}' oraz materiału '{material.Type}' nie odnaleziono pasującej pozycji w słowniku mappera",

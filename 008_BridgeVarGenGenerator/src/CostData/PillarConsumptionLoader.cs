@@ -2,7 +2,7 @@ using BridgeVarGen.Core;
 using BridgeVarGen.Core.CoreValidation;
 using BridgeVarGen.Core.Errors;
 using BridgeVarGen.Generator.CostData.CSV;
-using BridgeVarGen.Generator.Services.CsvServiceManager;
+using static BridgeVarGen.Generator.Services.CsvServiceManager;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,9 +57,9 @@ namespace BridgeVarGen.Generator.CostData
                         }
                         else
                         {
-                            // Any material other than None without a column mapping makes the
-                            // whole load fail.
-                            if (material.Type != MaterialType.None)
+                            // Any material other than None and Concrete (whose quantity comes
+                            // from geometry) without a column mapping makes the whole load fail.
+                            if (material.Type != MaterialType.None && material.Type != MaterialType.Concrete)
                                 throw new GeneratorException(
                                 "ERR_INVALID_DATA",
                                 $"PillarEstimation,  wiersz {i + 1}. Dla komponentu '{component.ComponentType}' oraz materiału '{material.Type}' nie odnaleziono pasującej pozycji w słowniku mappera",

@@ -1,7 +1,7 @@
 using BridgeVarGen.Core;
 using BridgeVarGen.Core.CoreValidation;
 using BridgeVarGen.Generator.CostData.CSV;
-using BridgeVarGen.Generator.Services.CsvServiceManager;
+using static BridgeVarGen.Generator.Services.CsvServiceManager;
 using System.Collections.Generic;
 using System.IO;
 

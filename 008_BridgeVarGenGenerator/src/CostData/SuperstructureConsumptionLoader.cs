@@ -2,7 +2,7 @@ using BridgeVarGen.Core;
 using BridgeVarGen.Core.CoreValidation;
 using BridgeVarGen.Core.Errors;
 using BridgeVarGen.Generator.CostData.CSV;
-using BridgeVarGen.Generator.Services.CsvServiceManager;
+using static BridgeVarGen.Generator.Services.CsvServiceManager;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -69,7 +69,7 @@ namespace BridgeVarGen.Generator.CostData
                         {
                             material.Rate = HelpMet.ConvertToDouble(results[i][columnIndex]);
                         }
-                        else if ((material.Type != MaterialType.None) && (material.Type != MaterialType.StructuralSteel))
+                        else if ((material.Type != MaterialType.None) && (material.Type != MaterialType.StructuralSteel) && (material.Type != MaterialType.Concrete))
                         {
                             throw new GeneratorException(
                                 "ERR_INVALID_DATA",

@@ -1,7 +1,5 @@
 using BridgeVarGen.Core.CoreValidation;
-using BridgeVarGen.Core.CoreValidation.DataValidation;
 using BridgeVarGen.Core.Errors;
-using BridgeVarGen.Core.Logging;
 using BridgeVarGen.Core.Models;
 using BridgeVarGen.Generator.CostData;
 using BridgeVarGen.Generator.CostData.CSV;
@@ -11,6 +9,7 @@ using LC_CDM;
 
 namespace BridgeVarGen.Generator.Estimation
 {
+    using BridgesData = BridgeVarGen.Generator.Models.BridgesData;
     /// <summary>
     /// Udostępnia metody do kosztorysowania posczególnych elementów lub cażych obiektów.
     /// </summary>
@@ -116,7 +115,7 @@ namespace BridgeVarGen.Generator.Estimation
 
             // Piles are listed only for pile foundations. This matches CalculateSupport, which
             // only adds pile components when fundType is Pile.
-            if (fundType == FoundationType.Pile)
+            if (fundType == FoundationType.deep)
             {
                 EstimateEntry? pilesEntry = GiveSumOfPilesEntry(bridgeEstimate, material, "Pale fundamentowe");
                 if (pilesEntry != null)
@@ -750,7 +749,7 @@ namespace BridgeVarGen.Generator.Estimation
                 .FirstOrDefault();
             // Guard is called as a warning here; the code below still reads supConsumptionData
             // directly.
-            Guard.NotNull(supConsumptionData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia materiałów dla: typ obiektu: {bridgeType}, klasa drogi: {roadClass}, liczba przęseł {spansNum}", isWarning: true);
+            Guard.NotNull(supConsumptionData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia materiałów dla: typ obiektu: {bridgeType}, klasa drogi: {roadClass}, liczba przęseł {spansNum}");
 
             // ElementType and subtype come from the consumption row, and they feed both the price
             // keys and the steel-section filters in the table builder.
@@ -870,7 +869,7 @@ namespace BridgeVarGen.Generator.Estimation
 
             // Integral bodies span the full width. Otherwise the width is StemB × π/4 ×
             // BearingsNum; for example, 1.2 × π/4 × 2 gives about 1.885.
-            double supBodyWidth          = supportBodyType == SupportBodyType.Integral ? UNWidth : supGeomData.StemB * Math.PI / 4.0 * supGeomData.BearingsNum;
+            double supBodyWidth          = supportBodyType == SupportBodyType.Massive ? UNWidth : supGeomData.StemB * Math.PI / 4.0 * supGeomData.BearingsNum;
             double bodyVolumeTotal              = 0.0;
             // Each volume below stays 0 when its outline is missing or empty, so that part costs
             // nothing.
@@ -953,7 +952,7 @@ namespace BridgeVarGen.Generator.Estimation
 
             // This must run after the Estimate call above, because AddPilesEstimation attaches its
             // component to the element added last.
-            if (fundType == FoundationType.Pile)
+            if (fundType == FoundationType.deep)
             {
                 AddPilesEstimation(bridgeEstimate, UNWidth, supGeomData.PileNumber);
             }
@@ -968,7 +967,7 @@ namespace BridgeVarGen.Generator.Estimation
                 .OrderBy(x => Math.Abs(x.BodyH - bodyH))
                 .FirstOrDefault();
             // Reported as a warning only; sourceElemData is used directly afterwards.
-            Guard.NotNull(sourceElemData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla przyczółka", isWarning: true);
+            Guard.NotNull(sourceElemData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla przyczółka");
 
             BridgeElementEstimate supEstimateData = new BridgeElementEstimate
             {
@@ -996,10 +995,10 @@ namespace BridgeVarGen.Generator.Estimation
 
                         // pobranie zużycia skrzydeł
                         OtherConsumptionData? sourceWingData = BridgesData.ImportedOtherConsumptionData.Values.Where(x => x.ComponentType == ComponentType.WingWall).FirstOrDefault();
-                        Guard.NotNull(sourceWingData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla skrzydeł", isWarning: true);
+                        Guard.NotNull(sourceWingData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla skrzydeł");
                         // przepisanie wartości do obliczenia zbrojenia
                         Material? sourceWingReinLine = supComponent.Materials.Where(x => x.Type == MaterialType.ReinforcingSteel).FirstOrDefault();
-                        Guard.NotNull(sourceWingReinLine, "ERR_NULL_REFERENCE", $"Nie udało się przepisać wartości zużycia stali zbrojeniowej dla skrzydeł", isWarning: true);
+                        Guard.NotNull(sourceWingReinLine, "ERR_NULL_REFERENCE", $"Nie udało się przepisać wartości zużycia stali zbrojeniowej dla skrzydeł");
                         // This writes into the Material object of the imported consumption data.
                         // The new rate stays there for every later support that uses this row.
                         sourceWingReinLine.Rate = sourceWingData.Rate;
@@ -1009,10 +1008,10 @@ namespace BridgeVarGen.Generator.Estimation
 
                         // pobranie zużycia płyty przejściowej
                         OtherConsumptionData? sourceApproachSlabData = BridgesData.ImportedOtherConsumptionData.Values.Where(x => x.ComponentType == ComponentType.ApproachSlab).FirstOrDefault();
-                        Guard.NotNull(sourceApproachSlabData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla płyty przejściowej", isWarning: true);
+                        Guard.NotNull(sourceApproachSlabData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla płyty przejściowej");
                         // przepisanie wartości do obliczenia zbrojenia
                         Material? sourceApproachSlabReinLine = supComponent.Materials.Where(x => x.Type == MaterialType.ReinforcingSteel).FirstOrDefault();
-                        Guard.NotNull(sourceApproachSlabReinLine, "ERR_NULL_REFERENCE", $"Nie udało się przepisać wartości zużycia stali zbrojeniowej dla płyty przejściowej", isWarning: true);
+                        Guard.NotNull(sourceApproachSlabReinLine, "ERR_NULL_REFERENCE", $"Nie udało się przepisać wartości zużycia stali zbrojeniowej dla płyty przejściowej");
                         // This also changes the imported data in place, the same way as the wing
                         // wall rate.
                         sourceApproachSlabReinLine.Rate = sourceApproachSlabData.Rate;
@@ -1052,7 +1051,7 @@ namespace BridgeVarGen.Generator.Estimation
                 .Where(x => x.RoadClass == roadClass && x.BodyType == bodyType)
                 .OrderBy(x => Math.Abs(x.BodyH - bodyH))
                 .FirstOrDefault();
-            Guard.NotNull(sourceElemData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla filara", isWarning: true);
+            Guard.NotNull(sourceElemData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla filara");
 
             BridgeElementEstimate supEstimateData = new BridgeElementEstimate
             {
@@ -1105,7 +1104,7 @@ namespace BridgeVarGen.Generator.Estimation
                 .Where(x => x.RoadClass == roadClass && x.BodyType == bodyType)
                 .OrderBy(x => Math.Abs(x.BodyH - bodyH))
                 .FirstOrDefault();
-            Guard.NotNull(sourceElemData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla ścian ram", isWarning: true);
+            Guard.NotNull(sourceElemData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla ścian ram");
 
             BridgeElementEstimate supEstimateData = new BridgeElementEstimate
             {
@@ -1131,10 +1130,10 @@ namespace BridgeVarGen.Generator.Estimation
 
                         // pobranie zużycia skrzydeł
                         OtherConsumptionData? sourceWingData = BridgesData.ImportedOtherConsumptionData.Values.Where(x => x.ComponentType == ComponentType.WingWall).FirstOrDefault();
-                        Guard.NotNull(sourceWingData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla skrzydeł", isWarning: true);
+                        Guard.NotNull(sourceWingData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla skrzydeł");
                         // przepisanie wartości do obliczenia zbrojenia
                         Material? sourceWingReinLine = supComponent.Materials.Where(x => x.Type == MaterialType.ReinforcingSteel).FirstOrDefault();
-                        Guard.NotNull(sourceWingReinLine, "ERR_NULL_REFERENCE", $"Nie udało się przepisać wartości zużycia stali zbrojeniowej dla skrzydeł", isWarning: true);
+                        Guard.NotNull(sourceWingReinLine, "ERR_NULL_REFERENCE", $"Nie udało się przepisać wartości zużycia stali zbrojeniowej dla skrzydeł");
                         sourceWingReinLine.Rate = sourceWingData.Rate;
                         break;
                     case ComponentType.ApproachSlab:
@@ -1142,10 +1141,10 @@ namespace BridgeVarGen.Generator.Estimation
 
                         // pobranie zużycia płyty przejściowej
                         OtherConsumptionData? sourceApproachSlabData = BridgesData.ImportedOtherConsumptionData.Values.Where(x => x.ComponentType == ComponentType.ApproachSlab).FirstOrDefault();
-                        Guard.NotNull(sourceApproachSlabData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla płyty przejściowej", isWarning: true);
+                        Guard.NotNull(sourceApproachSlabData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla płyty przejściowej");
                         // przepisanie wartości do obliczenia zbrojenia
                         Material? sourceApproachSlabReinLine = supComponent.Materials.Where(x => x.Type == MaterialType.ReinforcingSteel).FirstOrDefault();
-                        Guard.NotNull(sourceApproachSlabReinLine, "ERR_NULL_REFERENCE", $"Nie udało się przepisać wartości zużycia stali zbrojeniowej dla płyty przejściowej", isWarning: true);
+                        Guard.NotNull(sourceApproachSlabReinLine, "ERR_NULL_REFERENCE", $"Nie udało się przepisać wartości zużycia stali zbrojeniowej dla płyty przejściowej");
                         sourceApproachSlabReinLine.Rate = sourceApproachSlabData.Rate;
                         break;
                     default:
@@ -1318,7 +1317,7 @@ namespace BridgeVarGen.Generator.Estimation
             reinforcementMatEstimateData.UnitPrice = steelPriceData!.PriceValue;
             // załadowanie wartości współczynnika zbrojenia pali
             OtherConsumptionData? sourceData = BridgesData.ImportedOtherConsumptionData.Values.Where(x => x.ComponentType == ComponentType.Pile).FirstOrDefault();
-            Guard.NotNull(sourceData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla pali", isWarning: true);
+            Guard.NotNull(sourceData, "ERR_NULL_REFERENCE", $"Nie odnaleziono danych zużycia dla pali");
             reinforcementMatEstimateData.Rate = sourceData.Rate;
 
             reinforcementMatEstimateData.DisplayUnit    = "kg";

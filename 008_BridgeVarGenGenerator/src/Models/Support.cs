@@ -2,7 +2,6 @@ using BridgeVarGen.Core;
 using BridgeVarGen.Core.Models;
 using BridgeVarGen.Generator.SupportsData.SectionBuilders;
 using LC_CDM;
-using SelvoFen;
 using BridgeVarGen.Generator.Settings;
 using System;
 using System.Collections.Generic;

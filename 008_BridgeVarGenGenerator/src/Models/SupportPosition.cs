@@ -205,7 +205,7 @@ namespace BridgeVarGen.Generator.Models
 
                 // The slope is drawn as an open polyline, not a filled polygon.
                 elem.DodajPolilinie(slopePoints.OdwrocZnakWspY(), Options.brushLineBottomTerrainForSupports, 1, 1);
-                if (CAD is not null) CAD.AddPolyline_fromCDM(slopePoints, wektorZlozony: false, wektorZlozony, CADoptions.layerObst + "-L", CADoptions.ObsLineVeryThick, "Continuous");
+                if (CAD is not null) CAD.AddPolyline_fromCDM(slopePoints, addFirstPointAtTheEnd: false, wektorZlozony, CADoptions.layerObst + "-L", CADoptions.ObsLineVeryThick, "Continuous");
             }
 
             // płyta wspornikowa pod nasypem 
@@ -218,7 +218,7 @@ namespace BridgeVarGen.Generator.Models
 
                 elem.DodajPoligon(approachSlabCantileverPoints.OdwrocZnakWspY(), Options.brushSupportLight, System.Windows.Media.Brushes.Black, Options.lineThicknessObstacleThin / lineScale);
                 if (CAD is not null)
-                    CAD.AddPolyline_fromCDM(approachSlabCantileverPoints, wektorZlozony: true, wektorZlozony, supLayerName + "-L", supLineThick);
+                    CAD.AddPolyline_fromCDM(approachSlabCantileverPoints, addFirstPointAtTheEnd: true, wektorZlozony, supLayerName + "-L", supLineThick);
             }
 
             // obrys palo
@@ -231,7 +231,7 @@ namespace BridgeVarGen.Generator.Models
                         .PolarL(offsetX, wektorZlozony: true, "")
                         .PolarD(-offsetY, wektorZlozony: true, "");
                     elem.DodajPoligon(pointz.OdwrocZnakWspY(), Options.brushSupportLight, System.Windows.Media.Brushes.Black, Options.lineThicknessObstacleThin / lineScale);
-                    if (CAD is not null) CAD.AddPolyline_fromCDM(pointz, wektorZlozony: true, wektorZlozony, supLayerName + "-L", CADoptions.SuplineNormal);
+                    if (CAD is not null) CAD.AddPolyline_fromCDM(pointz, addFirstPointAtTheEnd: true, wektorZlozony, supLayerName + "-L", CADoptions.SuplineNormal);
                 }
             }
         }
@@ -256,7 +256,7 @@ namespace BridgeVarGen.Generator.Models
             CDMPunkt Pt = Pu != null ? new CDMPunkt((double)X_axis_km, (double)Pu.Y - dzBaza) : null;
             CDMPunkt PD = Pu != null ? new CDMPunkt((double)X_axis_km, (double)Pu.Y) : null;
 
-            CAD.AddPolyline_fromCDM(pc, wektorZlozony: true, revertY, supLayerName + "-L", supLineThick);
+            CAD.AddPolyline_fromCDM(pc, addFirstPointAtTheEnd: true, revertY, supLayerName + "-L", supLineThick);
             // Rzędna dna
 
             CAD.AddInsert_fromCDM(CADoptions.kotaStructure, geom.FoundationBottomLvlAxis, revertY, 1, 1, 1, 0,
@@ -276,12 +276,12 @@ namespace BridgeVarGen.Generator.Models
                 // dodajemy wymiar strony lewej
 
                 var PL = pc.Id("LD");
-                CAD.AddDimension_fromCDM(revertY, PL, PD, Pt, drawingStyle: 0, textAngle: 270d, textOffsetFromLine: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
-                CAD.AddDimension_fromCDM(revertY, PD, Pu, Pt, drawingStyle: 0, textAngle: 270d, textOffsetFromLine: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
-                CAD.AddDimension_fromCDM(revertY, PL, Pu, Pt, drawingStyle: 1, textAngle: 270d, textOffsetFromLine: 0, CADoptions.DimsLineNormal, supLayerName + "-W");
+                CAD.AddDimension_fromCDM(revertY, PL, PD, Pt, iLevelIndex: 0, rLevelIndexAngle: 270d, rDimAngle: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                CAD.AddDimension_fromCDM(revertY, PD, Pu, Pt, iLevelIndex: 0, rLevelIndexAngle: 270d, rDimAngle: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                CAD.AddDimension_fromCDM(revertY, PL, Pu, Pt, iLevelIndex: 1, rLevelIndexAngle: 270d, rDimAngle: 0, CADoptions.DimsLineNormal, supLayerName + "-W");
 
                 var PO = Pu != null ? new CDMPunkt((double)Pu.X + dzBaza, (double)Pu.Y) : null;
-                CAD.AddDimension_fromCDM(revertY, Pu, pc.Id("PU"), PO, drawingStyle: 0, textAngle: 0d, textOffsetFromLine: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                CAD.AddDimension_fromCDM(revertY, Pu, pc.Id("PU"), PO, iLevelIndex: 0, rLevelIndexAngle: 0d, rDimAngle: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
 
                 odsadzkaFund = CDM.Dist(pc.Id("PG"), pc.Id("PU")); // na podstawie obrysu fundamentu powierzchniowego i palowego
 
@@ -297,15 +297,15 @@ namespace BridgeVarGen.Generator.Models
 
                 // dodajemy wymiar strony PU i UP odpowiednio
                 var PL = pc.Id("ZD");
-                CAD.AddDimension_fromCDM(revertY, PL, PD, Pt, drawingStyle: 0, textAngle: 270d, textOffsetFromLine: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
-                CAD.AddDimension_fromCDM(revertY, PD, Pu, Pt, drawingStyle: 0, textAngle: 270d, textOffsetFromLine: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
-                CAD.AddDimension_fromCDM(revertY, PL, Pu, Pt, drawingStyle: 1, textAngle: 270d, textOffsetFromLine: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                CAD.AddDimension_fromCDM(revertY, PL, PD, Pt, iLevelIndex: 0, rLevelIndexAngle: 270d, rDimAngle: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                CAD.AddDimension_fromCDM(revertY, PD, Pu, Pt, iLevelIndex: 0, rLevelIndexAngle: 270d, rDimAngle: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                CAD.AddDimension_fromCDM(revertY, PL, Pu, Pt, iLevelIndex: 1, rLevelIndexAngle: 270d, rDimAngle: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
 
                 // The offset dimension sits on the outer side: right of Pu for support 1, left of
                 // it otherwise.
                 var PO = Pu != null ? (SupportNum == 1 ? new CDMPunkt((double)Pu.X + dzBaza, (double)Pu.Y) : new CDMPunkt((double)Pu.X - dzBaza, (double)Pu.Y)) : null;
                 double kat = SupportNum == 1 ? 0 : 180;
-                CAD.AddDimension_fromCDM(revertY, Pu, pc.Id("UP"), PO, drawingStyle: 0, textAngle: kat, textOffsetFromLine: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                CAD.AddDimension_fromCDM(revertY, Pu, pc.Id("UP"), PO, iLevelIndex: 0, rLevelIndexAngle: kat, rDimAngle: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
 
                 odsadzkaFund = CDM.Dist(pc.Id("PG"), pc.Id("UP"));
                 // The pile note is anchored at the outer bottom corner for each abutment.
@@ -324,7 +324,7 @@ namespace BridgeVarGen.Generator.Models
                         string text = $"Pale: fi={String.Format("{0:F2}", pileFi)}m; L={String.Format("{0:F2}", pileL)}m; n={pileNumber}szt.";
 
                         // The text is raised three pile-drawing lengths above the anchor point.
-                        CAD.AddText_fromCDM(text, p.PolarG(Options.pilesDrawingLength * 3), revertY, CADoptions.TextHeightNormal, 0, MeasurementMode.None, TextHorizontalJustification.Left, CADoptions.layerObst + "-T", CADoptions.TextColorThin, CADoptions.TextWidthFactor);
+                        CAD.AddText_fromCDM(text, p.PolarG(Options.pilesDrawingLength * 3), revertY, CADoptions.TextHeightNormal, 0, MeasurementMode.EnumWidth, TextHorizontalJustification.Left, CADoptions.layerObst + "-T", CADoptions.TextColorThin, CADoptions.TextWidthFactor, false);
                     }
             }
         }
@@ -336,7 +336,7 @@ namespace BridgeVarGen.Generator.Models
         {
             
 
-            CAD.AddPolyline_fromCDM(pc, wektorZlozony: true, revertY, supLayerName + "-L", supLineThick);
+            CAD.AddPolyline_fromCDM(pc, addFirstPointAtTheEnd: true, revertY, supLayerName + "-L", supLineThick);
             // Wysokość trzpienia
             CDMPunkt Pg = geom.SupType == SupportType.Pillar ? pc.Id("PU") : pc.Id("UP");
             CDMPunkt Pu = geom.SupType == SupportType.Pillar ? pc.Id("PN") : pc.Id("NP");
@@ -346,7 +346,7 @@ namespace BridgeVarGen.Generator.Models
             // Pier dimensions always go to the right; abutments follow the same side rule as the
             // foundation.
             var PO = Pg != null ? (SupportNum == 1 || geom.SupType == SupportType.Pillar ? new CDMPunkt((double)Pg.X + dzBaza, (double)Pg.Y) : new CDMPunkt((double)Pg.X - dzBaza, (double)Pg.Y)) : null;
-            CAD.AddDimension_fromCDM(revertY, Pg, Pu, PO, drawingStyle: 0, textAngle: 0, textOffsetFromLine: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
+            CAD.AddDimension_fromCDM(revertY, Pg, Pu, PO, iLevelIndex: 0, rLevelIndexAngle: 0, rDimAngle: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
 
             double dz = CADoptions.DimFundOffset;
 
@@ -356,19 +356,19 @@ namespace BridgeVarGen.Generator.Models
                 CDMPunkt Pgg = pc.Id("LU");
                 // Pgg.PolarD on a missing LU or UZ point throws, so these points must exist in the
                 // outline.
-                CAD.AddDimension_fromCDM(revertY, Pgg, pc.Id("PU"), Pgg.PolarD(dz), drawingStyle: 0, textAngle: 270d, textOffsetFromLine: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                CAD.AddDimension_fromCDM(revertY, Pgg, pc.Id("PU"), Pgg.PolarD(dz), iLevelIndex: 0, rLevelIndexAngle: 270d, rDimAngle: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
             }
             else
             {
                 // Płyty ciągu
                 CDMPunkt Pgg = pc.Id("UZ");
-                CAD.AddDimension_fromCDM(revertY, Pgg, pc.Id("UP"), Pgg.PolarD(dz), drawingStyle: 0, textAngle: 270d, textOffsetFromLine: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                CAD.AddDimension_fromCDM(revertY, Pgg, pc.Id("UP"), Pgg.PolarD(dz), iLevelIndex: 0, rLevelIndexAngle: 270d, rDimAngle: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
             }
         }
 
         private void AddCAD_wingData(CadDocument CAD, SupportGeomData geom, CDMKolekcjaPunktow pc, bool revertY, string supLayerName, eWidth supLineThick)
         {
-            CAD.AddPolyline_fromCDM(pc, wektorZlozony: true, revertY, supLayerName + "-L", supLineThick);
+            CAD.AddPolyline_fromCDM(pc, addFirstPointAtTheEnd: true, revertY, supLayerName + "-L", supLineThick);
 
             var dz = CADoptions.DimFundOffset;
             CDMPunkt PGO = pc.Id("SG");
@@ -382,7 +382,7 @@ namespace BridgeVarGen.Generator.Models
             if (PS == null) // skrzydło wschodnie
             {
                 PG = pc.Id("SW");
-                CAD.AddDimension_fromCDM(revertY, PGO, PG, PLO, drawingStyle: 0, textAngle: 0, textOffsetFromLine: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                CAD.AddDimension_fromCDM(revertY, PGO, PG, PLO, iLevelIndex: 0, rLevelIndexAngle: 0, rDimAngle: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
             }
             else
             {
@@ -390,11 +390,11 @@ namespace BridgeVarGen.Generator.Models
                 // Without an SW point the whole wing is dimensioned in one piece; with it, in two
                 // chained parts.
                 if (PM == null)
-                    CAD.AddDimension_fromCDM(revertY, PGO, PS, PLO, drawingStyle: 0, textAngle: 0, textOffsetFromLine: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                    CAD.AddDimension_fromCDM(revertY, PGO, PS, PLO, iLevelIndex: 0, rLevelIndexAngle: 0, rDimAngle: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
                 else
                 {
-                    CAD.AddDimension_fromCDM(revertY, PGO, PM, PLO, drawingStyle: 0, textAngle: 0, textOffsetFromLine: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
-                    CAD.AddDimension_fromCDM(revertY, PM, PS, PLO, drawingStyle: 0, textAngle: 0, textOffsetFromLine: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                    CAD.AddDimension_fromCDM(revertY, PGO, PM, PLO, iLevelIndex: 0, rLevelIndexAngle: 0, rDimAngle: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
+                    CAD.AddDimension_fromCDM(revertY, PM, PS, PLO, iLevelIndex: 0, rLevelIndexAngle: 0, rDimAngle: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
                 }
             }
 
@@ -402,7 +402,7 @@ namespace BridgeVarGen.Generator.Models
 
         private void AddCAD_approachSlabData(CadDocument CAD, SupportGeomData geom, CDMKolekcjaPunktow pc, bool revertY, string supLayerName, eWidth supLineThick)
         {
-            CAD.AddPolyline_fromCDM(pc, wektorZlozony: true, revertY, supLayerName + "-L", supLineThick);
+            CAD.AddPolyline_fromCDM(pc, addFirstPointAtTheEnd: true, revertY, supLayerName + "-L", supLineThick);
 
             double kierunek = SupportNum == 1 ? -1 : 1;
             var PP = pc.Id("PP"); // punkt na płaszczyźnie (odcięcie)
@@ -423,8 +423,8 @@ namespace BridgeVarGen.Generator.Models
             // As with the foundation, this needs a non-null X_axis_km whenever a CD point exists.
             CDMPunkt PDO = PD != null ? new CDMPunkt((double)X_axis_km, (double)PD.Y - dzBaza) : null;
 
-            CAD.AddPolyline_fromCDM(pc, wektorZlozony: true, revertY, supLayerName + "-L", supLineThick);
-            CAD.AddDimension_fromCDM(revertY, PD, pc.Id("ZD"), PDO, drawingStyle: 1, textAngle: 270d, textOffsetFromLine: 0, CADoptions.DimsLineNormal, supLayerName + "-W");
+            CAD.AddPolyline_fromCDM(pc, addFirstPointAtTheEnd: true, revertY, supLayerName + "-L", supLineThick);
+            CAD.AddDimension_fromCDM(revertY, PD, pc.Id("ZD"), PDO, iLevelIndex: 1, rLevelIndexAngle: 270d, rDimAngle: 0, CADoptions.DimsLineNormal, supLayerName + "-W");
         }
     }
 }

@@ -1,4 +1,5 @@
 using BridgeVarGen.Core;
+using CoreValidation = BridgeVarGen.Core.CoreValidation;
 using BridgeVarGen.Core.Models;
 using BridgeVarGen.Generator.Models;
 using LC_CDM;
@@ -8,6 +9,7 @@ using System.Linq;
 using System.Threading;
 
 namespace BridgeVarGen.Generator.Services;
+using BridgesData = BridgeVarGen.Generator.Models.BridgesData;
 
 /// <summary>
 /// Runs the generation pipeline over one set of bridge data and obstacles; the public point
@@ -183,11 +185,11 @@ public class BridgeGenerationService : IBridgeGenerationService
             if (o.Results == null) continue;
 
             double realKM = o.RouteKm;
-            double obs_dxL = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, o.Results.LeftAxisDistans, o.ObstacleAngle, leftBorder: true, toObstacle: true);
+            double obs_dxL = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, o.Results.LeftAxisDistans, o.ObstacleAngle, pointUpper: true, pointLeft: true);
             // The obstacle width is measured square to its own axis, so along the route it grows
             // by 1/sin(angle); a 10 m wide obstacle at 30 degrees spans 20 m of chainage.
             double obs_dxLTr = obs_dxL + o.Results.TotalWidth / Math.Sin((o.ObstacleAngle * Math.PI) / 180);
-            double obs_dxR = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, o.Results.LeftAxisDistans, o.ObstacleAngle, leftBorder: false, toObstacle: true);
+            double obs_dxR = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, o.Results.LeftAxisDistans, o.ObstacleAngle, pointUpper: false, pointLeft: true);
             double obs_dxRTr = obs_dxR + o.Results.TotalWidth / Math.Sin((o.ObstacleAngle * Math.PI) / 180);
 
             // A road with dividing strips on both sides gets two P/K pairs per edge, leaving the
@@ -195,10 +197,10 @@ public class BridgeGenerationService : IBridgeGenerationService
             if (o.ObstacleType == ObstacleType.Road && Math.Round(o.Results.RoadDividingStripWidth_Left, 2) > 0
                                                     && Math.Round(o.Results.RoadDividingStripWidth_Right, 2) > 0)
             {
-                double obs_dxdsL = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, o.Results.RoadDividingStripWidth_Left, o.ObstacleAngle, leftBorder: true, toObstacle: true);
-                double obs_dxdsR = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, o.Results.RoadDividingStripWidth_Right, o.ObstacleAngle, leftBorder: true, toObstacle: false);
-                double obs_dxdsLTr = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, o.Results.RoadDividingStripWidth_Left, o.ObstacleAngle, leftBorder: false, toObstacle: true);
-                double obs_dxdsRTr = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, o.Results.RoadDividingStripWidth_Right, o.ObstacleAngle, leftBorder: false, toObstacle: false);
+                double obs_dxdsL = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, o.Results.RoadDividingStripWidth_Left, o.ObstacleAngle, pointUpper: true, pointLeft: true);
+                double obs_dxdsR = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, o.Results.RoadDividingStripWidth_Right, o.ObstacleAngle, pointUpper: true, pointLeft: false);
+                double obs_dxdsLTr = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, o.Results.RoadDividingStripWidth_Left, o.ObstacleAngle, pointUpper: false, pointLeft: true);
+                double obs_dxdsRTr = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, o.Results.RoadDividingStripWidth_Right, o.ObstacleAngle, pointUpper: false, pointLeft: false);
 
                 Obstacles_pc_Upper.Add(new CDMPunkt(typeP_K: "P", x: realKM + obs_dxL, y: yL, z: 0, name: $"prz{o.Nr}_grL"));
                 Obstacles_pc_Upper.Add(new CDMPunkt(typeP_K: "K", x: realKM + obs_dxdsL, y: yL, z: 0, name: $"prz{o.Nr}_pdL"));
@@ -236,7 +238,7 @@ public class BridgeGenerationService : IBridgeGenerationService
         CoreValidation.Guard.IsTrue(genDTO.Levels_P1_maxKM - deltaMin > const_pDown1.X, "ERR_INVALID_VALUE", "Brak miejsca dla ostatniej podpory (koniec strefy znajduje się zbyt blisko poprzedzającej przeszkody lub wchodzi w jej obszar).");
 
         // Lewa strona
-        double dxMin = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, 0, genDTO.InitialData_Angle, leftBorder: true, toObstacle: true);
+        double dxMin = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, 0, genDTO.InitialData_Angle, pointUpper: true, pointLeft: true);
         // The zone limits are deck-axis chainages; projecting them onto each deck edge through the
         // skew angle lets them be compared with the edge outlines.
         double obs_xMin = genDTO.Levels_P1_minKM + dxMin;
@@ -244,17 +246,17 @@ public class BridgeGenerationService : IBridgeGenerationService
         Obstacles_pc_Upper.Add(new CDMPunkt(typeP_K: "K", x: obs_xMin, y: yL, z: 0, name: "podp1_min"));
 
         // Prawa strona
-        double dxDnMin = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, 0, genDTO.InitialData_Angle, leftBorder: false, toObstacle: true);
+        double dxDnMin = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, 0, genDTO.InitialData_Angle, pointUpper: false, pointLeft: true);
         double obs_xDnMin = genDTO.Levels_P1_minKM + dxDnMin;
         CoreValidation.Guard.IsFalse(obs_xDnMin > Obstacles_pc_Down.listaPkt[0].X, "ERR_INVALID_VALUE", "Brak miejsca dla pierwszej podpory (decyduje prawa strona ustroju).");
         Obstacles_pc_Down.Add(new CDMPunkt(typeP_K: "K", x: obs_xDnMin, y: yR, z: 0, name: "podp1_min"));
 
-        double dxMax = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, 0, genDTO.InitialData_Angle, leftBorder: true, toObstacle: true);
+        double dxMax = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, 0, genDTO.InitialData_Angle, pointUpper: true, pointLeft: true);
         double obs_xMax = genDTO.Levels_P1_maxKM + dxMax;
         CoreValidation.Guard.IsFalse(obs_xMax < Obstacles_pc_Upper.listaPkt.Last().X, "ERR_INVALID_VALUE", "Brak miejsca dla ostatniej podpory (decyduje lewa strona ustroju).");
         Obstacles_pc_Upper.Add(new CDMPunkt(typeP_K: "P", x: obs_xMax, y: yL, z: 0, name: "koniec"));
 
-        double dxDnMax = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, 0, genDTO.InitialData_Angle, leftBorder: false, toObstacle: true);
+        double dxDnMax = HelpMet.Give_dx_forObstacleBorderLineSinglePoint(bridgeTotalWidth, 0, genDTO.InitialData_Angle, pointUpper: false, pointLeft: true);
         double obs_xDnMax = genDTO.Levels_P1_maxKM + dxDnMax;
         CoreValidation.Guard.IsFalse(obs_xDnMax < Obstacles_pc_Down.listaPkt.Last().X, "ERR_INVALID_VALUE", "Brak miejsca dla ostatniej podpory (decyduje prawa strona ustroju).");
         Obstacles_pc_Down.Add(new CDMPunkt(typeP_K: "P", x: obs_xDnMax, y: yR, z: 0, name: "koniec"));
@@ -283,7 +285,7 @@ public class BridgeGenerationService : IBridgeGenerationService
 
         double distOfFirstSupportSgmt = GiveDistOfFirstSupportSegment();
         // When any obstacle is a contact rail, this flag is passed on to the support search.
-        bool wagaTylkoSegZPodporamiCałeKM = ObstaclesList.Any(a => a.ObstacleType == ObstacleType.ContactRail);
+        bool wagaTylkoSegZPodporamiCałeKM = ObstaclesList.Any(a => a.ObstacleType == ObstacleType.River);
 
         BridgesDataa?.CreatePossibleSupportsPositionsInPlane(
                 distOfFirstSupportSgmt,
@@ -345,7 +347,7 @@ public class BridgeGenerationService : IBridgeGenerationService
 
         // Only checked when outer supports use design terrain points; other definitions always
         // pass.
-        if (genDTO.Levels_TerrainDefForOuterSup == OuterSupportsTerrainDefinition.ByDesignTerrainPoints)
+        if (genDTO.Levels_TerrainDefForOuterSup == OuterSupportsTerrainDefinition.designedTerrain)
         {
             var drogaWysMax = genDTO.Levels_RoadPointsCol.listaPkt.Max(p => p.Y);
             if (genDTO.Levels_DesignedTerrainLevel_left > drogaWysMax || genDTO.Levels_DesignedTerrainLevel_right > drogaWysMax)

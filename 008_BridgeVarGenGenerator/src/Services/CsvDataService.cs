@@ -1,4 +1,5 @@
 using BridgeVarGen.Core;
+using CoreValidation = BridgeVarGen.Core.CoreValidation;
 using System;
 using System.IO;
 
@@ -44,7 +45,7 @@ namespace BridgeVarGen.Generator.Services
 
             // The source path is resolved against the application's base folder.
             string sourcePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sourceRelativePath);
-            CoreValidation.Guard.FileExists(sourcePath, checkExistence: true);
+            CoreValidation.Guard.FileExists(sourcePath);
 
             File.Copy(sourcePath, targetPath);
         }

@@ -109,7 +109,7 @@ namespace BridgeVarGen.Generator.Settings
             Settings.SteelBeamsSpacing = HelpMet.ConvertToDouble(csvData[23][1]);
         }
 
-        public void Save(AppSettings Editable)
+        public void Save(AppSettings Editable = null)
         {
             // Every value is written with two decimals, so a value such as 0.125 is stored as 0.13
             // and will load back rounded.

@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using System.IO;
 using BridgeVarGen.Core;
 using BridgeVarGen.Core.CoreValidation;
-using BridgeVarGen.Generator.Enums;
 using BridgeVarGen.Generator.Models;
-using BridgeVarGen.Generator.Services.CsvServiceManager;
+using static BridgeVarGen.Generator.Services.CsvServiceManager;
 using BridgeVarGen.Generator.SupportsData.CSV;
-using BridgeVarGen.Generator.Supports;
 
 namespace BridgeVarGen.Generator.SupportsData
 {

@@ -8,7 +8,6 @@ using BridgeVarGen.Core.Models;
 using LC_CDM;
 using LC_DWGJson;
 using LC_DWGJson.Document;
-using LC_DWGJson.Entities;
 using LC_DWGJson.Helpers;
 using LC_Szkicowniki;
 using System;
@@ -143,7 +142,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
                 if (xP == 0 || xP == this.SpansNr)
                 {
                     //outer support
-                    SupportType supType = (Type == BridgeType.RamMono || Type == BridgeType.RamZesp) ? SupportType.Frame : SupportType.Seat;
+                    SupportType supType = (Type == BridgeType.RamMono || Type == BridgeType.RamZesp) ? SupportType.Frame : SupportType.Abutment;
                     Support outerSup = new Support(xP + 1, supType, dx);
                     BridgeSupports.Add(outerSup);
                 }
@@ -298,7 +297,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
 
             // For an outer support, the terrain point on the outer side is raised or lowered to
             // the axis level. Support 1 is the left end; any other outer support is the right end.
-            if (sup.Type == SupportType.Seat || sup.Type == SupportType.Frame)
+            if (sup.Type == SupportType.Abutment || sup.Type == SupportType.Frame)
             {
                 if (sup.Nr == 1)
                 {
@@ -313,7 +312,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
             }
 
             int NrOfBear = AssesNrOfBearingsAccordingToBridgeType(bridgeWidth, sup);
-            SupportBodyType BodyType = (sup.Type == SupportType.Pillar && !isRiverAsObstacle) ? SupportBodyType.Column : SupportBodyType.Frame;
+            SupportBodyType BodyType = (sup.Type == SupportType.Pillar && !isRiverAsObstacle) ? SupportBodyType.Column : SupportBodyType.Massive;
 
             double roadLineInclination = CalculateRoadLineInclination(RoadPoints);
             if (Type == BridgeType.RamMono)
@@ -348,8 +347,8 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
 
                 supGeom = new SupportGeomData(sup.Type, roadLineInclination);
 
-                double tempHeadH = (sup.Type == SupportType.Seat) ? tempData.H2S : tempData.H2W;
-                double tempDxPopSeat = (sup.Type == SupportType.Seat) ? tempData.G1 - tempData.DxPopSeat : 0.0;
+                double tempHeadH = (sup.Type == SupportType.Abutment) ? tempData.H2S : tempData.H2W;
+                double tempDxPopSeat = (sup.Type == SupportType.Abutment) ? tempData.G1 - tempData.DxPopSeat : 0.0;
 
                 supGeom.SetSupportSectionParams(pp_Axis_roadLine, pp_terrain_left, pp_Axis_terrain, pp_terrain_right,
                     BodyType, NrOfBear, tempHeadH, tempDxPopSeat,
@@ -378,7 +377,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
                 supGeom = new SupportGeomData(sup.Type, roadLineInclination);
 
                 double tempTotalH = tempData.GiveTotalSuperstructureHeight();
-                double tempDxPopSeat = (sup.Type == SupportType.Seat) ? 0.5 * tempData.G1 : 0.0;
+                double tempDxPopSeat = (sup.Type == SupportType.Abutment) ? 0.5 * tempData.G1 : 0.0;
 
                 supGeom.SetSupportSectionParams(pp_Axis_roadLine, pp_terrain_left, pp_Axis_terrain, pp_terrain_right,
                     BodyType, NrOfBear, tempTotalH, tempDxPopSeat,
@@ -390,7 +389,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
                 Bridge_Z7_BelKabl_data tempData = this as Bridge_Z7_BelKabl_data;
                 supGeom = new SupportGeomData(sup.Type, roadLineInclination);
 
-                double tempDxPopSeat = (sup.Type == SupportType.Seat) ? 0.5 * tempData.crossBeamWidth : 0.0;
+                double tempDxPopSeat = (sup.Type == SupportType.Abutment) ? 0.5 * tempData.crossBeamWidth : 0.0;
 
                 supGeom.SetSupportSectionParams(pp_Axis_roadLine, pp_terrain_left, pp_Axis_terrain, pp_terrain_right,
                     BodyType, NrOfBear, tempData.GiveTotalSuperstructureHeight(), tempDxPopSeat,
@@ -525,13 +524,13 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
 
                     switch (TerrainDefForOuterSup)
                     {
-                        case OuterSupportsTerrainDefinition.TerrainLevelAlwaysTheSame:
+                        case OuterSupportsTerrainDefinition.obstaclesLevel:
                             prev_tempPoint = GiveTempTerrainPointInSupportAxisWhileTerrainIsOnConstLevel(supX, prev_tempPoint.Y, pp_axis_roadLine, minHforTopTerrain, dxTerrainOverSupAxis, true);
                             break;
-                        case OuterSupportsTerrainDefinition.TerrainPlanSameAsObstacles:
+                        case OuterSupportsTerrainDefinition.existingTerrain:
                             prev_tempPoint = GiveTempTerrainPointInSupportAxisWhileFollowingTheTerrainLine(supX, prev_tempPoint, tmpPointAbove, tmpPointBelow, pp_axis_roadLine, TerrainPoints, minHforTopTerrain, outSup_dxT, dxTerrainOverSupAxis, true);
                             break;
-                        case OuterSupportsTerrainDefinition.TerrainLevelAlwaysFixed:
+                        case OuterSupportsTerrainDefinition.designedTerrain:
                             prev_tempPoint = GiveTempTerrainPointInSupportAxisWhileTerrainIsOnConstLevel(supX, DesignedTerrainLevel_left, pp_axis_roadLine, minHforTopTerrain, dxTerrainOverSupAxis, true);
                             break;
                         default:
@@ -569,13 +568,13 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
 
                     switch (TerrainDefForOuterSup)
                     {
-                        case OuterSupportsTerrainDefinition.TerrainLevelAlwaysTheSame:
+                        case OuterSupportsTerrainDefinition.obstaclesLevel:
                             prev_tempPoint = GiveTempTerrainPointInSupportAxisWhileTerrainIsOnConstLevel(supX, prev_tempPoint.Y, pp_axis_roadLine, minHforTopTerrain, dxTerrainOverSupAxis, false);
                             break;
-                        case OuterSupportsTerrainDefinition.TerrainPlanSameAsObstacles:
+                        case OuterSupportsTerrainDefinition.existingTerrain:
                             prev_tempPoint = GiveTempTerrainPointInSupportAxisWhileFollowingTheTerrainLine(supX, prev_tempPoint, tmpPointAbove, tmpPointBelow, pp_axis_roadLine, TerrainPoints, minHforTopTerrain, outSup_dxT, dxTerrainOverSupAxis, false);
                             break;
-                        case OuterSupportsTerrainDefinition.TerrainLevelAlwaysFixed:
+                        case OuterSupportsTerrainDefinition.designedTerrain:
                             prev_tempPoint = GiveTempTerrainPointInSupportAxisWhileTerrainIsOnConstLevel(supX, DesignedTerrainLevel_right, pp_axis_roadLine, minHforTopTerrain, dxTerrainOverSupAxis, false);
                             break;
                         default:
@@ -927,12 +926,12 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
                 CAD.AddText_fromCDM(label,
                   p1.PolarL(0.15).PolarD(Options.supportAxisLineAboveRoadLineDy - 1),
                   true,
-                  CADoptions.TextHeightNormal, angle: 90,
-                  align: TextHorizontalJustification.Left,
-                  layerName: CADoptions.layerSup + "-T",
-                  textStyleName: CADoptions.TextColorThick,
+                  CADoptions.TextHeightNormal, rotation: 90, measurementMode: MeasurementMode.EnumWidth,
+                  horizontalJustification: TextHorizontalJustification.Left,
+                  layer: CADoptions.layerSup + "-T",
+                  lineWidth: CADoptions.TextColorThick,
                   widthFactor: CADoptions.TextWidthFactor,
-                  typeOfLine: "Continuous");
+                  isUnderLin: false, sLinetype: "Continuous");
 
                 CAD.AddAxisDescriptionInsert_fromCDM("00NumOkr", p1, true, 0, 90,
                      $"{pos.SupportNum}", CADoptions.layerSup + "-T", CADoptions.TextHeightNormal, "Continuous");

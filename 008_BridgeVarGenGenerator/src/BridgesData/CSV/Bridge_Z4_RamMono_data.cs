@@ -239,7 +239,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
 			{
 				int Hatch_value_1 = CADoptions.HatchRGBConcrete;
 				CAD.AddHatch_fromCDM(frame, true, true,
-					CADoptions.layerUN + "-S", eWidth.Length35, CADoptions.HatchPatternConcrete, CADoptions.HatchScaleConcrete, Hatch_value_1, Hatch_value_1, Hatch_value_1);
+					CADoptions.layerUN + "-S", eWidth.G035, CADoptions.HatchPatternConcrete, CADoptions.HatchScaleConcrete, Hatch_value_1, Hatch_value_1, Hatch_value_1, 0.0);
 
 				CAD.AddPolyline_fromCDM(frame, true, true,
 					CADoptions.layerUN + "-L", CADoptions.UNlineThick);

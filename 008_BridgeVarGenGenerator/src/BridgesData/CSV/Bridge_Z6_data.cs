@@ -1,11 +1,9 @@
-using BridgeVarGen.Core.DataTable;
 using BridgeVarGen.Generator.Estimation.SteelBeams;
 using BridgeVarGen.Generator.Settings;
 using LC_CDM;
 using LC_DWGJson;
 using LC_DWGJson.Document;
 using LC_Szkicowniki;
-using SelvoFen;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -250,7 +248,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
                                              offsetX,
                                              offsetY,
                                              CAD,
-                                             out axis1point);
+                                             ref axis1point);
 
 
             //add superstructure:
@@ -332,10 +330,10 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
             if (CAD != null)
             {
                 int HatchRGB = CADoptions.HatchRGBConcrete;
-                CAD.AddHatch_fromCDM(allcrossBeams, true, true, layer: CADoptions.layerUN + "-S", lineWeight: eWidth._18,
-                                     pattern: CADoptions.HatchPatternConcrete, scale: CADoptions.HatchScaleConcrete,
-                                     R: HatchRGB, G: HatchRGB, B: HatchRGB);
-                CAD.AddPolyline_fromCDM(allcrossBeams, true, true, layer: CADoptions.layerUN + "-L", constWidth: CADoptions.UNlineThick);
+                CAD.AddHatch_fromCDM(allcrossBeams, true, true, layer: CADoptions.layerUN + "-S", lineWidth: eWidth.G018,
+                                     sPatern: CADoptions.HatchPatternConcrete, rScale: CADoptions.HatchScaleConcrete,
+                                     iColorR: HatchRGB, iColorG: HatchRGB, iColorB: HatchRGB, angleDeg: 0);
+                CAD.AddPolyline_fromCDM(allcrossBeams, true, true, layer: CADoptions.layerUN + "-L", lineWidth: CADoptions.UNlineThick);
             }
         }
 
@@ -405,7 +403,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
                 elem.DodajPoligon(beam, Options.brushSuperstructureDark, Brushes.Black, 0.4, 1, 3);
                 if (CAD != null)
                 {
-                    CAD.AddPolyline_fromCDM(beam, true, true, layer: CADoptions.layerUN + "-L", constWidth: CADoptions.UNlineThin);
+                    CAD.AddPolyline_fromCDM(beam, true, true, layer: CADoptions.layerUN + "-L", lineWidth: CADoptions.UNlineThin);
 
                 }
             }
@@ -812,7 +810,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
                              offsetX,
                              offsetY,
                              CAD,
-                             out axis1point);
+                             ref axis1point);
 
 
             //Add first line from support points 1 to 2 plus add beam to draw
@@ -846,7 +844,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
             elem.DodajPoligon(beam, Options.brushSuperstructureDark, Brushes.Black, 0.6, 1, 3);
             if (CAD != null)
             {
-                CAD.AddPolyline_fromCDM(beam, true, true, layer: CADoptions.layerUN + "-L", constWidth: CADoptions.UNlineThin);
+                CAD.AddPolyline_fromCDM(beam, true, true, layer: CADoptions.layerUN + "-L", lineWidth: CADoptions.UNlineThin);
 
             }
 
@@ -872,9 +870,9 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
             if (CAD != null)
             {
                 int HatchRGB = CADoptions.HatchRGBConcrete;
-                CAD.AddHatch_fromCDM(cornerFrame, true, true, layer: CADoptions.layerUN + "-S", lineWeight: eWidth._18, 
-                                    pattern: CADoptions.HatchPatternConcrete, scale: CADoptions.HatchScaleConcrete, R: HatchRGB, G: HatchRGB, B: HatchRGB);
-                CAD.AddPolyline_fromCDM(cornerFrame, true, true, layer: CADoptions.layerUN + "-L", constWidth: CADoptions.UNlineThick);
+                CAD.AddHatch_fromCDM(cornerFrame, true, true, layer: CADoptions.layerUN + "-S", lineWidth: eWidth.G018, 
+                                    sPatern: CADoptions.HatchPatternConcrete, rScale: CADoptions.HatchScaleConcrete, iColorR: HatchRGB, iColorG: HatchRGB, iColorB: HatchRGB, angleDeg: 0);
+                CAD.AddPolyline_fromCDM(cornerFrame, true, true, layer: CADoptions.layerUN + "-L", lineWidth: CADoptions.UNlineThick);
             }
 
 

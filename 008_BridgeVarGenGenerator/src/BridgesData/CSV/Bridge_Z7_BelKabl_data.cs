@@ -1,7 +1,6 @@
 using LC_CDM;
 using LC_DWGJson.Document;
 using BridgeVarGen.Generator.Models;
-using BridgeVarGen.Generator.BridgeTypes;
 using BridgeVarGen.Core.Drawing;
 using LC_Szkicowniki;
 using System.Windows.Media;
@@ -342,7 +341,7 @@ public class Bridge_Z7_BelKabl_data : BridgeBaseData
 			int rgbConcrete = CADoptions.HatchRGBConcrete;
 			// Only the cross-beam outline is hatched; both outlines are written as closed
 			// polylines.
-			CAD.AddHatch_fromCDM(poligon_2, true, true, $"{CADoptions.layerUN}-S", LC_DWGJson.eWidth.LineWeight018, CADoptions.HatchPatternConcrete, CADoptions.HatchScaleConcrete, rgbConcrete, rgbConcrete, rgbConcrete, 0.0, "Continuous", 0, 0.0);
+			CAD.AddHatch_fromCDM(poligon_2, true, true, $"{CADoptions.layerUN}-S", LC_DWGJson.eWidth.G018, CADoptions.HatchPatternConcrete, CADoptions.HatchScaleConcrete, rgbConcrete, rgbConcrete, rgbConcrete, 0.0, "Continuous", 0, 0.0);
 			CAD.AddPolyline_fromCDM(poligon_1, true, true, CADoptions.layerUN + "-L", CADoptions.UNlineThick, "Continuous", 0, 0.0);
 			CAD.AddPolyline_fromCDM(poligon_2, true, true, CADoptions.layerUN + "-L", CADoptions.UNlineThick, "Continuous", 0, 0.0);
 		}

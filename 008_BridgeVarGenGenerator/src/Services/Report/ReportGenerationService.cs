@@ -44,8 +44,8 @@ namespace BridgeVarGen.Generator.Services.Report
             }
             progress?.Report(15);
 
-            _renderer.RenderCanvas(CanvasNames.MapImageRender, 150);
-            _renderer.RenderCanvas(CanvasNames.BridgeShape, 150);
+            _renderer.RenderCanvas(CanvasNames.TopView, 150);
+            _renderer.RenderCanvas(CanvasNames.Levels, 150);
 
             progress?.Report(25);
             token.ThrowIfCancellationRequested();
@@ -77,14 +77,14 @@ namespace BridgeVarGen.Generator.Services.Report
                     progress?.Report(30);
 
                     document = new WordDocument();
-                    document.Ustawienia._UstawStyle("Calibri", 11, Color.black, 14, 12, 11, 11, Color.black, 9, Color.black, false, false, false, "Calibri", 11, Color.darkmagenta);
+                    document.Ustawienia._UstawStyle("Calibri", 11, Color.Black, 14, 12, 11, 11, Color.Black, 9, Color.Black, false, false, false, "Calibri", 11, Color.Violet);
 
                     document.Paragraf._Enter(10);
-                    document.Paragraf._WstawNowyParagraf("RAPORT Z GENERATORA WARIANTÓW ", HeadingType.Brak, ListType.Brak, HorizontalAligment.Center, true, false, false, Color.automatyczny, Color.automatyczny, 22, "", 0, -1, false, false);
-                    document.Paragraf._WstawNowyParagraf("OBIEKTÓW MOSTOWYCH", HeadingType.Brak, ListType.Brak, HorizontalAligment.Center, true, false, false, Color.automatyczny, Color.automatyczny, 22, "", -1, 0, false, false);
+                    document.Paragraf._WstawNowyParagraf("RAPORT Z GENERATORA WARIANTÓW ", HeadingType.none, ListType.none, HorizontalAligment.center, true, false, false, Color.None, Color.None, 22, "", 0, -1, false, false);
+                    document.Paragraf._WstawNowyParagraf("OBIEKTÓW MOSTOWYCH", HeadingType.none, ListType.none, HorizontalAligment.center, true, false, false, Color.None, Color.None, 22, "", -1, 0, false, false);
                     document.Paragraf._Enter(10);
                     string date = DateTime.Now.ToString("yyyy.MM.dd, HH:mm");
-                    document.Paragraf._WstawNowyParagraf($"Raport wygenerowano dnia: {date}", HeadingType.Brak, ListType.Brak, HorizontalAligment.Right, false, false, true, Color.automatyczny, Color.automatyczny, 12, "", -1, -1, false, false);
+                    document.Paragraf._WstawNowyParagraf($"Raport wygenerowano dnia: {date}", HeadingType.none, ListType.none, HorizontalAligment.right, false, false, true, Color.None, Color.None, 12, "", -1, -1, false, false);
 
                     document.Ustawienia._PokazDokument();
                     // Completes only after the document is shown; continuations run

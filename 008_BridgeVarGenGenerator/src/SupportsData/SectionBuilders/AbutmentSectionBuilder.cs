@@ -1,12 +1,10 @@
 using BridgeVarGen.Core.CoreValidation;
 using BridgeVarGen.Core.Drawing;
 using BridgeVarGen.Core.Models;
-using BridgeVarGen.Generator.Model;
 using BridgeVarGen.Generator.Models;
 using BridgeVarGen.Generator.Settings;
 using BridgeVarGen.Generator.SupportsData.CSV;
 using LC_CDM;
-using LC_Szkicownik;
 using System.Windows;
 
 namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
@@ -28,7 +26,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
 
         public void GenerateSection(SupportPosition position, FoundationType fundType)
         {
-            var geometryDictionary = BridgesData.ImportedAbutmentGeometryData;
+            var geometryDictionary = Models.BridgesData.ImportedAbutmentGeometryData;
             bool left = position.SupportNum == 1;
 
             if (geometryDictionary == null || !geometryDictionary.Any())
@@ -142,7 +140,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
 
             // PileNumber is added to, not assigned, inside GeneratePiles. Any count already stored
             // on the geometry is kept and grows.
-            if (fundType == FoundationType.Pile) GeneratePiles(position, position.GeomData.UN_Width, left);
+            if (fundType == FoundationType.deep) GeneratePiles(position, position.GeomData.UN_Width, left);
 
             // Total height is the sum of the heights measured by GenerateBody and
             // GenerateFoundation on this run.

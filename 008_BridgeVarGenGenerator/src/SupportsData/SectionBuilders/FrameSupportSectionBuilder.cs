@@ -107,7 +107,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
             GenerateTransitionSlab(position, leftFoundationEnd);
             GenerateWing(position, bearingSeatAxis, leftFoundationEnd);
 
-            if (fundType == FoundationType.Piled)
+            if (fundType == FoundationType.deep)
             {
                 GeneratePiles(position, position.GeomData.UN_Width, leftFoundationEnd);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BridgeVarGen.Core.CoreValidation;
+using CoreValidation = BridgeVarGen.Core.CoreValidation;
 using BridgeVarGen.Core.Drawing;
 using BridgeVarGen.Core.Models;
 using BridgeVarGen.Generator.Models;
@@ -41,7 +42,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
         public void GenerateSection(SupportPosition position, FoundationType fundType)
         {
             // 1. Pobranie danych i wyczyszczenie obiektu z poprzednich obliczeń
-            var dataSource = BridgesData.ImportedPillarGeometryData;
+            var dataSource = Models.BridgesData.ImportedPillarGeometryData;
             SupportGeomData geom = position.GeomData;
 
             // Reset kolekcji geometrii
@@ -77,7 +78,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                 CoreValidation.Guard.NotNull(data,
                     "ERR_NULL_REFERENCE",
                     $"Brak dopasowania geometrii filara. RoadClass: {geom.RoadClass}, BodyType: {geom.SupBodyType}, BodyH: {geom.GiveBodyH()}.",
-                    showMsgBox: false);
+                    isCritical: false);
 
                 geom.StemB = data.StemB;
                 geom.FundB1 = data.FundB1;
@@ -129,7 +130,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
             GenerateFoundation(position, supFooting);
 
             // Generujemy pale
-            if (fundType == FoundationType.Pile)
+            if (fundType == FoundationType.deep)
             {
                 // PileNumber is added to, not reset, so calling this again on the same position
                 // adds the piles a second time.
