@@ -91,6 +91,14 @@ public class GeneratorJobsTests
         Assert.Equal(10.0, g.BodyH, 6);
         Assert.Equal(11.0, g.SupportTotalH, 6);
         Assert.Equal(97.5, g.FoundationBottomLvlAxis.Y, 6);
+
+        // an axis on a terrain vertex gives the middle and right terrain points one X; the footing is still found
+        var onVertex = new SupportGeomData(SupportType.Pillar, 0);
+        onVertex.SetSupportSectionParams(new CDMPunkt(10, 110), new CDMPunkt(5, 100), new CDMPunkt(10, 100), new CDMPunkt(10, 100),
+            SupportBodyType.Column, 2, 1.0, 0, RoadClass.G, 10);
+        var placing = Task.Run(() => pillar.SetCurrentSupPositionAndVerifyIt(onVertex, 0, up, down, false, 10, 20, FoundationType.shallow));
+        Assert.True(placing.Wait(TimeSpan.FromSeconds(10)));
+        Assert.Equal(1.5, onVertex.FundD, 6);
     }
 
     [Fact]

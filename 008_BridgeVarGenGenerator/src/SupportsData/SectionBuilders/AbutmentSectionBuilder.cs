@@ -879,6 +879,8 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
         /// </summary>
         private double GetTerrainY(double x, CDMPunkt p1, CDMPunkt p2)
         {
+            // A support axis on a terrain vertex gives two points with one X: the terrain there is p1's level.
+            if (p2.X == p1.X) return p1.Y;
             double alpha = (x - p1.X) / (p2.X - p1.X); // współczynnik interpolacji liniowej
             return p1.Y + alpha * (p2.Y - p1.Y); // interpolacja pomiędzy dwoma punktami
         }

@@ -835,8 +835,10 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
 
         private double GetTerrainY(double x, CDMPunkt p1, CDMPunkt p2)
         {
-            // Linear interpolation and extrapolation along p1-p2. Equal X values divide by zero
-            // and give infinity or NaN rather than throwing.
+            // Linear interpolation and extrapolation along p1-p2. A support axis on a terrain vertex
+            // gives two points with one X: the terrain there is p1's level (dividing by zero would
+            // give NaN and keep the soil-cover loop deepening for ever).
+            if (p2.X == p1.X) return p1.Y;
             double u = (x - p1.X) / (p2.X - p1.X);
             return p1.Y + u * (p2.Y - p1.Y);
         }

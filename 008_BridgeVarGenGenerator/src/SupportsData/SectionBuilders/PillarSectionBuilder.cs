@@ -294,7 +294,9 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
 
         private double GetTerrainY(double x, CDMPunkt p1, CDMPunkt p2)
         {
-            // If p1.X equals p2.X, this divides by zero and the result is not finite.
+            // A support axis on a terrain vertex gives two points with one X: the terrain there is
+            // p1's level (dividing by zero would give NaN and keep the soil-cover loop deepening for ever).
+            if (p2.X == p1.X) return p1.Y;
             double fraction = (x - p1.X) / (p2.X - p1.X);
             return p1.Y + fraction * (p2.Y - p1.Y);
         }
