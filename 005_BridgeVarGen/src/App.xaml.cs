@@ -38,7 +38,7 @@ namespace BridgeVarGen
         /// </summary>
         public static StartupContext StartupContext { get; private set; } = new StartupContext();
 
-        public static ProgramMode ProgramWorkingMode { get; set; } = ProgramMode.Standard;
+        public static ProgramMode ProgramWorkingMode { get; set; } = ProgramMode.BridgeGenerator;
 
         #endregion
 
@@ -118,8 +118,9 @@ namespace BridgeVarGen
         }
 
         /// <summary>
-        /// OnStartup runs before the Startup event handler, so the Settings initialization at its
-        /// end sees a StartupContext whose paths have not been filled in yet.
+        /// base.OnStartup raises the Startup event, so Application_Startup (paths, state, CSV
+        /// service, logger, view models, shown MainWindow) runs inside it; the Settings
+        /// initialization at its end sees the filled paths and comes before any job reads them.
         /// </summary>
         protected override void OnStartup(StartupEventArgs e)
         {

@@ -28,11 +28,11 @@ namespace BridgeVarGen.Dto
         {
             Type type = dto.Type switch
             {
-                BridgeType.Z4_RamowyJednoPrzesla => typeof(Bridge_Z4_RamMono),
-                BridgeType.Z5_PrefabrykowanyPasmowy => typeof(Bridge_Z5_BelPref),
-                BridgeType.Z6_ZespolonyPasmowy => typeof(Bridge_Z6_BelZesp),
-                BridgeType.Z6_ZespolonyRamowy => typeof(Bridge_Z6_RamZesp),
-                BridgeType.Z7_KablowyPasmowy => typeof(Bridge_Z7_BelKabl),
+                BridgeType.RamMono => typeof(Bridge_Z4_RamMono),
+                BridgeType.BelPref => typeof(Bridge_Z5_BelPref),
+                BridgeType.BelZesp => typeof(Bridge_Z6_BelZesp),
+                BridgeType.RamZesp => typeof(Bridge_Z6_RamZesp),
+                BridgeType.BelKabl => typeof(Bridge_Z7_BelKabl),
                 _ => throw new GeneratorException(
                     "ERR_INVALID_TYPE",
                     $"Nieobsługiwany typ mostu: {dto.Type}",

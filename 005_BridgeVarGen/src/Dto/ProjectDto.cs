@@ -73,16 +73,16 @@ namespace BridgeVarGen.Dto
         {
             // An empty path fails here only for the two BC start modes; in the other modes it goes
             // straight to the data service.
-            if (App.StartupContext.DataReadingMode == Core.Models.DataReading.XmlFromBcStart ||
-                App.StartupContext.DataReadingMode == Core.Models.DataReading.DwgJsonFromBcStart)
+            if (App.StartupContext.DataReadingMode == Core.Models.DataReading.BridgeCadJSON ||
+                App.StartupContext.DataReadingMode == Core.Models.DataReading.JSON)
                 Core.CoreValidation.Guard.NotNullOrWhiteSpace(path, "ERR_INVALID_PATH", "Ścieżka pliku jest pusta.", true);
 
 
             GeneratorModel model = null!;
 
             // The ProjectDto layout, with type-tagged obstacles, is read only in
-            // DwgJsonFromBcStart mode; the other modes read a GeneratorModel directly.
-            if(App.StartupContext.DataReadingMode != Core.Models.DataReading.DwgJsonFromBcStart)
+            // JSON mode; the other modes read a GeneratorModel directly.
+            if(App.StartupContext.DataReadingMode != Core.Models.DataReading.JSON)
             {
                 model = _dataService.Load<GeneratorModel>(path);
             }

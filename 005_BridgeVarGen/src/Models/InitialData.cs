@@ -45,7 +45,7 @@ namespace BridgeVarGen.Models
             InitialRouteKm = 10500;
             RoadClasses = HelpMet.GiveRoadClasses();
             CurrentRoadClass = RoadClasses[0];
-            FundType = FoundationType.Directly;
+            FundType = FoundationType.shallow;
         }
         /// <summary>
         /// Leaves RoadClasses and CurrentRoadClass null; callers must set them, as CreateTestData
@@ -68,7 +68,7 @@ namespace BridgeVarGen.Models
                 InitialRouteKm = 10050,
                 TotalWidth = 15,
                 RoadClasses = roadClasses,
-                FundType = FoundationType.Hanging,
+                FundType = FoundationType.deep,
                 BridgeRoadWidth = 10,
                 BridgeSidewalksWidth = 4,
                 NrOfBarriers = 1,

@@ -41,7 +41,7 @@ namespace BridgeVarGen.Models
 
             RoadLinePoints = new ();
             TerrainLinePoints = new ();
-            TerrainDefForOuterSup = OuterSupportsTerrainDefinition.OnRoadLineLevel;
+            TerrainDefForOuterSup = OuterSupportsTerrainDefinition.obstaclesLevel;
         }
         /// <summary>
         /// Leaves RoadLinePoints and TerrainLinePoints null; callers must assign them, as

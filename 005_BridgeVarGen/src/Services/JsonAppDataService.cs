@@ -31,8 +31,8 @@ namespace BridgeVarGen.Services
         {
             // Path and file existence are checked before reading so failures carry the guard's
             // error codes rather than raw IO exceptions.
-            Guard.NotNullOrWhiteSpace<string, string>(filePath, "ERR_INVALID_PATH", "Ścieżka pliku JSON jest pusta.", true);
-            Guard.FileExists<string, string>(filePath, true);
+            Guard.NotNullOrWhiteSpace(filePath, "ERR_INVALID_PATH", "Ścieżka pliku JSON jest pusta.", true);
+            Guard.FileExists(filePath, true);
 
             var json = File.ReadAllText(filePath);
 
@@ -40,7 +40,7 @@ namespace BridgeVarGen.Services
 
             // Deserialize returns null for a JSON literal null; the guard turns that into an
             // error.
-            Guard.NotNull<T, string>(result, "ERR_INVALID_DATA", "Nie udało się zdeserializować danych JSON.", true);
+            Guard.NotNull(result, "ERR_INVALID_DATA", "Nie udało się zdeserializować danych JSON.", true);
 
             return result!;
         }

@@ -19,20 +19,20 @@ namespace BridgeVarGen.Services
         };
         public T? Load<T>(string filePath) where T : class
         {
-            Guard.NotNullOrWhiteSpace<string, string>(filePath, "ERR_INVALID_PATH", "Ścieżka pliku JSON jest pusta.", true);
-            Guard.FileExists<string, string>(filePath, true);
+            Guard.NotNullOrWhiteSpace(filePath, "ERR_INVALID_PATH", "Ścieżka pliku JSON jest pusta.", true);
+            Guard.FileExists(filePath, true);
 
             // Only GeneratorModel is supported; the final cast to T relies on this check.
-            Guard.IsTrue<bool, string>(typeof(T) == typeof(GeneratorModel),"ERR_INVALID_TYPE","JsonBcDataService obsługuje tylko GeneratorModel.",true);
+            Guard.IsTrue(typeof(T) == typeof(GeneratorModel),"ERR_INVALID_TYPE","JsonBcDataService obsługuje tylko GeneratorModel.",true);
 
             var json = File.ReadAllText(filePath);
             var dto = JsonSerializer.Deserialize<JsonBcDto>(json, _options);
 
-            Guard.NotNull<JsonBcDto, string>(dto, "ERR_INVALID_DATA", "Nie udało się zdeserializować pliku JSON.", true);
+            Guard.NotNull(dto, "ERR_INVALID_DATA", "Nie udało się zdeserializować pliku JSON.", true);
 
             var model = JsonBcMapper.Map(dto!);
 
-            Guard.NotNull<GeneratorModel?, string>(model, "ERR_INVALID_DATA", "Nie udało się zmapować danych JSON.", true);
+            Guard.NotNull(model, "ERR_INVALID_DATA", "Nie udało się zmapować danych JSON.", true);
 
             // The mapper result is cast back to T, which holds because T was checked to be
             // GeneratorModel.

@@ -67,7 +67,7 @@ namespace BridgeVarGen.Services
             // Zakresy
             Pass_Zakresy_toLevels(dto, model);
 
-            Guard.NotNull<List<PrzeszkodaDto>, string>(dto.Przeszkody,"ERR_NULL_REFERENCE","Przeszkody z pliku *.json są nullem",true);
+            Guard.NotNull(dto.Przeszkody,"ERR_NULL_REFERENCE","Przeszkody z pliku *.json są nullem",true);
 
             // Obstacles
             MapObstacles(dto, model);

@@ -53,11 +53,11 @@ namespace BridgeVarGen.View
 
                 // Data created by BC takes priority; a file read outside BC only rebuilds its
                 // visuals, and any other case draws nothing here.
-                if (App.StartupContext.CreatedByBC == true)
+                if (Program.State.AppStateManager.StateService.State.CreatedByBC == true)
                 {
                     viewModel.TopViewMapVM.DrawPictureFromBC(true);
                 }
-                else if (App.StartupContext.DataReadingMode == DataReading.FromFile)
+                else if (App.StartupContext.DataReadingMode == DataReading.JSON)
                 {
                     viewModel.TopViewMapVM.RebuildVisualsIfLoadingDataCreatedWithoutBC();
                 }

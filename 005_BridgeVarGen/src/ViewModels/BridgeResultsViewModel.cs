@@ -589,11 +589,11 @@ namespace BridgeVarGen.ViewModels
             // wskazanie w słowniku, które flagi są powiązane z którym typem obiektu mostowego
             _bridgeFlags = new Dictionary<BridgeType, Func<bool>>
             {
-                { BridgeType.RamaMonolityczna, () => ifRamMono },
-                { BridgeType.BelkaPrefabrykowana, () => ifBelPref },
-                { BridgeType.RamaZespolona, () => ifRamZesp },
-                { BridgeType.BelkaSpawaneZespolona, () => ifBelZesp },
-                { BridgeType.BelkaKablobetonowa, () => ifBelKabl }
+                { BridgeType.RamMono, () => ifRamMono },
+                { BridgeType.BelPref, () => ifBelPref },
+                { BridgeType.RamZesp, () => ifRamZesp },
+                { BridgeType.BelZesp, () => ifBelZesp },
+                { BridgeType.BelKabl, () => ifBelKabl }
             };
         }
 
@@ -626,7 +626,7 @@ namespace BridgeVarGen.ViewModels
 
                 DrawPicture(center: true);
 
-                NotificationService.Instance.Warning(text: "Dane wejściowe uległy zmianie. Wygenerowane rezultaty są nieaktualne. Ponów generację");
+                NotificationService.Instance.Warning(message: "Dane wejściowe uległy zmianie. Wygenerowane rezultaty są nieaktualne. Ponów generację");
             }
         }
 
@@ -654,7 +654,7 @@ namespace BridgeVarGen.ViewModels
                 GenerationProgress = 0;
 
                 //wyślij powiadomienie o rozpoczęciu generacji
-                NotificationService.Instance.Info(text: "Rozpoczęcie generacji ...");
+                NotificationService.Instance.Info(message: "Rozpoczęcie generacji ...");
 
                 //zainicjalizuj obiekt odwołujący się do cancellation token source
                 _generationCts = new CancellationTokenSource();
@@ -719,7 +719,7 @@ namespace BridgeVarGen.ViewModels
                 string txt = $"Wygenerowano warianty obiektów mostowych w liczbie: {nrOfGeneratedBridges}";
 
                 //pokaż powiadomienie
-                NotificationService.Instance.Success(text: txt);
+                NotificationService.Instance.Success(message: txt);
 
                 //ustaw flagę HasResults w stanie aplikacji na true
                 AppStateManager.StateService.State.HasResults = true;
@@ -739,7 +739,7 @@ namespace BridgeVarGen.ViewModels
             }
             catch (Exception)
             {
-                NotificationService.Instance.Error(text: "Błąd krytyczny");
+                NotificationService.Instance.Error(message: "Błąd krytyczny");
                 AppStateManager.StateService.MarkProjectHasNoCurrentResults();
                 BridgesListToGrid.Clear();
                 // After the cleanup the exception is rethrown; the finally block still resets
@@ -1117,11 +1117,11 @@ namespace BridgeVarGen.ViewModels
                 //ustawiamy filtrowanie zgodnie z typem i liczbą przęseł wybranego obiektu mostowego
                 switch (CurrentBridgeFromChosen.BridgeData.Type)
                 {
-                    case BridgeType.RamaMonolityczna: if (ifRamMono == false) { ifRamMono = true; } break;
-                    case BridgeType.BelkaPrefabrykowana: if (ifBelPref == false) { ifBelPref = true; } break;
-                    case BridgeType.RamaZespolona: if (ifRamZesp == false) { ifRamZesp = true; } break;
-                    case BridgeType.BelkaSpawaneZespolona: if (ifBelZesp == false) { ifBelZesp = true; } break;
-                    case BridgeType.BelkaKablobetonowa: if (ifBelKabl == false) { ifBelKabl = true; } break;
+                    case BridgeType.RamMono: if (ifRamMono == false) { ifRamMono = true; } break;
+                    case BridgeType.BelPref: if (ifBelPref == false) { ifBelPref = true; } break;
+                    case BridgeType.RamZesp: if (ifRamZesp == false) { ifRamZesp = true; } break;
+                    case BridgeType.BelZesp: if (ifBelZesp == false) { ifBelZesp = true; } break;
+                    case BridgeType.BelKabl: if (ifBelKabl == false) { ifBelKabl = true; } break;
                     default: break;
                 }
                 switch (CurrentBridgeFromChosen.BridgeData.SpansNr)
@@ -1210,7 +1210,7 @@ namespace BridgeVarGen.ViewModels
             string fileBitmapDestination = Helpers.GiveChosenBridgeBitmapName(bridge);
 
             //rysowanie wymaganych obrazków
-            return await raportRenderer.RenderCanvasAsync(CanvasNames.CanvasBaseLevels,
+            return await raportRenderer.RenderCanvasAsync(CanvasNames.Results,
                                                                     () => DrawAndCenterPictureWhileReportGeneration(bridge),
                                                                         fileBitmapDestination);
         }
@@ -1255,7 +1255,7 @@ namespace BridgeVarGen.ViewModels
                 GenerationProgress = 0;
 
                 //wyślij powiadomienie o rozpoczęciu generacji
-                NotificationService.Instance.Info(text: "Rozpoczęcie generacji raportu ...");
+                NotificationService.Instance.Info(message: "Rozpoczęcie generacji raportu ...");
 
                 //zainicjalizuj obiekt odwołujący się do cancellation token source
                 _generationCts = new CancellationTokenSource();
@@ -1296,10 +1296,10 @@ namespace BridgeVarGen.ViewModels
 
 
                 //generuj dokument raportu
-                await reportGenerationService.GenerateReport(reportBridges: ChosenBridges.Where(a => a.ReportDetailed == true).ToList(),
+                await reportGenerationService.GenerateReport(bridgesData: ChosenBridges.Where(a => a.ReportDetailed == true).ToList(),
                                                            obstacles: ObstaclesList.ToList(),
-                                                                        generalData: dto,
-                                                                            renderBridge: RenderBridgeImage,
+                                                                        genDTO: dto,
+                                                                            renderBridgeImage: RenderBridgeImage,
                                                                                 progress: progress,
                                                                                     token: _generationCts.Token);
 
@@ -1311,7 +1311,7 @@ namespace BridgeVarGen.ViewModels
                 string txt = "Wygenerowano raport w programie Word";
 
                 //pokaż powiadomienie
-                NotificationService.Instance.Success(text: txt);
+                NotificationService.Instance.Success(message: txt);
             }
             catch (OperationCanceledException)
             {
@@ -1324,7 +1324,7 @@ namespace BridgeVarGen.ViewModels
             }
             catch (Exception)
             {
-                NotificationService.Instance.Error(text: "Błąd krytyczny");
+                NotificationService.Instance.Error(message: "Błąd krytyczny");
                 throw;
             }
             finally

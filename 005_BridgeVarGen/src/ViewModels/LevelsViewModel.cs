@@ -127,9 +127,9 @@ namespace BridgeVarGen.ViewModels
             {
                 Model.DesignedTerrainLevel_left = value;
                 NotifyChange(nameof(DesignedTerrainLevel_left));
-                // The designed levels appear only in byLevel mode, so in other modes a change is
+                // The designed levels appear only in designedTerrain mode, so in other modes a change is
                 // stored without a redraw.
-                if (TerrainDefForOuterSup == OuterSupportsTerrainDefinition.byLevel) DrawPicture(false);
+                if (TerrainDefForOuterSup == OuterSupportsTerrainDefinition.designedTerrain) DrawPicture(false);
             }
         }
         public double DesignedTerrainLevel_right
@@ -139,7 +139,7 @@ namespace BridgeVarGen.ViewModels
             {
                 Model.DesignedTerrainLevel_right = value;
                 NotifyChange(nameof(DesignedTerrainLevel_right));
-                if (TerrainDefForOuterSup == OuterSupportsTerrainDefinition.byLevel) DrawPicture(false);
+                if (TerrainDefForOuterSup == OuterSupportsTerrainDefinition.designedTerrain) DrawPicture(false);
             }
         }
 
@@ -157,7 +157,7 @@ namespace BridgeVarGen.ViewModels
             string dllDirectory = FilesOper.GiveAndCreateBaseDirectory();
             lastPathFile = Path.Combine(dllDirectory, "lastLevelsPath.txt");
 
-            if (App.StartupContext.DataReadingMode == DataReading.AutoRead) DrawingIsOK = true;
+            if (App.StartupContext.DataReadingMode == DataReading.BridgeCadJSON) DrawingIsOK = true;
             else DrawingIsOK = false;
 
             firstStart = false;
@@ -394,7 +394,7 @@ namespace BridgeVarGen.ViewModels
             );
 
             // Each designed terrain level starts 5 below its end of the road line. A road starting
-            // at 210.40 gives a left level of 205.40. The setters redraw only in byLevel mode.
+            // at 210.40 gives a left level of 205.40. The setters redraw only in designedTerrain mode.
             DesignedTerrainLevel_left =
                 points.listaPkt[0].Y - 5;
 
@@ -429,7 +429,7 @@ namespace BridgeVarGen.ViewModels
             ElementyDoNarysowania elementyDoNarysowania = GiveLineElementsToDraw(
                 canvasH, canvasW, coordX, coordY, scale, units, ref offsetX, ref offsetY);
 
-            if (TerrainDefForOuterSup == OuterSupportsTerrainDefinition.byLevel)
+            if (TerrainDefForOuterSup == OuterSupportsTerrainDefinition.designedTerrain)
             {
                 ElementyDoNarysowania elementyTeren = GiveDesignedTerrainLinesToDraw(
                     canvasH, canvasW, coordX, coordY, scale, units, offsetX, offsetY);
@@ -559,7 +559,7 @@ namespace BridgeVarGen.ViewModels
         public ElementyDoNarysowania GiveDesignedTerrainLinesToDraw(int canvasH, int canvasW, double coordX, double coordY, LC_Szkicowniki.Skala scale, Jednostki units, double offsetX, double offsetY)
         {
             ElementyDoNarysowania result = new(canvasH, canvasW, coordX, coordY, units, scale);
-            if (RoadLinePoints == null || RoadLinePoints.Count < 2 || TerrainDefForOuterSup != OuterSupportsTerrainDefinition.byLevel)
+            if (RoadLinePoints == null || RoadLinePoints.Count < 2 || TerrainDefForOuterSup != OuterSupportsTerrainDefinition.designedTerrain)
                 return result;
             CDMPunkt pt1 = RoadLinePoints.listaPkt[0].PolarL(offsetX, false);
 

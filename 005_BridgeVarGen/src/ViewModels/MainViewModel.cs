@@ -3,7 +3,6 @@ using BridgeVarGen.Dto;
 using BridgeVarGen.Events;
 using BridgeVarGen.Models;
 using BridgeVarGen.Program.State;
-using BridgeVarGen.Program.State.Models;
 using BridgeVarGen.Services;
 using BridgeVarGen.View;
 using System.Windows;

@@ -142,7 +142,7 @@ namespace BridgeVarGen.ViewModels
                             CurrentObstacleViewModel = new RailwayObstacleViewModel(railway_model);
                             break;
                         }
-                    case ObstacleType.Other:
+                    case ObstacleType.Others:
                         {
                             ObstacleOthers other_model;
                             if (param.IsNew)
@@ -234,7 +234,7 @@ namespace BridgeVarGen.ViewModels
                         obstacleUpdated = true;
                         break;
                     }
-                case ObstacleType.Other:
+                case ObstacleType.Others:
                     {
                         var actual = CurrentObstacleViewModel.Model as ObstacleOthers;
                         var dest = OriginalModel as ObstacleOthers;

@@ -172,9 +172,9 @@ namespace BridgeVarGen.ViewModels
 
         if (_mapMode == TopViewMapMode.None && CurrentDrawnedElement != null) { CurrentDrawnedElement = null; }
 
-        if (_mapMode != TopViewMapMode.Obstacle) { RemoveGripHightlightRectangles(); }
+        if (_mapMode != TopViewMapMode.AddingObstacleAxis) { RemoveGripHightlightRectangles(); }
         // A count of 3 is required before grips are highlighted on entering obstacle mode.
-        if (_mapMode == TopViewMapMode.Obstacle && PointPickingUpMode == MapPointPickingUpMode.None && CurrentObstacle != null && DrawnedElements != null && DrawnedElements.Count == 3)
+        if (_mapMode == TopViewMapMode.AddingObstacleAxis && PointPickingUpMode == MapPointPickingUpMode.None && CurrentObstacle != null && DrawnedElements != null && DrawnedElements.Count == 3)
         {
           string key = CurrentObstacle.Id.ToString();
           if (DrawnedElements.ContainsKey(key))
@@ -257,7 +257,7 @@ namespace BridgeVarGen.ViewModels
 
         _currentObstacle = value;
 
-        if (_currentObstacle != null && MapMode == TopViewMapMode.Obstacle)
+        if (_currentObstacle != null && MapMode == TopViewMapMode.AddingObstacleAxis)
         {
           string key = CurrentObstacle.Id.ToString();
           if (DrawnedElements.ContainsKey(key))
@@ -344,7 +344,7 @@ namespace BridgeVarGen.ViewModels
 
       BitmapImage bitmap = LoadBitmapImage(path);
       Guard.NotNull(bitmap,
-          BvgErrorCode.ERR_INVALID_IMAGE,
+          ErrorCodes.InvalidImage,
           "Nie udało się wczytać obrazu mapy.");
 
       LoadedImage = bitmap;
@@ -353,11 +353,11 @@ namespace BridgeVarGen.ViewModels
       CenterImage();
 
       Guard.NotNull(CanvasTopView,
-          BvgErrorCode.ERR_NULL_REFERENCE,
+          ErrorCodes.NullReference,
           "CanvasTopView jest nullem.");
 
       Guard.NotNull(CanvasTopViewBase,
-          BvgErrorCode.ERR_NULL_REFERENCE,
+          ErrorCodes.NullReference,
           "CanvasTopViewBase jest nullem.");
 
       Draftsman.WysrodkujOrazSkalujMyCanvasa(
@@ -381,7 +381,7 @@ namespace BridgeVarGen.ViewModels
 
       Guard.IsTrue(
           allowed.Contains(ext),
-          BvgErrorCode.ERR_INVALID_IMAGE,
+          ErrorCodes.InvalidImage,
           "Nieobsługiwany format pliku: " + ext);
     }
 
@@ -404,7 +404,7 @@ namespace BridgeVarGen.ViewModels
         // Any load failure is rethrown as a GeneratorException carrying the path, which the
         // ImportMap catch then shows as a warning.
         throw new GeneratorException(
-            BvgErrorCode.ERR_INVALID_IMAGE.ToString(),
+            ErrorCodes.InvalidImage.ToString(),
             "Nie udało się odczytać pliku obrazu:\n" + path);
       }
     }
@@ -455,19 +455,19 @@ namespace BridgeVarGen.ViewModels
       string key = String.Empty;
       SolidColorBrush popupBackgroundBrush = null;
 
-      if (MapMode == TopViewMapMode.Scale)
+      if (MapMode == TopViewMapMode.DefiningScale)
       {
         key = scaleName;
         popupBackgroundBrush = Options.brushPickingScalePopUp;
       }
 
-      if (MapMode == TopViewMapMode.Route)
+      if (MapMode == TopViewMapMode.AddingRouteLine)
       {
         key = routeName;
         popupBackgroundBrush = Options.brushPickingRoutePopUp;
       }
 
-      if (MapMode == TopViewMapMode.Obstacle)
+      if (MapMode == TopViewMapMode.AddingObstacleAxis)
       {
         if (CurrentObstacle == null) return;
         key = CurrentObstacle.Id.ToString();
@@ -486,7 +486,7 @@ namespace BridgeVarGen.ViewModels
       // dragging its grips instead.
       if (CurrentDrawnedElement.P1 == null || CurrentDrawnedElement.P2 == null)
       {
-        PointPickingUpMode = MapPointPickingUpMode.P1;
+        PointPickingUpMode = MapPointPickingUpMode.PickingFirstPoint;
         ShowPopUpUnderTheControl("Wskaż pierwszy punkt linii\nlub użyj ESC, by zakończyć", popupBackgroundBrush);
       }
     }
@@ -623,7 +623,7 @@ namespace BridgeVarGen.ViewModels
       if (CurrentDrawnedElement == null) { return; }
 
       // --------------------------------------------------------- picking up scale line points
-      if (MapMode == TopViewMapMode.Scale)
+      if (MapMode == TopViewMapMode.DefiningScale)
       {
         SetPoints_P1P2_whileMouseLeftButtonDown(location, CurrentDrawnedElement, Options.brushPickingScalePopUp);
         if (PointPickingUpMode == MapPointPickingUpMode.None)
@@ -633,24 +633,24 @@ namespace BridgeVarGen.ViewModels
         }
       }
       // --------------------------------------------------------- picking point up for road route
-      if (MapMode == TopViewMapMode.Route)
+      if (MapMode == TopViewMapMode.AddingRouteLine)
       {
         SetPoints_P1P2_whileMouseLeftButtonDown(location, CurrentDrawnedElement, Options.brushPickingRoutePopUp);
         // Checked after SetPoints: P2 here means P1 was just placed, so the route is recalculated
         // with the line not yet complete. The route line's own bitmap points are still null, so
         // the loop finds nothing to update.
-        if (PointPickingUpMode == MapPointPickingUpMode.P2)
+        if (PointPickingUpMode == MapPointPickingUpMode.PickingSecondPoint)
         {
           CalculateNewRouteKmAndAngleForAllObstaclesAndPassDataToObstaclesVM();
         }
       }
       // --------------------------------------------------------- picking up axis line for one of obstacles
-      if (MapMode == TopViewMapMode.Obstacle)
+      if (MapMode == TopViewMapMode.AddingObstacleAxis)
       {
         SetPoints_P1P2_whileMouseLeftButtonDown(location, CurrentDrawnedElement, Options.brushDistinctColor);
         // Checked after SetPoints, where P2 means only P1 was just placed. The obstacle's P2_bmp
         // is still null, so the calculation returns early.
-        if (PointPickingUpMode == MapPointPickingUpMode.P2)
+        if (PointPickingUpMode == MapPointPickingUpMode.PickingSecondPoint)
         {
           CalculateCurrentObstacleRouteKm_and_Angle(CurrentObstacle);
         }
@@ -685,7 +685,7 @@ namespace BridgeVarGen.ViewModels
 
       CanvasTopView.MouseMove -= CanDrawing_MouseMove_NotDown;
 
-      if (PointPickingUpMode == MapPointPickingUpMode.P1) // New Line definition
+      if (PointPickingUpMode == MapPointPickingUpMode.PickingFirstPoint) // New Line definition
       {
         elem.P1 = new CDMPunkt(location.X, location.Y);
         var imageSource = LoadedImage as BitmapImage;
@@ -693,14 +693,14 @@ namespace BridgeVarGen.ViewModels
         ShowPopUpUnderTheControl("Wskaż drugi punkt linii\nlub użyj ESC, by zakończyć", backgroundBrush);
       }
 
-      if (PointPickingUpMode == MapPointPickingUpMode.P2) // New Line definition
+      if (PointPickingUpMode == MapPointPickingUpMode.PickingSecondPoint) // New Line definition
       {
         (CanvasTopView as Panel).Children.Remove(elem.polyline);
 
         elem.P2 = new CDMPunkt(location.X, location.Y);
         var imageSource = LoadedImage as BitmapImage;
         elem.P2_bmp = (ConvertCanvasPointToBmpPoint(elem.P2, imageSource, CanvasTopView));
-        if (MapMode == TopViewMapMode.Obstacle)
+        if (MapMode == TopViewMapMode.AddingObstacleAxis)
         { AddSubelement_drawnObstacleBorders(elem, false); }
 
 
@@ -710,10 +710,10 @@ namespace BridgeVarGen.ViewModels
       // This tests the mode after the P2 block may have set None, so a first click always lands
       // here. Both P1 and P2 blocks cannot run on the same click, because the P1 block is what
       // sets P2.
-      if (PointPickingUpMode == MapPointPickingUpMode.P1)
+      if (PointPickingUpMode == MapPointPickingUpMode.PickingFirstPoint)
       {
         // end of definition of P1. Expecting user to pick up P2
-        PointPickingUpMode = MapPointPickingUpMode.P2;
+        PointPickingUpMode = MapPointPickingUpMode.PickingSecondPoint;
         return;
       }
 
@@ -726,7 +726,7 @@ namespace BridgeVarGen.ViewModels
         AddSingleGripRectangleAtTheEndOfPolyline(elem.P1, elem, true);
         AddSingleGripRectangleAtTheEndOfPolyline(elem.P2, elem, false);
 
-        if (MapMode == TopViewMapMode.Obstacle)
+        if (MapMode == TopViewMapMode.AddingObstacleAxis)
         {
           AddSingleGripHighlight(elem.P1, true);
           AddSingleGripHighlight(elem.P2, false);
@@ -741,7 +741,7 @@ namespace BridgeVarGen.ViewModels
       if (ScaleMeters == 0) { return; }
       if (LoadedImage == null) { return; }
 
-      if (MapMode == TopViewMapMode.Obstacle || recreation)
+      if (MapMode == TopViewMapMode.AddingObstacleAxis || recreation)
       {
         if (elem.borderLines == null)
         { elem.borderLines = new Dictionary<ObsBorderType, TopViewMapDrawnBorders>(); }
@@ -863,7 +863,7 @@ namespace BridgeVarGen.ViewModels
       }
 
       // Drawing a couple of points to form axis lines
-      if (PointPickingUpMode == MapPointPickingUpMode.P2)
+      if (PointPickingUpMode == MapPointPickingUpMode.PickingSecondPoint)
       {
         if (CurrentDrawnedElement == null) { return; }
 
@@ -1101,14 +1101,14 @@ namespace BridgeVarGen.ViewModels
       RedrawPolyline(CurrentDrawnedElement);
       // After a grip drag the scale, chainages or angle are recalculated from the moved bitmap
       // points, depending on the mode.
-      if (MapMode == TopViewMapMode.Scale && PointPickingUpMode == MapPointPickingUpMode.None)
+      if (MapMode == TopViewMapMode.DefiningScale && PointPickingUpMode == MapPointPickingUpMode.None)
       {
         // --- update ScalePixels, which now depends on line CurrentDrawnedElement
         ScalePixels = (int)CDM.Dist(CurrentDrawnedElement.P2_bmp, CurrentDrawnedElement.P1_bmp);
       }
 
-      if (MapMode == TopViewMapMode.Obstacle) { CalculateCurrentObstacleRouteKm_and_Angle(CurrentObstacle); }
-      if (MapMode == TopViewMapMode.Route) { CalculateNewRouteKmAndAngleForAllObstaclesAndPassDataToObstaclesVM(); }
+      if (MapMode == TopViewMapMode.AddingObstacleAxis) { CalculateCurrentObstacleRouteKm_and_Angle(CurrentObstacle); }
+      if (MapMode == TopViewMapMode.AddingRouteLine) { CalculateNewRouteKmAndAngleForAllObstaclesAndPassDataToObstaclesVM(); }
     }
     private void CanDrawing_MouseMove_MovingEndPoint(object sender, MouseEventArgs e)
     {
@@ -1125,7 +1125,7 @@ namespace BridgeVarGen.ViewModels
       Canvas.SetLeft(rectToMove, pktEndMovingLine.X - 5);
       Canvas.SetTop(rectToMove, pktEndMovingLine.Y - 5);
 
-      if (MapMode == TopViewMapMode.Obstacle)
+      if (MapMode == TopViewMapMode.AddingObstacleAxis)
       {
         if (!(tempRectHL_p1 == null || tempRectHL_p2 == null))
         {
@@ -1140,7 +1140,7 @@ namespace BridgeVarGen.ViewModels
       else { CurrentDrawnedElement.P2_bmp = (ConvertCanvasPointToBmpPoint(CurrentDrawnedElement.P2, imageSource, CanvasTopView)); }
 
 
-      if (CurrentDrawnedElement.borderLines != null && MapMode == TopViewMapMode.Obstacle)
+      if (CurrentDrawnedElement.borderLines != null && MapMode == TopViewMapMode.AddingObstacleAxis)
       {
         foreach (TopViewMapDrawnBorders bline in CurrentDrawnedElement.borderLines.Values)
         {
@@ -1214,7 +1214,7 @@ namespace BridgeVarGen.ViewModels
       // saved data are redrawn as a whole schematic instead.
       if (AppStateManager.StateService.State.CreatedByBC == false)
       {
-        if (App.StartupContext.DataReadingMode != DataReading.FromBC)
+        if (App.StartupContext.DataReadingMode != DataReading.BridgeCadJSON)
         {
           if (DrawnedElements != null && DrawnedElements.ContainsKey(key)) { RecreateOneObstacleBorderLines_whileScalePxOrMetersOrObstacleDataChanged(DrawnedElements[key]); }
         }
@@ -1574,7 +1574,7 @@ double coordX, double coordY, Skala scale, Jednostki units, ref double offsetX)
       {
         var bitmap = LoadBitmapImage(LoadedImagePath);
         Guard.NotNull(bitmap,
-                  BvgErrorCode.ERR_INVALID_IMAGE,
+                  ErrorCodes.InvalidImage,
                   "Nie udało się wczytać obrazu mapy.");
 
         LoadedImage = bitmap;

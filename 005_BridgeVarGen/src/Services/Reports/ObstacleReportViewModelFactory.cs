@@ -22,7 +22,7 @@ namespace BridgeVarGen.Services.Reports
             return obstacle.ObstacleType switch
             {
                 ObstacleType.Road =>
-                    new RoadObstacleViewModel((ObstacleRoad)obstacle, isReportMode: true),
+                    new RoadObstacleViewModel((ObstacleRoad)obstacle, edited: true),
 
                 ObstacleType.River =>
                     new RiverObstacleViewModel((ObstacleRiver)obstacle),
