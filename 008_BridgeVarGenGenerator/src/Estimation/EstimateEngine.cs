@@ -867,7 +867,7 @@ namespace BridgeVarGen.Generator.Estimation
                 wingWallThickness = GiveWingWallThickness(supGeomData.WingWallType, supGeomData.WingWallLength, bodyH);
             }
 
-            // Integral bodies span the full width. Otherwise the width is StemB × π/4 ×
+            // Massive bodies span the full width. Otherwise the width is StemB × π/4 ×
             // BearingsNum; for example, 1.2 × π/4 × 2 gives about 1.885.
             double supBodyWidth          = supportBodyType == SupportBodyType.Massive ? UNWidth : supGeomData.StemB * Math.PI / 4.0 * supGeomData.BearingsNum;
             double bodyVolumeTotal              = 0.0;
