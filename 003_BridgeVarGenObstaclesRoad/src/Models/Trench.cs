@@ -288,7 +288,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
             // outline just built.
             CalculateTotalWidth();
 
-            // The CAD document gets the outline only in digital-model mode. The generated document
+            // The CAD document gets the outline only in BC mode. The generated document
             // gets it in every mode except obstacle-definition drawing.
             if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && CADdoc != null)
             {

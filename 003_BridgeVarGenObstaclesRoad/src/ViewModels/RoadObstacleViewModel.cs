@@ -76,7 +76,7 @@ public class RoadObstacleViewModel : ObstacleViewModelBase<ObstacleRoad>
 
         ProgramWorkingMode = model.ProgramWorkingMode;
 
-        // Altitude can be edited only in the generator mode (formerly Repair).
+        // Altitude can be edited only in the generator mode.
         AltitudeIsEnabled = ProgramWorkingMode == ProgramMode.BridgeGenerator;
 
         // Registration runs on every construction, for every constructor.
@@ -198,8 +198,8 @@ public class RoadObstacleViewModel : ObstacleViewModelBase<ObstacleRoad>
         {
             Model.ProgramWorkingMode = value;
 
-            // The generator mode (formerly Repair) and the BC mode (formerly Construction) set the
-            // checkbox flags.
+            // Only the generator mode and the BC mode set the checkbox flags. Any other mode leaves
+            // them as they were.
             if (Model.ProgramWorkingMode == ProgramMode.BridgeGenerator) //Utrzymanie - Nie rysujemy przeszkody drogowej
             {
                 RoadCheckboxIsEnabled = false;

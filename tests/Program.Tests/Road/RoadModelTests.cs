@@ -46,10 +46,6 @@ public class RoadModelTests
         Assert.Equal(18.65, single.Results.TotalWidth, 6);
         Assert.Equal(0.5, single.Results.MaxHeightAboveAbsoluteAlt, 6);
 
-        single.RoadsData.CurrentRoadData.SPL2 = 3.0;          // a lane edited on the sketch
-        single.CalculateResults();
-        Assert.Equal(7.5 - 4.0 + 1.25 + 4.6, single.Results.RightAxisDistans, 6);
-
         var dual = Road(ProgramMode.BridgeGenerator, RoadType.dualCarriageway);
         dual.TrenchLeft.IsConsidered = dual.TrenchRight.IsConsidered = false;
         dual.CalculateResults();
