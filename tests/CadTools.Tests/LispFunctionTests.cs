@@ -99,7 +99,7 @@ namespace CadTools.Tests
     }
 
     /// <summary>
-    /// The three launchers read the program path from HKCU\SOFTWARE\DRADEREX\WymianaZBeStCAD\&lt;name&gt;\EXEPath.
+    /// The three launchers read the program path from the EXEPath value under ExternalExeRunner's exchange key.
     /// The program here is a small script that writes its arguments to a file; values that were in the
     /// registry before are put back.
     /// </summary>

@@ -3,6 +3,10 @@ using Xunit;
 
 namespace Program.Tests.Niweleta;
 
+/// <summary>
+/// The CSV that the CAD side and the editor exchange. The metre-to-pixel conversion is not tested here:
+/// Przeliczanie goes through DpiHelper, which names WPF types (PresentationSource) and cannot run on this machine.
+/// </summary>
 public class NiweletaCsvTests
 {
     private const string Layout =
