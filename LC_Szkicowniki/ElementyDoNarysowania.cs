@@ -87,9 +87,8 @@ namespace LC_Szkicowniki
         private PointCollection NaCanvas(CDMKolekcjaPunktow pc)
         {
             var wynik = new PointCollection();
-            if (pc?.listaPkt != null)
-                foreach (var p in pc.listaPkt)
-                    if (p != null) wynik.Add(NaCanvas(p));
+            foreach (var p in pc.listaPkt)
+                if (p != null) wynik.Add(NaCanvas(p));
             return wynik;
         }
 

@@ -14,7 +14,7 @@ using ToastNotifications.Position;
 namespace ToastNotifications
 {
     /// <summary>Shows short messages as toasts placed by the configured position provider.</summary>
-    public class Notifier : IDisposable
+    public class Notifier
     {
         private readonly NotifierConfiguration _configuration = new NotifierConfiguration();
         private readonly List<Window> _shown = new List<Window>();
@@ -33,9 +33,9 @@ namespace ToastNotifications
                 return;
             }
 
-            var supervisor = _configuration.LifetimeSupervisor as TimeAndCountBasedLifetimeSupervisor;
+            var supervisor = _configuration.LifetimeSupervisor;
             int max = supervisor?.MaximumCount ?? int.MaxValue;
-            while (_shown.Count >= max && _shown.Count > 0)
+            while (_shown.Count >= max)
             {
                 var oldest = _shown[0];
                 _shown.RemoveAt(0);
@@ -66,7 +66,7 @@ namespace ToastNotifications
             toast.Closed += (s, e) => { _shown.Remove(toast); Arrange(); };
             toast.SizeChanged += (s, e) => Arrange();
 
-            var owner = (_configuration.PositionProvider as WindowPositionProvider)?.ParentWindow;
+            var owner = _configuration.PositionProvider?.ParentWindow;
             if (owner != null && owner.IsLoaded) toast.Owner = owner;
 
             _shown.Add(toast);
@@ -93,11 +93,6 @@ namespace ToastNotifications
                 y += w.ActualHeight + 5;
             }
         }
-
-        public void Dispose()
-        {
-            foreach (var w in _shown.ToArray()) w.Close();
-        }
     }
 }
 
@@ -105,37 +100,30 @@ namespace ToastNotifications.Core
 {
     public class NotifierConfiguration
     {
-        public IPositionProvider PositionProvider { get; set; }
-        public INotificationsLifetimeSupervisor LifetimeSupervisor { get; set; }
+        public WindowPositionProvider PositionProvider { get; set; }
+        public TimeAndCountBasedLifetimeSupervisor LifetimeSupervisor { get; set; }
     }
 }
 
 namespace ToastNotifications.Position
 {
-    public interface IPositionProvider
-    {
-        /// <summary>Screen point (device-independent units) where the first toast goes.</summary>
-        Point GetPosition();
-    }
-
     public enum Corner { TopLeft }
 
-    /// <summary>Places toasts at an offset from a corner of a window's client area.</summary>
-    public class WindowPositionProvider : IPositionProvider
+    /// <summary>Places toasts at an offset from the top-left corner of a window's client area (the only Corner).</summary>
+    public class WindowPositionProvider
     {
-        private readonly Corner _corner;
         private readonly double _offsetX, _offsetY;
 
         public WindowPositionProvider(Window parentWindow, Corner corner, double offsetX, double offsetY)
         {
             ParentWindow = parentWindow;
-            _corner = corner;
             _offsetX = offsetX;
             _offsetY = offsetY;
         }
 
         public Window ParentWindow { get; }
 
+        /// <summary>Screen point (device-independent units) where the first toast goes.</summary>
         public Point GetPosition()
         {
             if (ParentWindow == null || PresentationSource.FromVisual(ParentWindow) is not PresentationSource source)
@@ -149,8 +137,6 @@ namespace ToastNotifications.Position
 
 namespace ToastNotifications.Lifetime
 {
-    public interface INotificationsLifetimeSupervisor { }
-
     public class MaximumNotificationCount
     {
         private MaximumNotificationCount(int count) => Count = count;
@@ -159,7 +145,7 @@ namespace ToastNotifications.Lifetime
     }
 
     /// <summary>Closes each toast after its lifetime, and the oldest when more than the maximum are shown.</summary>
-    public class TimeAndCountBasedLifetimeSupervisor : INotificationsLifetimeSupervisor
+    public class TimeAndCountBasedLifetimeSupervisor
     {
         public TimeAndCountBasedLifetimeSupervisor(TimeSpan notificationLifetime, MaximumNotificationCount maximumNotificationCount)
         {

@@ -16,6 +16,10 @@ namespace BridgeVarGen.Obstacles.Road.Models
 {
     public partial class ObstacleRoad
     {
+        /// <summary>A dimension of a-b in the BC drawing (CADdoc) on the given row, in the road drawing's dimension style.</summary>
+        private void AddDimension_DWG(CDMPunkt a, CDMPunkt b, int level) =>
+            CADdoc.AddDimension_fromCDM(true, a, b, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, level, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+
         /// <summary>
         /// Gauge offset from the carriageway edge as Sk minus the edge-strip width; the inner side
         /// of a dual carriageway uses OWL or OWP.
@@ -94,28 +98,28 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 p2 = p1.PolarP(data.OZP * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(data.OZP * scaleFactor, true, p1));
                 elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                        System.Windows.Media.Brushes.Black, "OZP", $"{data.OZP:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, shortLabW);
-                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true,p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, 1);
 
                 p1 = pLu;
                 p2 = p1.PolarP(data.OZL * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(data.OZL * scaleFactor, true, p1));
                 elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "OZL", $"{data.OZL:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, shortLabW);
-                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, 1);
                 p1 = p2;
                 p2 = p1.PolarP(data.JZL * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(data.JZL * scaleFactor, true, p1));
                 elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "JZL", $"{data.JZL:F2}",false, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point,2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, 2);
                 p2 = pLu.PolarP(data.OZL * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(data.OZL * scaleFactor, true, pLu)); 
                 p1 = p2.PolarL(data.Sk1L*scaleFactor);
                 elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                        System.Windows.Media.Brushes.Black, "Sk1L", $"{data.Sk1L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, 2);
                 p1 = pLu.PolarP((data.OZL + data.JZL) * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims((data.OZL + data.JZL) * scaleFactor, true, pLu));
                 p2 = p1.PolarP(data.Sk2L * scaleFactor);
                 elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                       System.Windows.Media.Brushes.Black, "Sk2L", $"{data.Sk2L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, 2);
 
                 if(this.p1 != null) elem.DodajWymiar(this.p1, this.p1.PolarG(data.HSK), KierOdsuniecia.Top, this.p1.PolarP(0.75), System.Windows.Media.Brushes.Black,
                         "HSK", $"{data.HSK:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
@@ -127,13 +131,13 @@ namespace BridgeVarGen.Obstacles.Road.Models
 	    		if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                 {
                     CDMPunkt p3 = pLu.PolarP(RoadsData.RoadProfileLineDx_L).PolarG(Give_dy_fromInclination_forLanesDims(RoadsData.RoadProfileLineDx_L* scaleFactor, true, pLu));
-                    CADdoc.AddDimension_fromCDM(true,pLu, p3, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                    AddDimension_DWG(pLu, p3, 0);
 
                     double JLWw = data.JLtotalWidth - RoadsData.RoadProfileLineDx_L;    // Pozostałość?
                     if(JLWw>0)
                     {
                         CDMPunkt p4 = p3.PolarP(JLWw * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(JLWw * scaleFactor, true, p3));
-                        CADdoc.AddDimension_fromCDM(true, p3, p4, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                        AddDimension_DWG(p3, p4, 0);
                     }
                 }
 		        if (RoadsData.RoadCSShape == RoadCrossSectionShape.crowned && crownPoint != null)
@@ -145,7 +149,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
 		    		if(ProgramWorkingMode == ProgramMode.BC_przeszkoda && !(System.Math.Round(RoadsData.RoadProfileLineDx_L, 2) == System.Math.Round(RoadsData.RoadCrownDx, 2)))
                     {
                         CDMPunkt p3 = pLu.PolarP(RoadsData.RoadCrownDx).PolarG(Give_dy_fromInclination_forLanesDims(RoadsData.RoadCrownDx* scaleFactor, true, pLu));
-                        CADdoc.AddDimension_fromCDM(true, pLu, p3, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point,-1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                        AddDimension_DWG(pLu, p3, -1);
                     }
                 }
             }
@@ -170,14 +174,14 @@ namespace BridgeVarGen.Obstacles.Road.Models
                         p2 = p1.PolarP(data.PAL * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.PAL * scaleFactor));
                         elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                             System.Windows.Media.Brushes.Black, "PAL", $"{data.PAL:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, 2);
                     }
                     else
                     {
                         p2 = p1.PolarP(data.OZL * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.OZL * scaleFactor));
                         elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                             System.Windows.Media.Brushes.Black, "OZL", $"{data.OZL:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point,1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, 1);
                     }
                     p1 = p2;
                 }
@@ -192,14 +196,14 @@ namespace BridgeVarGen.Obstacles.Road.Models
                         p2 = p1.PolarP(data.PAP * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.PAP * scaleFactor));
                         elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                             System.Windows.Media.Brushes.Black, "PAP", $"{data.PAP:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, 2);
                     }
                     else
                     {
                         p2 = p1.PolarP(data.OZP * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.OZP * scaleFactor));
                         elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                             System.Windows.Media.Brushes.Black, "OZP", $"{data.OZP:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                        if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, 1);
                     }
                     p1 = p2;
                 }
@@ -211,26 +215,26 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     p2 = p1.PolarP(data.JZL * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.JZL * scaleFactor)); ;
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "JZL", $"{data.JZL:F2}",false, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point,2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, 2);
                     p1 = p2;
                     p2 = p1.PolarP(data.OWL * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.OWL * scaleFactor));
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "OWL", $"{data.OWL:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL? 2:1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, leftLaneIsPAL? 2:1);
                     elem.DodajWymiar(p2, p2.PolarP(data.PDZ * scaleFactor), KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "PDZ", $"{data.PDZ:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if(ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p2, p2.PolarP(data.PDZ * scaleFactor), BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? 2 : 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                    if(ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p2, p2.PolarP(data.PDZ * scaleFactor), leftLaneIsPAL ? 2 : 1);
                     p2 = leftLaneIsPAL ? pLu : pLu.PolarP(data.OZL * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.OZL * scaleFactor));
                     p1 = p2.PolarL(data.Sk1L * scaleFactor);
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                        System.Windows.Media.Brushes.Black, "Sk1L", $"{data.Sk1L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? -1: 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, leftLaneIsPAL ? -1: 2);
                     p1 = leftLaneIsPAL ? pLu.PolarP(data.PAL + data.JZL).PolarG(Give_dy_fromInclination(incTemp, (data.PAL + data.JZL) * scaleFactor)) : 
                         pLu.PolarP(data.OZL + data.JZL).PolarG(Give_dy_fromInclination(incTemp, (data.OZL + data.JZL) * scaleFactor));
                     p2 = p1.PolarP(data.Sk2L);
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                           System.Windows.Media.Brushes.Black, "Sk2L", $"{data.Sk2L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? -1 : 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, leftLaneIsPAL ? -1 : 2);
 
                     elem.DodajWymiar(pLu, pLu.PolarG(data.HSK), KierOdsuniecia.Top, pLu.PolarP(1.5), System.Windows.Media.Brushes.Black,
                         "HSK", $"{data.HSK:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
@@ -241,22 +245,22 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     p2 = p1.PolarP(data.OWP * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.OWP * scaleFactor));
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "OWP", $"{data.OWP:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? 2 : 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, leftLaneIsPAL ? 2 : 1);
                     p1 = p2;
                     p2 = p1.PolarP(data.JZP * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, data.JZP * scaleFactor));
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower2point,
                         System.Windows.Media.Brushes.Black, "JZP", $"{data.JZP:F2}",false, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, 2);
                     p1 = pLu.PolarP((data.OWP - data.Sk2P) * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, (data.OWP - data.Sk2P) * scaleFactor));
                     p2 = p1.PolarP(data.Sk2P * scaleFactor);
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                           System.Windows.Media.Brushes.Black, "Sk2P", $"{data.Sk2P:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? -1 : 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, leftLaneIsPAL ? -1 : 2);
                     p1 = pLu.PolarP((data.OWP + data.JZP + data.PAP) * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, (data.OWP + data.JZP + data.PAP) * scaleFactor));
                     p2 = p1.PolarP(data.Sk1P * scaleFactor);
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                                 System.Windows.Media.Brushes.Black, "Sk1P", $"{data.Sk1P:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p1, p2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, leftLaneIsPAL ? -1 : 2, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                    if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, leftLaneIsPAL ? -1 : 2);
                     // Etykieta przy prawej krawędzi.
                     if (road_R_RightCorner != null) elem.DodajWymiar(road_R_RightCorner, road_R_RightCorner.PolarG(data.HSK), KierOdsuniecia.NonStandard, road_R_RightCorner.PolarL(1.5),
                             System.Windows.Media.Brushes.Black, "HSK", $"{data.HSK:F2}",false, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
@@ -270,12 +274,12 @@ namespace BridgeVarGen.Obstacles.Road.Models
                         System.Windows.Media.Brushes.Black, "NxL", $"{RoadsData.RoadProfileLineDx_L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
                     if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                     {
-                        CADdoc.AddDimension_fromCDM(true, startPointTemp, endPointTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                        AddDimension_DWG(startPointTemp, endPointTemp, 0);
                         double JLWw = data.JLtotalWidth - RoadsData.RoadProfileLineDx_L;    // Pozostałość?
                         if (JLWw > 0)
                         {
                             CDMPunkt startPointTemp2 = startPointTemp.PolarL(JLWw*scaleFactor).PolarG(-Give_dy_fromInclination(incTemp, JLWw * scaleFactor));
-                            CADdoc.AddDimension_fromCDM(true, startPointTemp2, startPointTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                            AddDimension_DWG(startPointTemp2, startPointTemp, 0);
                         }
                     }
                 }
@@ -286,12 +290,12 @@ namespace BridgeVarGen.Obstacles.Road.Models
                         System.Windows.Media.Brushes.Black, "NxP", $"{RoadsData.RoadProfileLineDx_R:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
                     if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
                     {
-                        CADdoc.AddDimension_fromCDM(true, pLu, endPointTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                        AddDimension_DWG(pLu, endPointTemp, 0);
                         double JPWw = data.JPtotalWidth - RoadsData.RoadProfileLineDx_R;    // Pozostałość?
                         if (JPWw > 0)
                         {
                             CDMPunkt endPointTemp2 = endPointTemp.PolarP(JPWw*scaleFactor).PolarG(Give_dy_fromInclination(incTemp, JPWw * scaleFactor));
-                            CADdoc.AddDimension_fromCDM(true, endPointTemp, endPointTemp2, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                            AddDimension_DWG(endPointTemp, endPointTemp2, 0);
                         }
                     }
                 }
@@ -327,7 +331,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 pRTemp = pLTemp.PolarP(dx1 * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(dx1 * scaleFactor, left, pLTemp));
                 elem.DodajWymiar(pLTemp, pRTemp, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower1point,
                         System.Windows.Media.Brushes.Black, id1, $"{dx1:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, pLTemp, pRTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(pLTemp, pRTemp, 1);
                 pLTemp = pRTemp;
             }
             if (System.Math.Round(dx2, 2) > 0)
@@ -335,7 +339,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 pRTemp = pLTemp.PolarP(dx2 * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(dx2 * scaleFactor, left, pLTemp));
                 elem.DodajWymiar(pLTemp, pRTemp, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower1point,
                         System.Windows.Media.Brushes.Black, id2, $"{dx2:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, pLTemp, pRTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(pLTemp, pRTemp, 1);
                 pLTemp = pRTemp;
             }
             if (System.Math.Round(dx3, 2) > 0)
@@ -343,7 +347,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 pRTemp = pLTemp.PolarP(dx3 * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(dx3 * scaleFactor, left, pLTemp));
                 elem.DodajWymiar(pLTemp, pRTemp, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower1point,
                         System.Windows.Media.Brushes.Black, id3, $"{dx3:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, pLTemp, pRTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(pLTemp, pRTemp, 1);
                 pLTemp = pRTemp;
             }
             if (System.Math.Round(dx4, 2) > 0)
@@ -351,7 +355,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 pRTemp = pLTemp.PolarP(dx4 * scaleFactor).PolarG(Give_dy_fromInclination_forLanesDims(dx4 * scaleFactor, left, pLTemp));
                 elem.DodajWymiar(pLTemp, pRTemp, KierOdsuniecia.Bottom, Core.Drawing.Options.dimsLower1point,
                         System.Windows.Media.Brushes.Black, id4, $"{dx4:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
-                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, pLTemp, pRTemp, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 1, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(pLTemp, pRTemp, 1);
                 pLTemp = pRTemp;
             }
         }
@@ -391,7 +395,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 }
                 elem.DodajWymiar(p3, p4, KierOdsuniecia.Bottom, inclinationPoint,
                         System.Windows.Media.Brushes.Black, strTemp, $"{dxTemp:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, shortLabW);
-                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddDimension_fromCDM(true, p3, p4, BridgeVarGen.Core.Drawing.Options.BCdim_upper_row0_point, 0, 90.0, 0.0, eWidth.G025, "DRPrzTyp-W");
+                if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p3, p4, 0);
 
                 elem.DodajTekst1(CDM.Symetria(p3, p4).PolarG(Core.Drawing.Options.inclinationDy), Core.Drawing.Options.inclinationFontColor, Core.Drawing.Options.inclinationBackground, System.Windows.Media.Brushes.Transparent,
                     0.8, Core.Drawing.Options.inclinationFontSize, inclinationText, 40, 14, 1, 0, System.Windows.HorizontalAlignment.Center,

@@ -284,7 +284,7 @@ public class BridgeGenerationService : IBridgeGenerationService
         CoreValidation.Guard.IsTrue(CheckIfDesignedTerrainsLevelsAreOk(ref checkTerText), "ERR_INVALID_VALUE", "Nieodpowiedni poziom terenu projektowanego (" + checkTerText + ")");
 
         double distOfFirstSupportSgmt = GiveDistOfFirstSupportSegment();
-        // When any obstacle is a contact rail, this flag is passed on to the support search.
+        // When any obstacle is a river, this flag is passed on to the support search (isRiverAsObstacle).
         bool wagaTylkoSegZPodporamiCałeKM = ObstaclesList.Any(a => a.ObstacleType == ObstacleType.River);
 
         BridgesDataa?.CreatePossibleSupportsPositionsInPlane(

@@ -10,13 +10,20 @@ namespace Program.Tests.App;
 /// </summary>
 public class LevelsRangeTests
 {
-    [Fact]
-    public void PercentRangeGivesKilometresOnTheRoadLine()
+    /// <summary>A two-point road line from km 10500 to 10700.</summary>
+    internal static Levels RoadLine(bool loaded)
     {
         var levels = new Levels();
         levels.RoadLinePoints.Add(new CDMPunkt(10500, 99.0));
         levels.RoadLinePoints.Add(new CDMPunkt(10700, 102.0));
-        levels.RoadLineAlreadyLoaded = true;
+        levels.RoadLineAlreadyLoaded = loaded;
+        return levels;
+    }
+
+    [Fact]
+    public void PercentRangeGivesKilometresOnTheRoadLine()
+    {
+        var levels = RoadLine(loaded: true);
 
         levels.SetP1MinMaxRangesFromBCFile(5, 76);
 
@@ -27,10 +34,7 @@ public class LevelsRangeTests
     [Fact]
     public void RangeBeyondTheRoadLineIsHeldAtItsEnds()
     {
-        var levels = new Levels();
-        levels.RoadLinePoints.Add(new CDMPunkt(10500, 99.0));
-        levels.RoadLinePoints.Add(new CDMPunkt(10700, 102.0));
-        levels.RoadLineAlreadyLoaded = true;
+        var levels = RoadLine(loaded: true);
 
         levels.SetP1MinMaxRangesFromBCFile(-10, 130);
 
@@ -40,9 +44,7 @@ public class LevelsRangeTests
     [Fact]
     public void WithoutALoadedRoadLineTheKilometresAreZero()
     {
-        var levels = new Levels();
-        levels.RoadLinePoints.Add(new CDMPunkt(10500, 99.0));
-        levels.RoadLinePoints.Add(new CDMPunkt(10700, 102.0));
+        var levels = RoadLine(loaded: false);
 
         levels.SetP1MinMaxRangesFromBCFile(10, 60);
 

@@ -5,7 +5,6 @@ using BridgeVarGen.Dto;
 using BridgeVarGen.Models;
 using BridgeVarGen.Obstacles.Others.Models;
 using BridgeVarGen.Services;
-using LC_CDM;
 using Xunit;
 
 namespace Program.Tests.App;
@@ -21,10 +20,7 @@ public class ProjectFileTests
     [Fact]
     public void SavedProjectPartsAreReadBackWithTheirData()
     {
-        var levels = new Levels();
-        levels.RoadLinePoints.Add(new CDMPunkt(10500, 99.0));
-        levels.RoadLinePoints.Add(new CDMPunkt(10700, 102.0));
-        levels.RoadLineAlreadyLoaded = true;
+        var levels = LevelsRangeTests.RoadLine(loaded: true);
         levels.SetP1MinMaxRangesFromBCFile(10, 60);
         var data = new InitialData { BridgeName = "WD-7", TotalWidth = 12.5, FundType = FoundationType.deep };
         var obstacle = new ObstacleOthers(2, "Sieć", 10560.5, 75, 92.3);
