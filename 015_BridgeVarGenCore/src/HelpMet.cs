@@ -574,4 +574,10 @@ namespace BridgeVarGen.Core
                    y >= Math.Min(a.Y, b.Y) - 1e-10 && y <= Math.Max(a.Y, b.Y) + 1e-10;
         }
     }
+
+    /// <summary>HelpMet.ConvertToDouble for the loaders that call it on the text: value.ConvertToDouble().</summary>
+    public static class StringConversionExtensions
+    {
+        public static double ConvertToDouble(this string data) => HelpMet.ConvertToDouble(data);
+    }
 }

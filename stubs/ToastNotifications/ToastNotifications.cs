@@ -62,7 +62,6 @@ namespace ToastNotifications
                     Child = new TextBlock { Text = message, Foreground = Brushes.White, TextWrapping = TextWrapping.Wrap }
                 }
             };
-            toast.MouseLeftButtonDown += (s, e) => toast.Close();
             toast.Closed += (s, e) => { _shown.Remove(toast); Arrange(); };
             toast.SizeChanged += (s, e) => Arrange();
 

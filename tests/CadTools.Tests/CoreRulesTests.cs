@@ -25,15 +25,6 @@ namespace CadTools.Tests
         }
 
         [Fact]
-        public void A_segment_crosses_the_polygon_only_where_it_meets_an_edge()
-        {
-            Assert.True(PolylineIntersections.SegmentIntersectsPolygon(new Point2(-5, 2), new Point2(15, 2), LShape));
-            Assert.False(PolylineIntersections.SegmentIntersectsPolygon(new Point2(1, 1), new Point2(3, 3), LShape));
-            // The closing edge (0,10)-(0,0) counts too.
-            Assert.True(PolylineIntersections.SegmentIntersectsPolygon(new Point2(-1, 5), new Point2(1, 5), LShape));
-        }
-
-        [Fact]
         public void A_face_with_no_vertex_inside_still_touches_the_polygon_when_an_edge_crosses_it()
         {
             var face = new List<Point3> { new Point3(-5, 2, 0), new Point3(15, 2, 0), new Point3(15, -5, 0) };

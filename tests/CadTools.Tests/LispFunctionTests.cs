@@ -139,7 +139,7 @@ namespace CadTools.Tests
         [InlineData("NiweletaEXEFFF", "Niweleta", "")]
         [InlineData("DrPrzTypEXEFFF", "DrPrzTyp", "")]
         [InlineData("BridgeVarGenEXEFFF", "BridgeVarGen", "1")]
-        public void Launcher_runs_the_registry_program_and_says_OK_or_ERROR_without_it(string lispName, string app, string expectedArgs)
+        public void Launcher_runs_the_registry_program_and_says_OK(string lispName, string app, string expectedArgs)
         {
             string argsFile = Path.Combine(_dir, "args.txt");
             string script = Path.Combine(_dir, "program.sh");
@@ -152,14 +152,14 @@ namespace CadTools.Tests
             Assert.Equal((int)LispDataType.Text, result[0].TypeCode);
             Assert.Equal("OK", result[0].Value);
             Assert.Equal(expectedArgs, File.ReadAllText(argsFile).Trim());
-
-            SetExePath(app, null);
-            Assert.Equal("ERROR", Host.Call(lispName)[0].Value);
         }
 
         [Fact]
-        public void Launcher_whose_program_cannot_start_says_ERROR()
+        public void Launcher_without_EXEPath_or_whose_program_cannot_start_says_ERROR()
         {
+            SetExePath("Niweleta", null);
+            Assert.Equal("ERROR", Host.Call("NiweletaEXEFFF")[0].Value);
+
             SetExePath("Niweleta", Path.Combine(_dir, "missing-program"));
 
             Assert.Equal("ERROR", Host.Call("NiweletaEXEFFF")[0].Value);

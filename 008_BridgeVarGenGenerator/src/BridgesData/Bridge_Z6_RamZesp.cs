@@ -52,27 +52,27 @@ namespace BridgeVarGen.Generator.BridgesData
                 obj.SpansNr = spansNr;
                 // Only LT1 is read from this table; LT2, LT3 and LT4 keep whatever the data type
                 // sets by default, and they still go into the key.
-                obj.LT1 = HelpMet.ConvertToDouble(allCSVvalues[row][3]);
-                obj.G1 = HelpMet.ConvertToDouble(allCSVvalues[row][4]);
-                obj.G2 = HelpMet.ConvertToDouble(allCSVvalues[row][5]);
-                obj.G3 = HelpMet.ConvertToDouble(allCSVvalues[row][6]);
-                obj.B1 = HelpMet.ConvertToDouble(allCSVvalues[row][7]);
-                obj.B2 = HelpMet.ConvertToDouble(allCSVvalues[row][8]);
-                obj.H_A = HelpMet.ConvertToDouble(allCSVvalues[row][9]);
+                obj.LT1 = allCSVvalues[row][3].ConvertToDouble();
+                obj.G1 = allCSVvalues[row][4].ConvertToDouble();
+                obj.G2 = allCSVvalues[row][5].ConvertToDouble();
+                obj.G3 = allCSVvalues[row][6].ConvertToDouble();
+                obj.B1 = allCSVvalues[row][7].ConvertToDouble();
+                obj.B2 = allCSVvalues[row][8].ConvertToDouble();
+                obj.H_A = allCSVvalues[row][9].ConvertToDouble();
                 obj.A_profile = allCSVvalues[row][10];
-                obj.H_S = HelpMet.ConvertToDouble(allCSVvalues[row][11]);
+                obj.H_S = allCSVvalues[row][11].ConvertToDouble();
                 obj.S_profile = allCSVvalues[row][12];
-                obj.H_GP = HelpMet.ConvertToDouble(allCSVvalues[row][13]);
+                obj.H_GP = allCSVvalues[row][13].ConvertToDouble();
                 obj.GP_profile = allCSVvalues[row][14];
-                obj.H_G = HelpMet.ConvertToDouble(allCSVvalues[row][15]);
+                obj.H_G = allCSVvalues[row][15].ConvertToDouble();
                 obj.G_profile = allCSVvalues[row][16];
-                obj.H_Z = HelpMet.ConvertToDouble(allCSVvalues[row][17]);
+                obj.H_Z = allCSVvalues[row][17].ConvertToDouble();
                 obj.Z_profile = allCSVvalues[row][18];
-                obj.H_L = HelpMet.ConvertToDouble(allCSVvalues[row][19]);
+                obj.H_L = allCSVvalues[row][19].ConvertToDouble();
                 obj.L_profile = allCSVvalues[row][20];
-                obj.H_D = HelpMet.ConvertToDouble(allCSVvalues[row][21]);
+                obj.H_D = allCSVvalues[row][21].ConvertToDouble();
                 obj.D_profile = allCSVvalues[row][22];
-                obj.DPL = HelpMet.ConvertToDouble(allCSVvalues[row][23]);
+                obj.DPL = allCSVvalues[row][23].ConvertToDouble();
 
                 // The key is built from the span count and the four span lengths, so two rows with
                 // equal spans collide even if their codes or sections differ.

@@ -46,11 +46,11 @@ namespace BridgeVarGen.Generator.BridgesData
                     $"Plik '{DataCSVfileName}', wiersz {row + 1}, kolumna 'LPR' zawiera niepoprawną wartość.",
                     isCritical: true);
                 obj.SpansNr = spansNr;
-                obj.LT1 = HelpMet.ConvertToDouble(allCSVvalues[row][3]);
-                obj.LT2 = HelpMet.ConvertToDouble(allCSVvalues[row][4]);
-                obj.LT3 = HelpMet.ConvertToDouble(allCSVvalues[row][5]);
-                obj.LT4 = HelpMet.ConvertToDouble(allCSVvalues[row][6]);
-                obj.G3 = HelpMet.ConvertToDouble(allCSVvalues[row][7]);
+                obj.LT1 = allCSVvalues[row][3].ConvertToDouble();
+                obj.LT2 = allCSVvalues[row][4].ConvertToDouble();
+                obj.LT3 = allCSVvalues[row][5].ConvertToDouble();
+                obj.LT4 = allCSVvalues[row][6].ConvertToDouble();
+                obj.G3 = allCSVvalues[row][7].ConvertToDouble();
 
                 // The key is built from the span count and all four span lengths, so rows that
                 // differ only in G3 count as duplicates.

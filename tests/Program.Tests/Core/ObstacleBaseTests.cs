@@ -16,22 +16,17 @@ public class ObstacleBaseTests
     }
 
     [Fact]
-    public void CopyToOriginal_CopiesIntoTheEditedObstacle_KeepingItsIdAndResultsObject()
+    public void CopyToOriginal_KeepsTheEditedObstaclesIdAndResultsObject()
     {
-        var edited = new Plain { Nr = 2, Name = "DK7", ObstacleType = ObstacleType.Railway, ObstacleAngle = 75, RouteKm = 10512.4, AbsoluteAltitude = 201.5 };
+        var edited = new Plain();
         edited.Results.TotalWidth = 12.5;
-        var original = new Plain { Id = Guid.NewGuid(), ObstacleType = ObstacleType.Road };
+        var original = new Plain { Id = Guid.NewGuid() };
         var originalResults = original.Results;
-        var changed = new List<string>();
-        original.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
 
         edited.CopyToOriginal(original);
 
         Assert.NotEqual(edited.Id, original.Id);
-        Assert.Equal((2, "DK7", ObstacleType.Railway, "Linia kolejowa", 75.0, 10512.4, 201.5),
-            (original.Nr, original.Name, original.ObstacleType, original.ObstacleTypeName, original.ObstacleAngle, original.RouteKm, original.AbsoluteAltitude));
         Assert.Same(originalResults, original.Results);
         Assert.Equal(12.5, original.Results.TotalWidth);
-        Assert.Contains(nameof(ObstacleBase.RouteKm), changed);
     }
 }

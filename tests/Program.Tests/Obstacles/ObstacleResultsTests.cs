@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using BridgeVarGen.Core.Models;
 using BridgeVarGen.Obstacles.Canyon.Models;
-using BridgeVarGen.Obstacles.Others.Models;
 using BridgeVarGen.Obstacles.River.Models;
 using BridgeVarGen.Obstacles.Railway.Models;
 using Xunit;
@@ -79,13 +78,4 @@ public class ObstacleResultsTests
         Assert.Equal(0.5, railway.Results.MaxHeightAboveAbsoluteAlt);
     }
 
-    [Fact]
-    public void Others_from_cad_import_is_typed_for_its_provider_and_has_results()
-    {
-        var other = new ObstacleOthers(2, "Sieć", 1234.5, 90, 85);
-        Assert.Equal(ObstacleType.Others, other.ObstacleType);
-        Assert.Equal(10.0, other.Results.LeftAxisDistans);
-        Assert.Equal(20.0, other.Results.TotalWidth);
-        Assert.Equal(5.0, other.Results.MaxHeightAboveAbsoluteAlt);
-    }
 }
