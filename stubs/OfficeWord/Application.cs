@@ -1,9 +1,11 @@
 // Stand-in for the Word application (Microsoft.Office.Interop.Word.Application), a host program that can't be
 // had here: `new Application()` starts an in-memory Word that holds documents, a selection, caption labels and
-// list galleries, and Quit ends it.
+// list galleries, and Quit ends it. Showing it (Visible = true) writes each open document's text, as Save does,
+// to "<document name>.txt" in the temp folder, where it can be read.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Word
@@ -21,7 +23,19 @@ namespace Microsoft.Office.Interop.Word
         public WdAlertLevel DisplayAlerts { get; set; }
         public MsoAutomationSecurity AutomationSecurity { get; set; }
         public WdWindowState WindowState { get; set; }
-        public bool Visible { get; set; }
+        bool visible;
+
+        public bool Visible
+        {
+            get => visible;
+            set
+            {
+                visible = value;
+                if (value)
+                    foreach (Document doc in Documents.List)
+                        File.WriteAllText(Path.Combine(Path.GetTempPath(), doc.Name + ".txt"), doc.Write(), Encoding.UTF8);
+            }
+        }
         public Documents Documents { get; }
         public Selection Selection { get; internal set; }
         public CaptionLabels CaptionLabels { get; } = new CaptionLabels();
@@ -42,6 +56,7 @@ namespace Microsoft.Office.Interop.Word
         readonly Application app;
         internal readonly List<Document> List = new List<Document>();
         internal Document Active;
+        int untitled;
 
         internal Documents(Application app) { this.app = app; }
 
@@ -67,7 +82,7 @@ namespace Microsoft.Office.Interop.Word
         Document New()
         {
             if (app.Ended) throw new InvalidOperationException("Word został zamknięty");
-            var doc = new Document(app);
+            var doc = new Document(app) { Untitled = "Dokument" + ++untitled };
             List.Add(doc);
             Active = doc;
             doc.Range(0, 0).Select();

@@ -15,6 +15,7 @@ namespace Microsoft.Office.Interop.Word
         internal readonly Application App;
         internal readonly Story Main;
         internal string FullName;
+        internal string Untitled;
         internal bool ReadOnly;
         internal readonly Dictionary<string, int> CaptionNumbers = new Dictionary<string, int>();
         internal readonly List<TableOfContents> Tocs = new List<TableOfContents>();
@@ -27,6 +28,9 @@ namespace Microsoft.Office.Interop.Word
             App = app;
             Main = new Story(this);
         }
+
+        /// <summary>The file name, or "DokumentN" while the document has none, as Word names it.</summary>
+        internal string Name => FullName == null ? Untitled : Path.GetFileName(FullName);
 
         public PageSetup PageSetup { get; } = new PageSetup();
         public Paragraphs Paragraphs => new Paragraphs(Main);
@@ -288,10 +292,10 @@ namespace Microsoft.Office.Interop.Word
                 Ch mark = s.Chars[i];
                 int level = mark.EndsParagraph && mark.Toc == null ? mark.F.Style?.Level ?? 0 : 0;
                 if (level >= upper && level <= lower && level > 0)
-                    lines.Append(new string(' ', 2 * (level - upper))).Append(s.Text(s.ParagraphStart(i), i)).Append('\r');
+                    lines.Append(new string(' ', 2 * (level - upper))).Append(s.Text(s.ParagraphStart(i), i).Replace("\f", "")).Append('\r');
             }
             if (lines.Length == 0) lines.Append("Nie znaleziono elementów spisu treści.\r");
-            range.Put(Story.Make(lines.ToString()));
+            range.Put(Story.Make(lines.ToString()), true);   // entries take no format from the text around them
             for (int i = range.start; i < range.end; i++) s.Chars[i].Toc = this;
         }
 

@@ -1,20 +1,20 @@
 // Stand-in for the Word interop enumerations that SelvoFen uses; only the named members it needs.
 namespace Microsoft.Office.Interop.Word
 {
-    public enum WdAlertLevel { wdAlertsNone, wdAlertsAll }
-    public enum WdWindowState { wdWindowStateNormal, wdWindowStateMaximize, wdWindowStateMinimize }
+    public enum WdAlertLevel { wdAlertsNone }
+    public enum WdWindowState { wdWindowStateNormal }
     public enum WdBreakType { wdPageBreak }
     public enum WdCaptionLabelID { wdCaptionFigure, wdCaptionTable }
     public enum WdCaptionPosition { wdCaptionPositionAbove, wdCaptionPositionBelow }
     public enum WdCellVerticalAlignment { wdCellAlignVerticalTop, wdCellAlignVerticalCenter, wdCellAlignVerticalBottom }
-    public enum WdCollapseDirection { wdCollapseStart, wdCollapseEnd }
+    public enum WdCollapseDirection { wdCollapseEnd }
     public enum WdFieldType { wdFieldPage }
     public enum WdHeaderFooterIndex { wdHeaderFooterPrimary, wdHeaderFooterFirstPage }
     public enum WdLineStyle { wdLineStyleNone, wdLineStyleSingle, wdLineStyleDot, wdLineStyleDashDot, wdLineStyleDashDotDot }
     public enum WdLineWidth { wdLineWidth025pt, wdLineWidth050pt, wdLineWidth075pt, wdLineWidth100pt, wdLineWidth150pt, wdLineWidth225pt, wdLineWidth300pt, wdLineWidth450pt, wdLineWidth600pt }
     public enum WdPageNumberAlignment { wdAlignPageNumberLeft, wdAlignPageNumberCenter, wdAlignPageNumberRight }
     public enum WdParagraphAlignment { wdAlignParagraphLeft, wdAlignParagraphCenter, wdAlignParagraphRight, wdAlignParagraphJustify }
-    public enum WdRowAlignment { wdAlignRowLeft, wdAlignRowCenter, wdAlignRowRight }
+    public enum WdRowAlignment { wdAlignRowCenter }
     public enum WdSaveFormat { wdFormatDocument, wdFormatDocumentDefault, wdFormatPDF }
     public enum WdUnderline { wdUnderlineNone, wdUnderlineSingle }
     public enum WdBuiltinStyle { wdStyleNormal, wdStyleHeading1, wdStyleHeading2, wdStyleHeading3, wdStyleHeading4, wdStyleCaption, wdStylePageNumber }

@@ -88,8 +88,8 @@ namespace Microsoft.Office.Interop.Word
         }
 
         /// <summary>
-        /// Adds a numbered caption paragraph above or below the range (below unless a WdCaptionPosition says
-        /// otherwise); the range then covers the caption text.
+        /// Adds a numbered caption paragraph above the range when Position is wdCaptionPositionAbove or false (which
+        /// Word takes as 0), else below; the range then covers the caption text.
         /// </summary>
         public void InsertCaption(object Label, object Title = null, object TitleAutoText = null, object Position = null, object ExcludeLabel = null)
         {
@@ -102,7 +102,7 @@ namespace Microsoft.Office.Interop.Word
             int last = Math.Max(start, end - 1);
             Cell inTable = S.Chars[Math.Min(start, S.Length - 1)].In;
             int at;
-            if (Position is WdCaptionPosition.wdCaptionPositionAbove)
+            if (Position is WdCaptionPosition.wdCaptionPositionAbove || Position is false)
             {
                 at = S.Replace(S.ParagraphStart(start), S.ParagraphStart(start), Story.Make(caption + "\r"));
                 // Above a whole selected table the caption stands before the table, not in its first cell.

@@ -109,7 +109,7 @@ public class Przypis
         d.Tables.Find(x => x.Id == tableID).Tbl.Select();
         if (captionLabel == "")
         {
-            // Built in Table label; false keeps the label text in the caption.
+            // Built in Table label; false is the position, which Word takes as 0, wdCaptionPositionAbove.
             d.WordApp.Selection.InsertCaption(WdCaptionLabelID.wdCaptionTable, text, d.misValue, false, d.misValue);
         }
         else
