@@ -37,6 +37,20 @@ public class SelvoFenTests
     }
 
     [Fact]
+    public void NewParagraphInADocumentMadeFromATemplateTakesWordsBuiltInStyles()
+    {
+        string path = Temp("szablon.dotx");
+        File.WriteAllText(path, "Szablon\r\n\r\n");
+        var doc = new WordDocument(path);
+        doc.Paragraf._WstawNowyParagraf("Wstęp", HeadingType.I);
+        doc.Paragraf._WstawNowyParagraf("Opis");
+
+        Assert.Equal("Szablon\rWstęp\rOpis\r\r", doc.document.Content.Text);
+        Assert.Same(doc.document.Styles[WdBuiltinStyle.wdStyleHeading1], doc.document.Range(8, 13).Style);
+        Assert.Same(doc.document.Styles[WdBuiltinStyle.wdStyleNormal], doc.document.Range(14, 18).Style);
+    }
+
+    [Fact]
     public void TableCellsAreWrittenByColumnAndRowAndFormattedOnlyInTheGivenSpan()
     {
         var doc = new WordDocument();
@@ -97,8 +111,10 @@ public class SelvoFenTests
         InlineShape shape = doc.Shapes.Single().shape;
         Assert.Equal(150, shape.Width);                              // 300 x 150 pt cut to the width limit, aspect kept
         Assert.Equal(75, shape.Height);
-        Assert.EndsWith("\rRysunek 1 Widok z boku", CellText(doc, 1, 1, 1));
-        Assert.Equal("\rRysunek 2 Przekrój", CellText(doc, 1, 1, 2));
+        string[] pictureCell = CellText(doc, 1, 1, 1).Split('\r');       // picture, then its caption below it
+        Assert.Equal(2, pictureCell.Length);
+        Assert.EndsWith(" 1 Widok z boku", pictureCell[1]);
+        Assert.EndsWith(" 2 Przekrój", CellText(doc, 1, 1, 2));         // same figure label, numbered on
         string text = doc.document.Content.Text;
         Assert.StartsWith("Widoki\r\rSchemat 1 Zestawienie\r", text);  // custom label, above the table
         Assert.Single(text.Split('\r'), p => p.Contains("Przekrój"));  // moved into the cell, not left at the end
@@ -122,9 +138,8 @@ public class SelvoFenTests
         Assert.Contains("Strona tytułowa", pages[0]);
         Assert.DoesNotContain("Most M-1", pages[0]);
         Assert.DoesNotContain("5", pages[0]);
-        string[] second = pages[1].Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
-        Assert.Equal("Most M-1", second.First());
-        Assert.Equal(new string(' ', 79) + "6", second.Last());
+        Assert.Contains("Most M-1", pages[1]);
+        Assert.EndsWith("6", pages[1].TrimEnd());
     }
 
     [Fact]

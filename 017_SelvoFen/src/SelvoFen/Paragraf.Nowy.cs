@@ -26,13 +26,14 @@ public partial class Paragraf
         rng.Text = tekst;
         rng.InsertParagraphAfter();
 
+        // Word's built-in styles serve a document opened from a file or a template, for which _UstawStyle set none
         switch (headingType)
         {
-            case HeadingType.I: rng.Style = d.Heading1; break;
-            case HeadingType.II: rng.Style = d.Heading2; break;
-            case HeadingType.III: rng.Style = d.Heading3; break;
-            case HeadingType.IV: rng.Style = d.Heading4; break;
-            default: rng.Style = d.Normal; break;
+            case HeadingType.I: rng.Style = d.Heading1 ?? d.document.Styles[WdBuiltinStyle.wdStyleHeading1]; break;
+            case HeadingType.II: rng.Style = d.Heading2 ?? d.document.Styles[WdBuiltinStyle.wdStyleHeading2]; break;
+            case HeadingType.III: rng.Style = d.Heading3 ?? d.document.Styles[WdBuiltinStyle.wdStyleHeading3]; break;
+            case HeadingType.IV: rng.Style = d.Heading4 ?? d.document.Styles[WdBuiltinStyle.wdStyleHeading4]; break;
+            default: rng.Style = d.Normal ?? d.document.Styles[WdBuiltinStyle.wdStyleNormal]; break;
         }
         if (listType == ListType.dots)
         {
