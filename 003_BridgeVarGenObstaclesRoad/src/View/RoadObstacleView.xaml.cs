@@ -33,12 +33,16 @@ public partial class RoadObstacleView : UserControl
 
     /// <summary>
     /// Counts validation errors raised inside the panel: Added increments, any other action
-    /// decrements, so the count is the number of currently active errors.
+    /// decrements, so the count is the number of currently active errors. An added error shows
+    /// its toast.
     /// </summary>
     private void Validation_Error(object sender, ValidationErrorEventArgs e)
     {
         if (e.Action == ValidationErrorEventAction.Added)
+        {
             errorCount++;
+            (DataContext as RoadObstacleViewModel)?.OnValidationError(e.Error.ErrorContent?.ToString());
+        }
         else
             errorCount--;
     }
@@ -61,8 +65,7 @@ public partial class RoadObstacleView : UserControl
     }
     #region Rysowanie przeszkody
     /// <summary>
-    /// Both canvases share these handlers, so sender tells the command which canvas raised the
-    /// event.
+    /// Raised by myCanvas, which the commands move and scale inside baseCanvas.
     /// </summary>
     private void myCanvas_MouseWheel(object sender, MouseWheelEventArgs e) =>
         ExecuteCanvasCommand(sender, e, vm => vm.MouseWheelCommand);

@@ -32,14 +32,17 @@ public partial class RiverObstacleView : UserControl
     }
     /// <summary>
     /// Counts validation errors currently raised by bound fields; each Added increments it and each
-    /// Removed decrements it.
+    /// Removed decrements it. An added error shows its toast.
     /// </summary>
     private int errorCount = 0;
 
     private void Validation_Error(object sender, ValidationErrorEventArgs e)
     {
         if (e.Action == ValidationErrorEventAction.Added)
+        {
             errorCount += 1;
+            (DataContext as ViewModels.RiverObstacleViewModel)?.OnValidationError(e.Error.ErrorContent?.ToString());
+        }
         else
             errorCount -= 1;
     }

@@ -320,6 +320,13 @@ public class RiverObstacleViewModel : ObstacleViewModelBase<ObstacleRiver>
     {
         if (firstLoad) return;
 
+        // The levels the view shows read-only are worked out from the inputs, so each change
+        // refreshes them too.
+        if (e.PropertyName != nameof(LvlRiverBottom) && e.PropertyName != nameof(LvlStructureBottom))
+        {
+            NotifyChange(nameof(LvlRiverBottom));
+            NotifyChange(nameof(LvlStructureBottom));
+        }
         InvalidateRedraw();
     }
     private void ValidateModel(PropertyChangedEventArgs e)

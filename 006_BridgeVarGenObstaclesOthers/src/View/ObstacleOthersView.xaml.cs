@@ -38,14 +38,17 @@ public partial class ObstacleOthersView : UserControl
 
 	/// <summary>
 	/// Counts live validation errors: Added increments, any other action decrements, so the value
-	/// tracks currently invalid bindings.
+	/// tracks currently invalid bindings. An added error shows its toast.
 	/// </summary>
 	private int errorCount = 0;
 
 	private void Validation_Error(object sender, ValidationErrorEventArgs e)
 	{
 		if (e.Action == ValidationErrorEventAction.Added)
+		{
 			errorCount++;
+			(DataContext as ObstacleOthersViewModel)?.OnValidationError(e.Error.ErrorContent?.ToString());
+		}
 		else
 			errorCount--;
 	}

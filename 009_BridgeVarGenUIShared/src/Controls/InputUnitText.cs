@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -5,8 +6,11 @@ using System.Windows.Data;
 namespace BridgeVarGen.UI.Shared.Controls
 {
     /// <summary>
-    /// A captioned input: the caption (LabelText) on the left, a TextBox bound two-way to Text on the
-    /// right. TextBoxName names the inner TextBox with the key of the matching canvas label.
+    /// A captioned input: the caption (LabelText) on the left, a TextBox kept in step with Text on
+    /// the right. TextBoxName names the inner TextBox with the key of the matching canvas label.
+    /// Each keystroke goes to Text; a value that comes back as the same number as the typed text
+    /// ("2" for "2,", "2.5" for "2,50") leaves the typed text alone, so a decimal can be typed
+    /// while the binding updates on every change.
     /// </summary>
     public class InputUnitText : UserControl
     {
@@ -15,7 +19,8 @@ namespace BridgeVarGen.UI.Shared.Controls
 
         public static readonly DependencyProperty TextProperty =
             DependencyProperty.Register(nameof(Text), typeof(string), typeof(InputUnitText),
-                new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+                new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                    (d, e) => ((InputUnitText)d).ShowText((string)e.NewValue)));
 
         public static readonly DependencyProperty TextBoxNameProperty =
             DependencyProperty.Register(nameof(TextBoxName), typeof(string), typeof(InputUnitText),
@@ -31,13 +36,7 @@ namespace BridgeVarGen.UI.Shared.Controls
         {
             var caption = new TextBlock { VerticalAlignment = VerticalAlignment.Center, TextTrimming = TextTrimming.CharacterEllipsis, Margin = new Thickness(0, 0, 5, 0) };
             caption.SetBinding(TextBlock.TextProperty, new Binding(nameof(LabelText)) { Source = this });
-            caption.SetBinding(ToolTipProperty, new Binding(nameof(LabelText)) { Source = this });
-            textBox.SetBinding(TextBox.TextProperty, new Binding(nameof(Text))
-            {
-                Source = this,
-                Mode = BindingMode.TwoWay,
-                UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged
-            });
+            textBox.TextChanged += (s, e) => Text = textBox.Text;
 
             var panel = new DockPanel { LastChildFill = true };
             DockPanel.SetDock(textBox, Dock.Right);
@@ -45,5 +44,14 @@ namespace BridgeVarGen.UI.Shared.Controls
             panel.Children.Add(caption);
             Content = panel;
         }
+
+        private void ShowText(string text)
+        {
+            if (!(TryParse(text, out double value) && TryParse(textBox.Text, out double typed) && value == typed))
+                textBox.Text = text;
+        }
+
+        private static bool TryParse(string text, out double value)
+            => double.TryParse(text?.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
     }
 }

@@ -230,6 +230,14 @@ namespace BridgeVarGen.Obstacles.Canyon.Models
         private CDMPunkt pShelfEndL;
         private CDMPunkt pShelfEndR;
 
+        /// <summary>
+        /// Leaves every value at its default, for JSON deserialisation (ObstacleFactory), which
+        /// then sets each property.
+        /// </summary>
+        public ObstacleCanyon()
+        {
+        }
+
         // Constructor for a new obstacle
         public ObstacleCanyon(ProgramMode programMode)
         {

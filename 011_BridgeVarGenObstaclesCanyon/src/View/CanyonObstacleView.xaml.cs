@@ -43,7 +43,8 @@ namespace BridgeVarGen.Obstacles.Canyon.View
 
         /// <summary>
         /// Counts validation errors bubbling up from child bindings: Added increments, every other
-        /// action decrements, so the count rests on WPF pairing each Added with a Removed.
+        /// action decrements, so the count rests on WPF pairing each Added with a Removed. An added
+        /// error shows its toast.
         /// </summary>
         private void Validation_Error(object sender, ValidationErrorEventArgs e)
         {
@@ -51,6 +52,7 @@ namespace BridgeVarGen.Obstacles.Canyon.View
             if (e.Action == ValidationErrorEventAction.Added)
             {
                 errorCount++;
+                (DataContext as CanyonObstacleViewModel)?.OnValidationError(e.Error.ErrorContent?.ToString());
             }
             else
             {

@@ -369,6 +369,13 @@ namespace BridgeVarGen.Obstacles.Canyon.ViewModels
         {
             if (firstLoad) return;
 
+            // The levels the view shows read-only are worked out from the inputs, so each change
+            // refreshes them too.
+            if (e.PropertyName != nameof(LvlBottom) && e.PropertyName != nameof(LvlStructureBottom))
+            {
+                NotifyChange(nameof(LvlBottom));
+                NotifyChange(nameof(LvlStructureBottom));
+            }
             InvalidateRedraw();
         }
 

@@ -10,8 +10,8 @@ namespace BridgeVarGen.Obstacles.Railway.View
     public partial class RailwayObstacleView : UserControl
     {
         /// <summary>
-        /// Kept in step by Validation_Error: each validation error added anywhere below this
-        /// control raises it by one, each removed lowers it by one.
+        /// Kept in step by Validation_Error: each validation error added in the input panel
+        /// raises it by one (and shows its toast), each removed lowers it by one.
         /// </summary>
         private int errorCount = 0;
 
@@ -48,6 +48,7 @@ namespace BridgeVarGen.Obstacles.Railway.View
             if (e.Action == ValidationErrorEventAction.Added)
             {
                 errorCount++;
+                (DataContext as RailwayObstacleViewModel)?.OnValidationError(e.Error.ErrorContent?.ToString());
             }
             else
             {

@@ -194,10 +194,11 @@ namespace BridgeVarGen.Core.ViewModels
             this.notifier = notifier;
         }
         /// <summary>
+        /// Shows the toast for a rejected value, from a canvas label or from the view's own inputs.
         /// Exceptions from the toast library are swallowed so a failed notification never breaks
         /// text input handling.
         /// </summary>
-        private void OnValidationError(string errorText)
+        public void OnValidationError(string errorText)
         {
             try
             {
