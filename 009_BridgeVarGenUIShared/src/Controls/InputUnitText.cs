@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -6,11 +5,10 @@ using System.Windows.Data;
 namespace BridgeVarGen.UI.Shared.Controls
 {
     /// <summary>
-    /// A captioned input: the caption (LabelText) on the left, a TextBox kept in step with Text on
-    /// the right. TextBoxName names the inner TextBox with the key of the matching canvas label.
-    /// Each keystroke goes to Text; a value that comes back as the same number as the typed text
-    /// ("2" for "2,", "2.5" for "2,50") leaves the typed text alone, so a decimal can be typed
-    /// while the binding updates on every change.
+    /// A captioned input: the caption (LabelText) on the left, a TextBox bound two-way to Text on the
+    /// right. TextBoxName names the inner TextBox with the key of the matching canvas label.
+    /// The typed text goes to Text when the TextBox loses focus (Enter moves it on), as a canvas
+    /// label's does, so a decimal such as "2,5" is typed whole before it is converted and checked.
     /// </summary>
     public class InputUnitText : UserControl
     {
@@ -19,8 +17,7 @@ namespace BridgeVarGen.UI.Shared.Controls
 
         public static readonly DependencyProperty TextProperty =
             DependencyProperty.Register(nameof(Text), typeof(string), typeof(InputUnitText),
-                new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
-                    (d, e) => ((InputUnitText)d).ShowText((string)e.NewValue)));
+                new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         public static readonly DependencyProperty TextBoxNameProperty =
             DependencyProperty.Register(nameof(TextBoxName), typeof(string), typeof(InputUnitText),
@@ -36,7 +33,7 @@ namespace BridgeVarGen.UI.Shared.Controls
         {
             var caption = new TextBlock { VerticalAlignment = VerticalAlignment.Center, TextTrimming = TextTrimming.CharacterEllipsis, Margin = new Thickness(0, 0, 5, 0) };
             caption.SetBinding(TextBlock.TextProperty, new Binding(nameof(LabelText)) { Source = this });
-            textBox.TextChanged += (s, e) => Text = textBox.Text;
+            textBox.SetBinding(TextBox.TextProperty, new Binding(nameof(Text)) { Source = this, Mode = BindingMode.TwoWay });
 
             var panel = new DockPanel { LastChildFill = true };
             DockPanel.SetDock(textBox, Dock.Right);
@@ -44,14 +41,5 @@ namespace BridgeVarGen.UI.Shared.Controls
             panel.Children.Add(caption);
             Content = panel;
         }
-
-        private void ShowText(string text)
-        {
-            if (!(TryParse(text, out double value) && TryParse(textBox.Text, out double typed) && value == typed))
-                textBox.Text = text;
-        }
-
-        private static bool TryParse(string text, out double value)
-            => double.TryParse(text?.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
     }
 }
