@@ -1535,6 +1535,7 @@ namespace BridgeVarGen.ViewModels
         {
             //wyczyszczenie kolekcji właściwości
             EstimateDynamicData.Clear();
+            CurrentTotalCost = 0;
 
 
             //sprawdzenie, czy obiekt mostowy istnieje

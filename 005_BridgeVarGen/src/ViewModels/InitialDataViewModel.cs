@@ -34,7 +34,7 @@ namespace BridgeVarGen.ViewModels
         /// <summary>
         /// Szerokość całkowita
         /// </summary>
-        public double TotalWidth { get => Model.TotalWidth; set { Model.TotalWidth = value; NotifyChange(); OnInitialDataChanged(); } }
+        public double TotalWidth { get => Model.TotalWidth; set { Model.TotalWidth = value; NotifyChange(); NotifyChange(nameof(TotalWidthDisplay)); OnInitialDataChanged(); } }
         /// <summary>
         /// Kąt skrzyżowania
         /// </summary>

@@ -89,7 +89,7 @@ namespace BridgeVarGen.ViewModels
                 MessageBoxButton.YesNo,
                 MessageBoxImage.Question);
 
-            // A Yes answer only writes the registry paths; the project is not saved on this path.
+            // A Yes answer writes the registry paths and saves the project, as OK does.
             if (answer == MessageBoxResult.Yes)
             {
                 App.SetRegistryValue(
@@ -101,6 +101,7 @@ namespace BridgeVarGen.ViewModels
                     "DrawingDataPath",
                     App.StartupContext.DrawingDataSavingPath
                     );
+                Save(AppStateManager.StateService.State.WindowDataPath);
             }
             Application.Current.Shutdown();
         }
