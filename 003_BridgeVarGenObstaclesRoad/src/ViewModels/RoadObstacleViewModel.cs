@@ -583,6 +583,10 @@ public class RoadObstacleViewModel : ObstacleViewModelBase<ObstacleRoad>
             // restored values reach CurrentRoadData only when RestoreRoadData put a new object in
             // the dictionary.
             CurrentRoadType = temp; //Ustawienie orginalnej wartości
+            // RestoreRoadData set the inclinations on the model; the input panel reads them again.
+            NotifyChange("RoadInclination_L_L");
+            NotifyChange("RoadInclination_L_R");
+            NotifyChange("RoadInclination_R");
         }
     }
 
