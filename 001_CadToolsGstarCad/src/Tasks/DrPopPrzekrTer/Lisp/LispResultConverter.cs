@@ -107,10 +107,10 @@ namespace CadTools.GstarCad.Tasks.DrPopPrzekrTer.Lisp
             // 2. Jeśli w GstarCAD przychodzi lista jako string "(x y)"
             if (tv.Value is string s && s.StartsWith("("))
             {
-                // The string is split on commas and parsed with the invariant culture, so
-                // "(1.5,2)" gives 1.5 and 2; a string separated by spaces fails to convert.
+                // The string is split on commas and spaces and parsed with the invariant culture, so
+                // "(1.5,2)" and "(1.5 2)" give 1.5 and 2.
                 var inner = s.Trim('(', ')');
-                foreach (var token in inner.Split(','))
+                foreach (var token in inner.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries))
                     result.Add(Convert.ToDouble(token, CultureInfo.InvariantCulture));
 
                 index++;
