@@ -528,7 +528,7 @@ namespace NiweletaDrogi
             else
             {
                 // Usuń końcowe zera i ewentualną kropkę z końca
-                return $"{kilometers}+{reszta:000.##}".TrimEnd('0').TrimEnd('.');
+                return $"{kilometers}+{reszta:000.##}";
             }
         }
 
