@@ -229,9 +229,9 @@ namespace BridgeVarGen.Obstacles.Road.Models
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                        System.Windows.Media.Brushes.Black, "Sk1L", $"{data.Sk1L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
                     if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, leftLaneIsPAL ? -1: 2);
-                    p1 = leftLaneIsPAL ? pLu.PolarP(data.PAL + data.JZL).PolarG(Give_dy_fromInclination(incTemp, (data.PAL + data.JZL) * scaleFactor)) : 
-                        pLu.PolarP(data.OZL + data.JZL).PolarG(Give_dy_fromInclination(incTemp, (data.OZL + data.JZL) * scaleFactor));
-                    p2 = p1.PolarP(data.Sk2L);
+                    p1 = leftLaneIsPAL ? pLu.PolarP((data.PAL + data.JZL) * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, (data.PAL + data.JZL) * scaleFactor)) : 
+                        pLu.PolarP((data.OZL + data.JZL) * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, (data.OZL + data.JZL) * scaleFactor));
+                    p2 = p1.PolarP(data.Sk2L * scaleFactor);
                     elem.DodajWymiar(p1, p2, KierOdsuniecia.Left, p1.PolarG(dimsUpper1),
                           System.Windows.Media.Brushes.Black, "Sk2L", $"{data.Sk2L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
                     if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) AddDimension_DWG(p1, p2, leftLaneIsPAL ? -1 : 2);
@@ -269,7 +269,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 if(left && road_L_RightCorner!=null)
                 {
                     CDMPunkt endPointTemp = road_L_RightCorner;
-                    CDMPunkt startPointTemp = endPointTemp.PolarL(RoadsData.RoadProfileLineDx_L).PolarG(-Give_dy_fromInclination(incTemp, RoadsData.RoadProfileLineDx_L * scaleFactor));
+                    CDMPunkt startPointTemp = endPointTemp.PolarL(RoadsData.RoadProfileLineDx_L * scaleFactor).PolarG(-Give_dy_fromInclination(incTemp, RoadsData.RoadProfileLineDx_L * scaleFactor));
                     elem.DodajWymiar(startPointTemp, endPointTemp, KierOdsuniecia.Left, road_L_RightCorner.PolarG(dimsUpper2),
                         System.Windows.Media.Brushes.Black, "NxL", $"{RoadsData.RoadProfileLineDx_L:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
                     if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
@@ -285,7 +285,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 }
                 else
                 {
-                    CDMPunkt endPointTemp = pLu.PolarP(RoadsData.RoadProfileLineDx_R).PolarG(Give_dy_fromInclination(incTemp, RoadsData.RoadProfileLineDx_R * scaleFactor)); ;
+                    CDMPunkt endPointTemp = pLu.PolarP(RoadsData.RoadProfileLineDx_R * scaleFactor).PolarG(Give_dy_fromInclination(incTemp, RoadsData.RoadProfileLineDx_R * scaleFactor)); ;
                     elem.DodajWymiar(pLu, endPointTemp, KierOdsuniecia.Left, pLu.PolarG(dimsUpper2),
                         System.Windows.Media.Brushes.Black, "NxP", $"{RoadsData.RoadProfileLineDx_R:F2}", true, 2, Core.Drawing.Options.obstacleDimsOpacity, 12, mediumLabW);
                     if (ProgramWorkingMode == ProgramMode.BC_przeszkoda)
