@@ -155,7 +155,7 @@ namespace BridgeVarGen.Obstacles.River.Models
         /// no limit from geometry.
         /// </summary>
         public double GetMaxDepthGeometry => (SlopeLeft + SlopeRight > 0) ? (WdtWaterSurface / (SlopeLeft + SlopeRight)) : double.PositiveInfinity;
-        public double GetMinMeasuredWaterLevelGeometry(double maxDistancefromBottom) => LvlHighestShelf - maxDistancefromBottom;
+        public double GetMinMeasuredWaterLevelGeometry(double maxDistancefromBottom) => LvlHighestShelf - maxDistancefromBottom + DepthToRiverBottom;
         /// <summary>
         /// The largest left slope that still leaves the bottom width at zero or above, given the
         /// depth and the right slope. A depth of zero or less gives no limit.
