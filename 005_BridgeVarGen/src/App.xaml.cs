@@ -583,12 +583,13 @@ namespace BridgeVarGen
 
         private string Give_DrawingDataFilePath()
         {
-            // The project directory has to exist on disk. Otherwise the file falls back to
+            // The project directory has to exist on disk and the bridge name has to be set. Otherwise the file falls back to
             // ApplicationData\BridgeVarGen, even when launched by BC with a template-specific data
             // directory.
             if (StartupContext.LaunchedByBC
             && !string.IsNullOrWhiteSpace(StartupContext.BCProjectDirectory)
-            && Directory.Exists(StartupContext.BCProjectDirectory))
+            && Directory.Exists(StartupContext.BCProjectDirectory)
+            && !string.IsNullOrWhiteSpace(StartupContext.BCBridgeName))
             {
                 return Path.Combine(
                     StartupContext.BCProjectDirectory,
@@ -609,7 +610,8 @@ namespace BridgeVarGen
         {
             if (StartupContext.LaunchedByBC
             && !string.IsNullOrWhiteSpace(StartupContext.BCProjectDirectory)
-            && Directory.Exists(StartupContext.BCProjectDirectory))
+            && Directory.Exists(StartupContext.BCProjectDirectory)
+            && !string.IsNullOrWhiteSpace(StartupContext.BCBridgeName))
             {
                 return Path.Combine(
                     StartupContext.BCProjectDirectory,
