@@ -18,7 +18,7 @@ namespace BridgeVarGen.Controls
             DependencyProperty.Register(nameof(Maximum), typeof(double), typeof(RangeSlider), new PropertyMetadata(100.0));
 
         public static readonly DependencyProperty MinDistanceProperty =
-            DependencyProperty.Register(nameof(MinDistance), typeof(double), typeof(RangeSlider), new PropertyMetadata(0.0));
+            DependencyProperty.Register(nameof(MinDistance), typeof(double), typeof(RangeSlider), new PropertyMetadata(0.0, OnValueChanged));
 
         public static readonly DependencyProperty LeftValueProperty =
             DependencyProperty.Register(nameof(LeftValue), typeof(double), typeof(RangeSlider),
@@ -73,7 +73,11 @@ namespace BridgeVarGen.Controls
         private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (d is RangeSlider slider)
+            {
+                slider.CoerceValue(LeftValueProperty);
+                slider.CoerceValue(RightValueProperty);
                 slider.UpdateVisuals();
+            }
         }
 
         private static object CoerceLeftValue(DependencyObject d, object v)
