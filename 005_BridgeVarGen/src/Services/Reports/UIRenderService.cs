@@ -16,6 +16,7 @@ namespace BridgeVarGen.Services.Reports
                 PrepareLayout(element);
                 var bitmap = CreateBitmap(element, dpi);
                 SaveBitmap(bitmap, path);
+                path = EnsurePng(path);
                 if (removeWhiteSpaces == true)
                     CropWhitespace(path);
                 return path;
@@ -73,8 +74,7 @@ namespace BridgeVarGen.Services.Reports
 
         private void SaveBitmap(RenderTargetBitmap bitmap, string path)
         {
-            // The file is always written with a .png extension, while RenderToPng returns the path
-            // it was given.
+            // The file is always written with a .png extension, and RenderToPng returns that path.
             path = EnsurePng(path);
             var encoder = new PngBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(bitmap));
@@ -122,8 +122,8 @@ namespace BridgeVarGen.Services.Reports
             int w = bitmap.Width;
             int h = bitmap.Height;
 
-            // Edges are found with a coarse 50-pixel step, then refined pixel by pixel backward
-            // from the hit.
+            // Edges are found with a coarse 50-pixel step, then refined pixel by pixel from the
+            // image edge up to the hit.
             int left = FindLeft(bitmap, w, h, 50);
             int right = FindRight(bitmap, w, h, 50);
             int top = FindTop(bitmap, w, h, 50);
@@ -149,8 +149,8 @@ namespace BridgeVarGen.Services.Reports
             for (int x = 0; x < w; x += step)
                 if (!IsColumnEmpty(bmp, x, h)) { res = x; break; }
 
-            // Refines within the last step; e.g. a coarse hit at x=100 rescans 50..100.
-            for (int x = Math.Max(0, res - step); x <= res; x++)
+            // Refines up to the coarse hit; e.g. a coarse hit at x=100 rescans 0..100.
+            for (int x = 0; x <= res; x++)
                 if (!IsColumnEmpty(bmp, x, h))
                     return x;
 
@@ -163,7 +163,7 @@ namespace BridgeVarGen.Services.Reports
             for (int x = w - 1; x >= 0; x -= step)
                 if (!IsColumnEmpty(bmp, x, h)) { res = x; break; }
 
-            for (int x = Math.Min(w - 1, res + step); x >= res; x--)
+            for (int x = w - 1; x >= res; x--)
                 if (!IsColumnEmpty(bmp, x, h))
                     return x;
 
@@ -176,7 +176,7 @@ namespace BridgeVarGen.Services.Reports
             for (int y = 0; y < h; y += step)
                 if (!IsRowEmpty(bmp, y, w)) { res = y; break; }
 
-            for (int y = Math.Max(0, res - step); y <= res; y++)
+            for (int y = 0; y <= res; y++)
                 if (!IsRowEmpty(bmp, y, w))
                     return y;
 
@@ -189,7 +189,7 @@ namespace BridgeVarGen.Services.Reports
             for (int y = h - 1; y >= 0; y -= step)
                 if (!IsRowEmpty(bmp, y, w)) { res = y; break; }
 
-            for (int y = Math.Min(h - 1, res + step); y >= res; y--)
+            for (int y = h - 1; y >= res; y--)
                 if (!IsRowEmpty(bmp, y, w))
                     return y;
 
