@@ -965,8 +965,11 @@ namespace BridgeVarGen.ViewModels
                 return "0";
             }
 
-            // BridgeSupports is indexed without a check here, so an empty or null support list
-            // throws; SetMaxSliderDxValue checks the first case.
+            // An empty or null support list gives "0"; SetMaxSliderDxValue checks the first case.
+            if (CurrentBridge.BridgeData.BridgeSupports == null || CurrentBridge.BridgeData.BridgeSupports.Count == 0)
+            {
+                return "0";
+            }
             Support sup = CurrentBridge.BridgeData.BridgeSupports[0];
             if (sup == null)
             {
@@ -1088,7 +1091,7 @@ namespace BridgeVarGen.ViewModels
         /// </summary>
         private void OnDrawChosenBridge()
         {
-            if (CurrentBridgeFromChosen == null || BridgesListToGrid == null || BridgesListToGrid.Count == 0)
+            if (CurrentBridgeFromChosen == null || BridgesListToGrid == null)
             {
                 return;
             }
