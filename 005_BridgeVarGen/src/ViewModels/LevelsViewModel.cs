@@ -544,9 +544,8 @@ namespace BridgeVarGen.ViewModels
             }
             if (TerrainLinePoints != null && TerrainLinePoints.Count > 0)
             {
-                // A road line whose first station is exactly 0 also lets the terrain start take
-                // over as the origin.
-                if (offsetX == 0) offsetX = TerrainLinePoints.listaPkt[0].X;
+                // The terrain start becomes the origin only when no road line is loaded.
+                if (RoadLinePoints == null || RoadLinePoints.Count == 0) offsetX = TerrainLinePoints.listaPkt[0].X;
                 CDMKolekcjaPunktow punktyWOffsetTerrain = TerrainLinePoints.PolarL(offsetX, false).PolarD(-offsetY, false).OdwrocZnakWspY();
                 elementyDoNarysowania.DodajPolilinie(punktyWOffsetTerrain, ba: Options.brushLineTerrain, szerokoscBazowa: 1.0, szerokoscLinii: 1.0);
                 CDMPunkt pt1 = punktyWOffsetTerrain.listaPkt[0];
