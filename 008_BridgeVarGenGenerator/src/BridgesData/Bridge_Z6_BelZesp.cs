@@ -110,6 +110,7 @@ namespace BridgeVarGen.Generator.BridgesData
                         double dx = SettingsService.Instance.Settings.dxUN; //increment for intermediate variants
                         double x = xTmp + dx; //as a start position
                         var nextXTmpL = tmpBridge2.SpansNr == 3 | tmpBridge2.SpansNr == 4 ? tmpBridge2.LT2 : tmpBridge2.LT1;
+                        string nextRowKey = Helpers.GenerateKeyName(tmpBridge2.SpansNr, new double[] { tmpBridge2.LT1, tmpBridge2.LT2, tmpBridge2.LT3, tmpBridge2.LT4 });
                         double factorSideSpans = SettingsService.Instance.Settings.factorSideSpans; // factor of the side span relative to the middle span
                         // Stops before the next row's driving span, rounded to 2 decimals, because
                         // that row adds its own variant.
@@ -155,9 +156,10 @@ namespace BridgeVarGen.Generator.BridgesData
                             Bridge_Z6_BelZesp_data _newSubVariant = new Bridge_Z6_BelZesp_data(counter, _newKeyName, tmpBridge.Kod, tmpBridge.SpansNr, _decSize1, _decSize2, _decSize3, _decSize4, tmpBridge.G1, tmpBridge.G2, tmpBridge.dHG, tmpBridge.H_A, tmpBridge.H_S, tmpBridge.H_GP, tmpBridge.H_G, tmpBridge.H_Z, tmpBridge.H_L, tmpBridge.H_D, tmpBridge.DPL,
                                  tmpBridge.A_profile, tmpBridge.S_profile, tmpBridge.GP_profile, tmpBridge.G_profile, tmpBridge.Z_profile, tmpBridge.L_profile, tmpBridge.D_profile);
 
-                            // The length filter and duplicate check match the base variants. A
-                            // skipped key does not advance counter.
-                            if (!CreatedSingleVariants.ContainsKey(_newKeyName)
+                            // The length filter matches the base variants. A key already made, or
+                            // the next row's own key (a step just below it rounds to it), is
+                            // skipped and does not advance counter.
+                            if (!CreatedSingleVariants.ContainsKey(_newKeyName) && _newKeyName != nextRowKey
                             && _newSubVariant.TotalAxisLenght > totalObstaclesOuterDistans)
                             {
                             // Add the new sub-variant to the dictionary,
