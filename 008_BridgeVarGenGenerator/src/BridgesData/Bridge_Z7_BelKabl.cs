@@ -90,8 +90,9 @@ namespace BridgeVarGen.Generator.BridgesData
                 var objTemp = new Bridge_Z7_BelKabl_data(i, keyName, objComparisonTemp.Kod, objComparisonTemp.SpansNr, objComparisonTemp.LT1, objComparisonTemp.LT2, objComparisonTemp.LT3, objComparisonTemp.LT4, objComparisonTemp.G3);
                 
                 // A catalogue row is kept only if its total axis length strictly exceeds the
-                // obstacles plus their safety zones.
-                if (objTemp.TotalAxisLenght > totalObstaclesOuterDistans)
+                // obstacles plus their safety zones, and if the previous row's last step has not
+                // already rounded to its key.
+                if (!CreatedSingleVariants.ContainsKey(keyName) && objTemp.TotalAxisLenght > totalObstaclesOuterDistans)
                 {
                     CreatedSingleVariants.Add(keyName, objTemp);
                     i++;
@@ -108,11 +109,10 @@ namespace BridgeVarGen.Generator.BridgesData
                     {
                         var dxUN = SettingsService.Instance.Settings.dxUN;
 
-                        // This also raises xPlusFmin by dxUN, so the interpolation below starts
-                        // from the first step and not from the lower row. For example, with 20 and
-                        // 30 and dxUN 1, step 21 gives G3 at the lower row's value, not 10% of the
-                        // way.
-                        double xPlusF = xPlusFmin += dxUN;
+                        // Stepping starts one dxUN above the lower row, while xPlusFmin stays at
+                        // the lower row's main span. For example, with 20 and 30 and dxUN 1, step
+                        // 21 gives G3 10% of the way.
+                        double xPlusF = xPlusFmin + dxUN;
                         double xPlusFmax = objComparisonTemp2.SpansNr == 3 || objComparisonTemp2.SpansNr == 4 ? objComparisonTemp2.LT2 : objComparisonTemp2.LT1;
 
                         var factorSideSpans = SettingsService.Instance.Settings.factorSideSpans;
