@@ -301,13 +301,13 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
             {
                 if (sup.Nr == 1)
                 {
-                    // This changes the point object found in bottomTerrain, which is also stored
-                    // in BottomTerrainPointsDic for this shift, not a copy.
-                    pp_terrain_left.Y = pp_Axis_terrain.Y;
+                    // This replaces the point found in bottomTerrain, which is also stored in
+                    // BottomTerrainPointsDic for this shift, with a copy at the axis level.
+                    pp_terrain_left = ReplaceTerrainPointWithLevel(bottomTerrain, pp_terrain_left, pp_Axis_terrain.Y);
                 }
                 else
                 {
-                    pp_terrain_right.Y = pp_Axis_terrain.Y;
+                    pp_terrain_right = ReplaceTerrainPointWithLevel(bottomTerrain, pp_terrain_right, pp_Axis_terrain.Y);
                 }
             }
 
@@ -395,6 +395,15 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
                     BodyType, NrOfBear, tempData.GiveTotalSuperstructureHeight(), tempDxPopSeat,
                     roadClass, bridgeWidth);
             }
+        }
+
+        private static CDMPunkt ReplaceTerrainPointWithLevel(List<CDMPunkt> terrain, CDMPunkt point, double y)
+        {
+            CDMPunkt copy = new CDMPunkt(point.X, y);
+            int idx = terrain.IndexOf(point);
+            if (idx >= 0)
+                terrain[idx] = copy;
+            return copy;
         }
 
         /// <summary>
