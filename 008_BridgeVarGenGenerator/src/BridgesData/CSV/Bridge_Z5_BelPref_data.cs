@@ -230,7 +230,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
 				//dla 3-przęsłowego (LT2, a potem LT3)
 				if(SpansNr==3)
 				{
-					// Back to H1S for the last span, stepping down again by the same difference.
+					// Back to H1S for the last span, stepping back up by the same difference.
 					CDMPunkt p14 = p13.PolarD(H1W - H1S); //pod przęsłem LT3 wyskokość belki zmienia się na inną H1S
 					CDMPunkt p20 = p14.PolarP(LT3, false).PolarD(LT3 * roadLineInclination, false);
 
