@@ -287,7 +287,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
             double steelBeamHeight = GiveCurrentSteelBeamHeightByRoadClass();
 
             //rysuj belki podłużne:
-            if (SpansNr == 3)
+            if (SpansNr >= 2 && SpansNr <= 4)
                 AddBeamsDrawing_3andMoreSpans(elem, p0, distFromRoadLine, steelBeamHeight, inclination, CAD);
 
 
