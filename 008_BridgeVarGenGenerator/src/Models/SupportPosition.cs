@@ -251,10 +251,9 @@ namespace BridgeVarGen.Generator.Models
                 : CADoptions.DimFundOffset;
 
             var Pu = pc.Id("PD");
-            // The cast on X_axis_km fails for an abutment whose axis is null; this branch needs a
-            // non-null axis whenever a PD point exists.
-            CDMPunkt Pt = Pu != null ? new CDMPunkt((double)X_axis_km, (double)Pu.Y - dzBaza) : null;
-            CDMPunkt PD = Pu != null ? new CDMPunkt((double)X_axis_km, (double)Pu.Y) : null;
+            // A null axis (the mark of an abutment) takes the X of the PD point instead.
+            CDMPunkt Pt = Pu != null ? new CDMPunkt(X_axis_km ?? (double)Pu.X, (double)Pu.Y - dzBaza) : null;
+            CDMPunkt PD = Pu != null ? new CDMPunkt(X_axis_km ?? (double)Pu.X, (double)Pu.Y) : null;
 
             CAD.AddPolyline_fromCDM(pc, addFirstPointAtTheEnd: true, revertY, supLayerName + "-L", supLineThick);
             // Rzędna dna
@@ -420,8 +419,8 @@ namespace BridgeVarGen.Generator.Models
                 : CADoptions.DimFundOffset;
 
             var PD = pc.Id("CD");
-            // As with the foundation, this needs a non-null X_axis_km whenever a CD point exists.
-            CDMPunkt PDO = PD != null ? new CDMPunkt((double)X_axis_km, (double)PD.Y - dzBaza) : null;
+            // As with the foundation, the X of the CD point stands in for a null axis.
+            CDMPunkt PDO = PD != null ? new CDMPunkt(X_axis_km ?? (double)PD.X, (double)PD.Y - dzBaza) : null;
 
             CAD.AddPolyline_fromCDM(pc, addFirstPointAtTheEnd: true, revertY, supLayerName + "-L", supLineThick);
             CAD.AddDimension_fromCDM(revertY, PD, pc.Id("ZD"), PDO, iLevelIndex: 1, rLevelIndexAngle: 270d, rDimAngle: 0, CADoptions.DimsLineNormal, supLayerName + "-W");
