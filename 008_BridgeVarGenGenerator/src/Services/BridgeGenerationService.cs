@@ -88,6 +88,7 @@ public class BridgeGenerationService : IBridgeGenerationService
 
         foreach (var o in ObstaclesList)
         {
+            if (o.Results == null) continue;
             var dx = HelpMet.Give_dx_forObstacleBorderLineAlongRouteAxis(o.Results.LeftAxisDistans, o.ObstacleAngle, true);
             var realKM_L = o.RouteKm + dx;
             dx = HelpMet.Give_dx_forObstacleBorderLineAlongRouteAxis(o.Results.RightAxisDistans, o.ObstacleAngle, false);
