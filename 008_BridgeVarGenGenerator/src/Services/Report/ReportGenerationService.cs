@@ -38,7 +38,7 @@ namespace BridgeVarGen.Generator.Services.Report
         {
             progress?.Report(5);
             token.ThrowIfCancellationRequested();
-            foreach (IObstacle obs in obstacles)
+            foreach (IObstacle obs in obstacles ?? new List<IObstacle>())
             {
                 _renderer.RenderObstacle(obs, 150);
             }
