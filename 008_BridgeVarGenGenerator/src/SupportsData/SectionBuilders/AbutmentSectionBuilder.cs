@@ -42,6 +42,9 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
             geom.WingPoints.listaPkt.Clear();
             geom.ApproachSlabPoints.listaPkt.Clear();
             geom.CShapeFoundationPoints.listaPkt.Clear();
+            geom.AbutmentSlopePoints.listaPkt.Clear();
+            geom.PilesPoints.Clear();
+            geom.PileNumber = 0;
 
 
             AbutmentGeometryData matched = null;
@@ -138,8 +141,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
 
             GenerateTransitionSlab(position, left);
 
-            // PileNumber is added to, not assigned, inside GeneratePiles. Any count already stored
-            // on the geometry is kept and grows.
+            // GeneratePiles adds to PileNumber and PilesPoints, which are reset above.
             if (fundType == FoundationType.deep) GeneratePiles(position, position.GeomData.UN_Width, left);
 
             // Total height is the sum of the heights measured by GenerateBody and
@@ -656,6 +658,27 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                         geom.WingPoints.Add(cantBackTop); geom.WingPoints.listaPkt.Last().ID = "WZ";
                         geom.WingPoints.Add(cantTop);
                     }
+                }
+                else
+                {
+                    // As for a short wing, the step sits halfway between the wing end and the body
+                    // bottom.
+                    double half = Math.Abs(oldWallEndK.X - bodyBottom.X) / 2;
+                    CDMPunkt nowyZero = (left) ? bodyBottom.PolarL(half) : bodyBottom.PolarP(half);
+                    CDMPunkt nowyZeroKonc = nowyZero.PolarD(0.5);
+                    CDMPunkt nowypol = CDM.PunktPrzecieciaDwochProstych(bodyBottom, fundEnd, nowyZero, nowyZeroKonc);
+                    CDMPunkt nowypol2 = CDM.PunktPrzecieciaDwochProstych(poprzWall_OffsetBottom, poprzWall_OffsetTop, nowyZero, nowyZeroKonc);
+                    geom.WingPoints.Add(wallTopBack); geom.WingPoints.listaPkt.Last().ID = "SZ";
+                    geom.WingPoints.Add(oldWallEndK); geom.WingPoints.listaPkt.Last().ID = "SG";
+                    geom.WingPoints.Add(WallTobTempTemp);
+                    geom.WingPoints.Add(oldPol);
+                    geom.WingPoints.Add(nowypol2); geom.WingPoints.listaPkt.Last().ID = "SW";
+                    geom.WingPoints.Add(nowypol); geom.WingPoints.listaPkt.Last().ID = "SS";
+                    geom.WingPoints.Add(bodyBottom); geom.WingPoints.listaPkt.Last().ID = "UZ";
+                    geom.WingPoints.Add(cantStem);
+                    geom.WingPoints.Add(cantBottom);
+                    geom.WingPoints.Add(cantBackTop); geom.WingPoints.listaPkt.Last().ID = "WZ";
+                    geom.WingPoints.Add(cantTop);
                 }
             }
             else if (oldWallLenK > minWallDist && oldWallLenK - minWallDist > GiveDistanceXFromPoints(wallTopBack, nowescianka))
