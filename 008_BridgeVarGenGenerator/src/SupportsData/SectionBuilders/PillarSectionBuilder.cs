@@ -53,6 +53,8 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
             geom.ApproachSlabPoints.listaPkt.Clear();
             geom.WingWallType = WingWallType.None;
             geom.WingWallLength = 0;
+            geom.PilesPoints.Clear();
+            geom.PileNumber = 0;
 
             // Pobieramy zgłębienie początkowe fundamentu i grubość przykrycia
             double foundationDepth = SettingsService.Instance.Settings.InitialFoundationDepth;
@@ -132,8 +134,8 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
             // Generujemy pale
             if (fundType == FoundationType.deep)
             {
-                // PileNumber is added to, not reset, so calling this again on the same position
-                // adds the piles a second time.
+                // PileNumber and PilesPoints are reset above, so calling this again on the same
+                // position replaces the piles.
                 GeneratePiles(position, position.GeomData.UN_Width);
             }
 
