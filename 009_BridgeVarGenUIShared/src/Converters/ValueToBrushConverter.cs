@@ -33,8 +33,8 @@ namespace BridgeVarGen.UI.Shared.Converters
             double maxPossible = 100;
 
             // Worked numbers for "0|100": mid is 50 and the value is shifted by 50, so 0 becomes
-            // -50, 50 becomes 0 and 100 becomes 50. At the low end red is -50*5.1 = -255; the byte
-            // cast of a negative double is unspecified in unchecked code. At the centre the result
+            // -50, 50 becomes 0 and 100 becomes 50. At the low end red is (50-50)*5.1 = 0, so the
+            // result is green. At the centre the result
             // is yellow (255,255,0), and at the top green falls to 0, giving red.
             try
 			{
@@ -75,7 +75,7 @@ namespace BridgeVarGen.UI.Shared.Converters
 				// Color units per one unit of value
 				double valuePerOneFromNormalRange = 255 / mid;
 				// Value to convert
-				double redValue = doubleToConvert < 0 ? (doubleToConvert * valuePerOneFromNormalRange) : 255;
+				double redValue = doubleToConvert < 0 ? ((mid + doubleToConvert) * valuePerOneFromNormalRange) : 255;
 				// Value to convert
 				double greenValue = doubleToConvert > 0 ? ((mid - doubleToConvert) * valuePerOneFromNormalRange) : 255;
 
