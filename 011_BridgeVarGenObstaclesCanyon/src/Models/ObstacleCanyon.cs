@@ -395,7 +395,8 @@ namespace BridgeVarGen.Obstacles.Canyon.Models
                 factor = imposedScaleFactor;
             }
 
-            // Results feed the OOL and OOP dimension labels, so they are refreshed before drawing.
+            // Results are refreshed before drawing; the OOL and OOP labels are taken from the
+            // geometry itself, as Results are left alone outside BridgeGenerator mode.
             CalculateResults();
 
             double yBottom = basePoint.Y;
@@ -556,10 +557,10 @@ namespace BridgeVarGen.Obstacles.Canyon.Models
 
             elem.DodajWymiar(pShelfEndL, basePoint.PolarD(2.5),
                 KierOdsuniecia.Od_dolu, pBottomL.PolarD(dimsLower2),
-                Brushes.Black, "OOL", Results.LeftAxisDistans.ToString("F2"), false, 2, Options.obstacleDimsOpacity);
+                Brushes.Black, "OOL", Math.Round(WdtUp / 2 + WdtShelfLeft, 2).ToString("F2"), false, 2, Options.obstacleDimsOpacity);
             elem.DodajWymiar(basePoint.PolarD(2.5), pShelfEndR,
                 KierOdsuniecia.Od_dolu, pBottomL.PolarD(dimsLower2),
-                Brushes.Black, "OOP", Results.RightAxisDistans.ToString("F2"), false, 2, Options.obstacleDimsOpacity);
+                Brushes.Black, "OOP", Math.Round(WdtUp / 2 + WdtShelfRight, 2).ToString("F2"), false, 2, Options.obstacleDimsOpacity);
 
             CDMPunkt pByLvlShelfEnd = null; CDMPunkt pByLvlShelf = null; CDMPunkt pByHigherShelf = null;
             // For level shelves the left branch is used. The vertical dimensions are placed beside
