@@ -250,11 +250,12 @@ namespace BridgeVarGen.Obstacles.Railway.Models
                     maxHeightPoint = TrenchLeft.TerrainBehindTrenchPoint;
                 }
             }
-            // The right trench is compared against the right track axis, so it only takes part
-            // when a second track exists.
-            if (TrenchRight != null && TrenchRight.IsConsidered && railway_axisLine_R != null && TrenchRight.TerrainBehindTrenchPoint != null)
+            // The right trench is compared against the right track axis, or against the only
+            // axis when there is a single track.
+            CDMPunkt rightAxis = OneRailway ? railway_axisLine_L : railway_axisLine_R;
+            if (TrenchRight != null && TrenchRight.IsConsidered && rightAxis != null && TrenchRight.TerrainBehindTrenchPoint != null)
             {
-                double possibleMax = railway_axisLine_R.Y - TrenchRight.TerrainBehindTrenchPoint.Y;
+                double possibleMax = rightAxis.Y - TrenchRight.TerrainBehindTrenchPoint.Y;
                 if (possibleMax > maxObstacleHeightFromLev)
                 {
                     maxObstacleHeightFromLev = possibleMax;
