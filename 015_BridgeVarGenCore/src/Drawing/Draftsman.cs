@@ -320,22 +320,23 @@ public static class Draftsman
         // becomes 3π/2.
         end_angle = (end_angle % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
 
-        // After the swap start_angle is never greater than end_angle. The direction still comes
+        // After this step start_angle is never greater than end_angle. The direction still comes
         // only from archDir, so which side of the circle gets drawn depends on the caller's
         // lukDir.
         if (end_angle < start_angle)
         {
-            //podmiana kąta końcowego i początkowego gdy kąt końcowy jest mniejszy od początkowego  
-            (start_angle, end_angle) = (end_angle, start_angle);
+            //dodanie pełnego kąta do kąta końcowego gdy kąt końcowy jest mniejszy od początkowego  
+            end_angle += 2 * Math.PI;
         }
         double angle = (double)(end_angle - start_angle);
         PathGeometry geom = new PathGeometry();
         PathFigure fig1 = new PathFigure();
 
         ArcSegment aSeg = new ArcSegment();
-        // IsLargeArc is always false, so the segment takes the shorter way between its two end
-        // points whatever the angle span. The angle computed above is never read.
-        aSeg.IsLargeArc = false;
+        // IsLargeArc follows the span swept in archDir, so the arc stays on the circle round
+        // center. With Y pointing down, Clockwise runs the way the angles grow and sweeps the
+        // angle computed above; Counterclockwise sweeps the rest of the circle.
+        aSeg.IsLargeArc = archDir == SweepDirection.Clockwise ? angle > Math.PI : angle < Math.PI;
 
         double XX1 = 0, YY1 = 0;
         LC_CDM.CDM.Polar(center.X, center.Y, start_angle, radius, ref XX1, ref YY1);
