@@ -153,7 +153,7 @@ namespace BridgeVarGen.Core.Drawing
                     break;
                 case Key.Tab:
                     // Tab only hides the box; it does not move focus on to another label.
-                    TBcanvas.AcceptsTab = true;
+                    TBcanvas.AcceptsTab = false;
                     TBcanvas.Visibility = Visibility.Hidden;
                     break;
 
