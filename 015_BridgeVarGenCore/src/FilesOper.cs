@@ -39,9 +39,9 @@ namespace BridgeVarGen.Core
 
                 source = source.Remove(source.Length - 3) + "$xml";
 
-                // File.Copy throws if a backup from an earlier interrupted save is still present,
-                // and that happens before the try block, so the exception reaches the caller.
-                System.IO.File.Copy(XmlFilename, source);
+                // A backup left over from an earlier interrupted save is overwritten by the copy
+                // of the current file.
+                System.IO.File.Copy(XmlFilename, source, true);
                 System.IO.File.Delete(XmlFilename);
             }
 
