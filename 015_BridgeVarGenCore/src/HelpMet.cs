@@ -443,7 +443,7 @@ namespace BridgeVarGen.Core
                             for (int k2 = Column_Start; k2 < L_items.Count(); k2++)
                             {
                                 string item = Results[k, k2];
-                                if (double.TryParse(item, out _) || item.Equals("")) CzyPrzerwanoImport = false;
+                                if (double.TryParse(item, out _) || string.IsNullOrEmpty(item)) CzyPrzerwanoImport = false;
                                 else
                                 {
                                     CzyPrzerwanoImport = true;
