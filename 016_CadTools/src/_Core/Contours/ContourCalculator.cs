@@ -57,7 +57,9 @@ namespace CadTools._Core.Contours
                 var x = p1.X + t * (p2.X - p1.X);
                 var y = p1.Y + t * (p2.Y - p1.Y);
 
-                result.Add(new Point3(x, y, z));
+                var pt = p1.Z == z ? p1 : p2.Z == z ? p2 : new Point3(x, y, z);
+                if (!result.Any(r => r.X == pt.X && r.Y == pt.Y))
+                    result.Add(pt);
             }
 
             // Jeśli 2 punkty -> linia
