@@ -53,8 +53,9 @@ public class Obraz
             }
             else
             {
+                float origHeight = picShape.Height;
                 picShape.Width = (picShape.Width * scaleRatio) / 100;
-                picShape.Height = (picShape.Height * scaleRatio) / 100;
+                picShape.Height = (origHeight * scaleRatio) / 100;
             }
 
             // maksymalna wysokość i szerokość
@@ -76,7 +77,7 @@ public class Obraz
                 if (ratio < 1)
                 {
                     picShape.Width = picShape.Width * ratio;
-                    picShape.Height = picShape.Height * ratio;
+                    picShape.Height = obrazHeight * ratio;
                 }
             }
 
