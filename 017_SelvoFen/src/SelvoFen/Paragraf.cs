@@ -54,7 +54,9 @@ public partial class Paragraf
         Range rng = act.Range();
 
         // Wstawia tekst na końcu dokumentu
-        text = rng.StoryLength - 2;
+        // The text joins the last paragraph, before the empty one that _WstawNowyParagraf leaves;
+        // in an empty document it goes in at 0.
+        text = System.Math.Max(0, rng.StoryLength - 2);
         // Start and end are the same position, so assigning Text inserts the text and the range
         // then spans exactly that text.
         rng = d.document.Range(ref text, ref text);
