@@ -15,7 +15,7 @@ namespace Microsoft.Office.Interop.Word
     public enum WdPageNumberAlignment { wdAlignPageNumberLeft, wdAlignPageNumberCenter, wdAlignPageNumberRight }
     public enum WdParagraphAlignment { wdAlignParagraphLeft, wdAlignParagraphCenter, wdAlignParagraphRight, wdAlignParagraphJustify }
     public enum WdRowAlignment { wdAlignRowCenter }
-    public enum WdSaveFormat { wdFormatDocument, wdFormatDocumentDefault, wdFormatPDF }
+    public enum WdSaveFormat { wdFormatDocument, wdFormatDocumentDefault, wdFormatPDF, wdFormatXMLDocument }
     public enum WdUnderline { wdUnderlineNone, wdUnderlineSingle }
     public enum WdBuiltinStyle { wdStyleNormal, wdStyleHeading1, wdStyleHeading2, wdStyleHeading3, wdStyleHeading4, wdStyleCaption, wdStylePageNumber }
     public enum WdListGalleryType { wdBulletGallery }

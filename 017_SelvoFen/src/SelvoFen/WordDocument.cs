@@ -83,10 +83,11 @@ namespace SelvoFen
             catch (Exception ex)
             {
                 System.Windows.Forms.MessageBox.Show("Program Word nie został poprawnie zainstalowany!!!\n\nBŁĄD: " + ex.ToString(), "WordDocumentGenerator", buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Error);
+                _ZamknijOrazUsunProces();
             }
 
-            // When Word failed to start, the helper properties stay null and any later call
-            // through them fails.
+            // When Word failed to start or the file failed to open, Word has been closed, the
+            // helper properties stay null and any later call through them fails.
             if (WordApp == null) return;
 
             this.Ustawienia = new Ustawienia(this);
@@ -112,6 +113,7 @@ namespace SelvoFen
             catch (Exception ex)
             {
                 System.Windows.Forms.MessageBox.Show("Program Word nie został poprawnie zainstalowany!!!\n\nBŁĄD: " + ex.ToString(), "WordDocumentGenerator", buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Error);
+                _ZamknijOrazUsunProces();
             }
 
             if (WordApp == null) return;
@@ -152,8 +154,8 @@ namespace SelvoFen
         /// </summary>
         public void _ZamknijOrazUsunProces()
         {
-            document.Close(false);
-            WordApp.Quit(false);
+            if (document != null) document.Close(false);
+            if (WordApp != null) WordApp.Quit(false);
             if (document != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
             if(WordApp != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(WordApp);
             document = null;
@@ -182,7 +184,7 @@ namespace SelvoFen
                 case Format.default_doc: f = WdSaveFormat.wdFormatDocumentDefault; break;
                 case Format.pdf: f = WdSaveFormat.wdFormatPDF; break;
                 case Format.doc97: f = WdSaveFormat.wdFormatDocument; break;
-                case Format.xdoc: f = WdSaveFormat.wdFormatDocument; break;
+                case Format.xdoc: f = WdSaveFormat.wdFormatXMLDocument; break;
 
                 default: f = WdSaveFormat.wdFormatDocumentDefault; break;
             }
