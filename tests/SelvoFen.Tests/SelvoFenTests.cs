@@ -37,6 +37,15 @@ public class SelvoFenTests
     }
 
     [Fact]
+    public void TextAppendedToAnEmptyDocumentStartsIt()
+    {
+        var doc = new WordDocument();
+        doc.Paragraf._DopiszTekstDoParagrafu("Opis");
+
+        Assert.Equal("Opis\r", doc.document.Content.Text);
+    }
+
+    [Fact]
     public void NewParagraphInADocumentMadeFromATemplateTakesWordsBuiltInStyles()
     {
         string path = Temp("szablon.dotx");
