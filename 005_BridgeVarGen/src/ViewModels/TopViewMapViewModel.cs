@@ -260,7 +260,7 @@ namespace BridgeVarGen.ViewModels
         if (_currentObstacle != null && MapMode == TopViewMapMode.AddingObstacleAxis)
         {
           string key = CurrentObstacle.Id.ToString();
-          if (DrawnedElements.ContainsKey(key))
+          if (DrawnedElements != null && DrawnedElements.ContainsKey(key))
           {
             CurrentDrawnedElement = DrawnedElements[key];
             SetMapScale_AddRouteLine_AddObstacleAxisLine();
