@@ -447,7 +447,8 @@ namespace BridgeVarGen.Obstacles.River.Models
                 imposedFactor = imposedScaleFactor;
             }
 
-            // Recalculated before drawing because the dimension labels OOL and OOP read Results.
+            // Results are refreshed before drawing; the OOL and OOP labels are taken from the
+            // section's widths, as Results are left alone outside BridgeGenerator mode.
             CalculateResults();
 
             // points gerration
@@ -623,12 +624,10 @@ namespace BridgeVarGen.Obstacles.River.Models
             // summaric data row
             elem.DodajWymiar(pShelfEndL, pShelfEndR, KierOdsuniecia.W_DoI, pBottomL.PolarD(dimsLower3), Brushes.Black,
                 "CSP", TotalWidth.ToString("F2"), false, 2, Options.obstacleDimsOpacity, 12, 70d, 20, 7);
-            // The axis dimensions read Results, so CalculateResults must have filled them. In a
-            // mode other than BridgeGenerator they keep older values.
             elem.DodajWymiar(pShelfEndL, basePoint.PolarD(2.5), KierOdsuniecia.W_DoI, pBottomL.PolarD(dimsLower2), Brushes.Black,
-                "OOL", Results!.LeftAxisDistans.ToString("F2"), false, 2, Options.obstacleDimsOpacity, 12, 70d, 20, 7);
+                "OOL", Math.Round(WdtWaterSurface / 2 + DxSlopeLeft - DepthToRiverBottom * SlopeLeft + WdtShelfLeft, 2).ToString("F2"), false, 2, Options.obstacleDimsOpacity, 12, 70d, 20, 7);
             elem.DodajWymiar(basePoint.PolarD(2.5), pShelfEndR, KierOdsuniecia.W_DoI, pBottomL.PolarD(dimsLower2), Brushes.Black,
-                "OOP", Results.RightAxisDistans.ToString("F2"), false, 2, Options.obstacleDimsOpacity, 12, 70d, 20, 7);
+                "OOP", Math.Round(WdtWaterSurface / 2 + DxSlopeRight - DepthToRiverBottom * SlopeRight + WdtShelfRight, 2).ToString("F2"), false, 2, Options.obstacleDimsOpacity, 12, 70d, 20, 7);
 
 
             // upper level
