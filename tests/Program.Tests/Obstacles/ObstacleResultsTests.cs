@@ -78,4 +78,22 @@ public class ObstacleResultsTests
         Assert.Equal(0.5, railway.Results.MaxHeightAboveAbsoluteAlt);
     }
 
+    [Fact]
+    public void Railway_single_track_height_counts_the_higher_terrain_behind_the_right_trench()
+    {
+        var railway = Bare<ObstacleRailway>(ProgramMode.BridgeGenerator);
+        railway.OneRailway = true;
+        railway.DistanceGaugeSuperstructure = 0.5;
+        railway.TrenchLeft = new BridgeVarGen.Obstacles.Railway.Models.Trench(true, ProgramMode.BC_przeszkoda);
+        railway.TrenchRight = new BridgeVarGen.Obstacles.Railway.Models.Trench(false, ProgramMode.BridgeGenerator)
+            { TerrainBehindTrenchPoint = new LC_CDM.CDMPunkt(8, -6.5) };
+        // the points a draw leaves: the only track axis at the rail level, the gauge top 5.3 above it
+        var fields = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        typeof(ObstacleRailway).GetField("railway_axisLine_L", fields)!.SetValue(railway, new LC_CDM.CDMPunkt(0, 0));
+        typeof(ObstacleRailway).GetField("topGaugePoint", fields)!.SetValue(railway, new LC_CDM.CDMPunkt(0, -5.3));
+        railway.CalculateResults();
+        // the terrain behind the right trench, 6.5 above the rail level, is higher than the gauge
+        Assert.Equal(7.0, railway.Results.MaxHeightAboveAbsoluteAlt);
+    }
+
 }
