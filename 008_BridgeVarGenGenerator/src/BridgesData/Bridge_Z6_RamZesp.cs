@@ -147,6 +147,7 @@ namespace BridgeVarGen.Generator.BridgesData
                         // not produced again.
                         double xPlusF = xPlusFmin + dxUN;
                         double xPlusFmax = objComparisonTemp2.SpansNr == 3 || objComparisonTemp2.SpansNr == 4 ? objComparisonTemp2.LT2 : objComparisonTemp2.LT1;
+                        var nextRowKey = Helpers.GenerateKeyName(objComparisonTemp2.SpansNr, new double[] { objComparisonTemp2.LT1, objComparisonTemp2.LT2, objComparisonTemp2.LT3, objComparisonTemp2.LT4 });
 
                         // Both sides are rounded to 2 decimals so floating-point drift from
                         // repeated += dxUN does not add a near-duplicate step at the upper row.
@@ -182,8 +183,9 @@ namespace BridgeVarGen.Generator.BridgesData
                 objComparisonTemp.H_S, objComparisonTemp.H_GP, objComparisonTemp.H_G, objComparisonTemp.H_Z, objComparisonTemp.H_L, objComparisonTemp.H_D, objComparisonTemp.DPL, objComparisonTemp.A_profile, objComparisonTemp.S_profile, objComparisonTemp.GP_profile, objComparisonTemp.G_profile, objComparisonTemp.Z_profile, objComparisonTemp.L_profile, objComparisonTemp.D_profile);
 
                             // The key is checked first because rounding, or a catalogue row with
-                            // the same spans, can repeat a key, and Add throws on duplicates.
-                            if (!CreatedSingleVariants.ContainsKey(keyNameC) && objTempC.TotalAxisLenght > totalObstaclesOuterDistans)
+                            // the same spans, can repeat a key, and Add throws on duplicates. The
+                            // next row's own key is left to that row.
+                            if (!CreatedSingleVariants.ContainsKey(keyNameC) && keyNameC != nextRowKey && objTempC.TotalAxisLenght > totalObstaclesOuterDistans)
                             {
                                 CreatedSingleVariants.Add(keyNameC, objTempC);
                                 i++;
