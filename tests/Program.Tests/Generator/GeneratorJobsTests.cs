@@ -58,6 +58,51 @@ public class GeneratorJobsTests
     }
 
     [Fact]
+    public void Rows_stepped_at_a_fine_dxUN_leave_the_next_row_its_own_variant()
+    {
+        S.dxUN = 0.03; // from 20 the step at 29.96 rounds to the next row's 30.0
+        var composite = new Bridge_Z6_BelZesp { ImportedBridgeVariantsData = new() };
+        var frame = new Bridge_Z6_RamZesp { ImportedBridgeVariantsData = new() };
+        var cable = new Bridge_Z7_BelKabl { ImportedBridgeVariantsData = new() };
+        foreach (var (lt, h) in new[] { (20.0, 1.2), (30.0, 1.6) })
+        {
+            string key = Helpers.GenerateKeyName(1, new[] { lt, 0, 0, 0 });
+            composite.ImportedBridgeVariantsData.Add(key, new Bridge_Z6_BelZesp_data { Kod = "Z6", SpansNr = 1, LT1 = lt, H_S = h });
+            frame.ImportedBridgeVariantsData.Add(key, new Bridge_Z6_RamZesp_data { Kod = "Z6", SpansNr = 1, LT1 = lt, H_S = h });
+            cable.ImportedBridgeVariantsData.Add(key, new Bridge_Z7_BelKabl_data { Kod = "Z7", SpansNr = 1, LT1 = lt, G3 = h });
+        }
+        var data = new BridgesData();
+        data.ImportedBridgesData.Add(BridgeType.BelZesp, composite);
+        data.ImportedBridgesData.Add(BridgeType.RamZesp, frame);
+        data.ImportedBridgesData.Add(BridgeType.BelKabl, cable);
+
+        data.PrepareBridgesSingleVariants(0);
+
+        string upper = Helpers.GenerateKeyName(1, new[] { 30.0, 0, 0, 0 });
+        Assert.Equal(1.6, ((Bridge_Z6_BelZesp_data)composite.CreatedSingleVariants[upper]).H_S);
+        Assert.Equal(1.6, ((Bridge_Z6_RamZesp_data)frame.CreatedSingleVariants[upper]).H_S);
+        Assert.Equal(1.6, ((Bridge_Z7_BelKabl_data)cable.CreatedSingleVariants[upper]).G3, 6);
+    }
+
+    [Fact]
+    public void Cable_girder_depth_of_a_step_is_interpolated_from_the_lower_row()
+    {
+        S.dxUN = 1.0;
+        var cable = new Bridge_Z7_BelKabl { ImportedBridgeVariantsData = new() };
+        foreach (var (lt, g3) in new[] { (20.0, 1.2), (30.0, 1.6) })
+            cable.ImportedBridgeVariantsData.Add(Helpers.GenerateKeyName(1, new[] { lt, 0, 0, 0 }), new Bridge_Z7_BelKabl_data { Kod = "Z7", SpansNr = 1, LT1 = lt, G3 = g3 });
+        var data = new BridgesData();
+        data.ImportedBridgesData.Add(BridgeType.BelKabl, cable);
+
+        data.PrepareBridgesSingleVariants(0);
+
+        // 21 is a tenth of the way from 20 to 30
+        var v = cable.CreatedSingleVariants.Values.Cast<Bridge_Z7_BelKabl_data>().ToList();
+        Assert.Equal(new[] { 20.0, 21.0, 22.0 }, v.Take(3).Select(x => x.LT1));
+        Assert.Equal(new[] { 1.2, 1.24, 1.28 }, v.Take(3).Select(x => x.G3));
+    }
+
+    [Fact]
     public void A_pillar_is_placed_only_in_a_free_zone_and_its_footing_deepened_until_covered()
     {
         S.InitialFoundationDepth = 1.0; S.MinimumSoilCover = 1.5; S.FoundationDepthStep = 0.1; S.FoundationTopSlope = 0.05;
