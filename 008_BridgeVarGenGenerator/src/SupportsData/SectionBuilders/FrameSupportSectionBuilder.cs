@@ -36,6 +36,16 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
 
             bool leftFoundationEnd = position.SupportNum == 1;
 
+            geomData.FoundationPoints.listaPkt.Clear();
+            geomData.BodyPoints.listaPkt.Clear();
+            geomData.WingPoints.listaPkt.Clear();
+            geomData.ApproachSlabPoints.listaPkt.Clear();
+            geomData.ApproachSlabCantileverPoints.listaPkt.Clear();
+            geomData.CShapeFoundationPoints.listaPkt.Clear();
+            geomData.AbutmentSlopePoints.listaPkt.Clear();
+            geomData.PilesPoints.Clear();
+            geomData.PileNumber = 0;
+
             double fundDepth = SettingsService.Instance.Settings.InitialFoundationDepth;
             double minSoilCover = SettingsService.Instance.Settings.MinimumSoilCover;
             double foundationTopSlope = SettingsService.Instance.Settings.FoundationTopSlope;
