@@ -675,6 +675,37 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                             return;
                         }
                     }
+                    else
+                    {
+                        geomData.WingWallType = WingWallType.Mixed;
+                        // As for a short wing, the lower edge drops vertically halfway between the
+                        // wing end and the wall foot.
+                        double xaxisdist2 = Math.Abs(wingWallTopEnd.X - bodyBottom.X) / 2;
+                        CDMPunkt pointXBodydown = left ? bodyBottom.PolarL(xaxisdist2) : bodyBottom.PolarP(xaxisdist2);
+                        CDMPunkt pointXBodyup = pointXBodydown.PolarD(0.5);
+
+                        CDMPunkt point4xxxxx = CDM.PunktPrzecieciaDwochProstych(bodyBottom, fundEnd, pointXBodydown, pointXBodyup);
+                        CDMPunkt point4xxxxxx = CDM.PunktPrzecieciaDwochProstych(P1, P2, pointXBodydown, pointXBodyup);
+
+                        geomData.WingPoints.Add(wallTopBack);
+                        geomData.WingPoints.listaPkt.Last().ID = "SZ";
+                        geomData.WingPoints.Add(wingWallTopEnd);
+                        geomData.WingPoints.listaPkt.Last().ID = "SG";
+                        geomData.WingPoints.Add(startTopWingPoint);
+                        geomData.WingPoints.Add(point3);
+                        geomData.WingPoints.Add(point4xxxxxx);
+                        geomData.WingPoints.listaPkt.Last().ID = "SW";
+                        geomData.WingPoints.Add(point4xxxxx);
+                        geomData.WingPoints.listaPkt.Last().ID = "SS";
+                        geomData.WingPoints.Add(bodyBottom);
+                        geomData.WingPoints.listaPkt.Last().ID = "ZG";
+                        geomData.WingPoints.Add(cantStem);
+                        geomData.WingPoints.Add(cantBottom);
+                        geomData.WingPoints.Add(cantBackTop);
+                        geomData.WingPoints.listaPkt.Last().ID = "WZ";
+                        geomData.WingPoints.Add(cantTop);
+                        return;
+                    }
                 }
                 else if (wingWallLength - minWingLength > GiveDistanceXFromPoints(wallTopBack, wallpoint))
                 {
