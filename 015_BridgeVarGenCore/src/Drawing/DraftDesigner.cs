@@ -27,7 +27,7 @@ public class DraftDesigner
     /// </summary>
     /// <param name="MyCanvas"></param>
     /// <param name="elems"></param>
-    public void DrawOnCanvas(Canvas MyCanvas, ElementyDoNarysowania elems, TBEventHandlers2 TBcanvasHandler2 = null)
+    public void DrawOnCanvas(Canvas MyCanvas, ElementyDoNarysowania elems, TBEventHandlers TBcanvasHandler = null)
     {
 
         // With an empty or missing collection a new one is created; otherwise earlier objects are
@@ -40,7 +40,7 @@ public class DraftDesigner
             kolekcjaObjNaCanvas = new CDMKolekcjaObiektowNarysowanych();
 
         this.elems = elems;
-        Draftsman.DodajObiektyNaCanvas(kolekcjaObjNaCanvas, elems, MyCanvas, TBcanvasHandler2);
+        Draftsman.DodajObiektyNaCanvas(kolekcjaObjNaCanvas, elems, MyCanvas, TBcanvasHandler);
     }
     /// <summary>
     /// create from list of obstacles

@@ -12,7 +12,7 @@ namespace BridgeVarGen.Core.Drawing;
 public static class Draftsman
 {
     public static void DodajObiektyNaCanvas(CDMKolekcjaObiektowNarysowanych kolekcjaObjNaCanvas, ElementyDoNarysowania ElemDoNar, Canvas myCanvas,
-           TBEventHandlers2 TBcanvasHandler2 = null)
+           TBEventHandlers TBcanvasHandler = null)
     {
         // A null ElemDoNar draws nothing. Each list inside it is expected to be non-null.
         if (ElemDoNar != null)
@@ -172,7 +172,7 @@ public static class Draftsman
                 {
                     // Only editable labels get the click handler, and only when a handler object
                     // was passed in.
-                    if (TBcanvasHandler2 != null) myLabel.AddHandler(UIElement.MouseDownEvent, new RoutedEventHandler(TBcanvasHandler2.LabelClick));
+                    if (TBcanvasHandler != null) myLabel.AddHandler(UIElement.MouseDownEvent, new RoutedEventHandler(TBcanvasHandler.LabelClick));
                 }
 
                 try

@@ -115,7 +115,7 @@ namespace BridgeVarGen.Core.Drawing
         public static SolidColorBrush brushSupportDark = Brushes.LightSlateGray;
         public static SolidColorBrush brushSupportLight = Brushes.Silver;
         /// <summary>
-        /// Used through its own field, not the TBEventHandlers2 fields with the same name.
+        /// Used through its own field, not the TBEventHandlers fields with the same name.
         /// </summary>
         public static SolidColorBrush kolorAktywnegoTB = (SolidColorBrush)new BrushConverter().ConvertFrom("#89aee8");
         public static SolidColorBrush kolorNieaktywnegoTB = Brushes.DarkGray;

@@ -61,7 +61,7 @@ namespace BridgeVarGen.Core.ViewModels
         }
         #endregion
         #region Canvas
-        public TBEventHandlers2 TBcanvasHandler2 { get; set; }
+        public TBEventHandlers TBcanvasHandler { get; set; }
         private bool mouseCapturedOnTopViewCanvas = false;
         private bool bt_Move_Pressed = true;
         private UIElement source_myCanvas = null;
@@ -161,7 +161,7 @@ namespace BridgeVarGen.Core.ViewModels
             // Created lazily and reused so the next draw removes the previously drawn objects from
             // the canvas.
             if (draftDesigner == null) draftDesigner = new DraftDesigner();
-            draftDesigner.DrawOnCanvas(MyCanvas, elems, TBcanvasHandler2);
+            draftDesigner.DrawOnCanvas(MyCanvas, elems, TBcanvasHandler);
         }
         /// <summary>
         /// Must be called after MyCanvas is set, since the handler is built with the current
@@ -178,8 +178,8 @@ namespace BridgeVarGen.Core.ViewModels
                 throw new InvalidOperationException($"Brak providera dla typu {Model.ObstacleType}");
             }
 
-            // Utworzenie obsługi eventów TBEventHandlers2 Z ERRORCALLBACKIEM
-            TBcanvasHandler2 = new TBEventHandlers2(
+            // Utworzenie obsługi eventów TBEventHandlers Z ERRORCALLBACKIEM
+            TBcanvasHandler = new TBEventHandlers(
                 TBcanvas,
                 MyCanvas,
                 this,

@@ -12,7 +12,7 @@ namespace BridgeVarGen.Core.Drawing
     /// Shows one shared text box over a clicked dimension label, binds it to the matching obstacle
     /// value and hides it when editing ends.
     /// </summary>
-    public class TBEventHandlers2
+    public class TBEventHandlers
     {
         private readonly Action<string> _onValidationError;
         private readonly TextBox TBcanvas;
@@ -33,7 +33,7 @@ namespace BridgeVarGen.Core.Drawing
         private bool czyLabelAktywny = false;
         private bool czyMyszkaNadAktywnymLabelem = false;
 
-        public TBEventHandlers2(TextBox TBcanvas, Canvas myCanvas,IObstacleViewModel obstacleVM,
+        public TBEventHandlers(TextBox TBcanvas, Canvas myCanvas,IObstacleViewModel obstacleVM,
                                 ITextBoxBindingProvider bindingProvider, Action<string> onValidationError)
         {
             this.myCanvas = myCanvas;
