@@ -403,19 +403,19 @@ public static class Draftsman
                     if (withInitial && (myShape is Label || myShape is Ellipse || myShape is TextBox || myShape is System.Windows.Controls.Image || myShape is Polyline || myShape is Rectangle) ||
                             !withInitial && (myShape is Label || myShape is Ellipse || myShape is TextBox))
                     {
-                        var original_bottom = (double)myShape.GetValue(Canvas.TopProperty);
-                        var original_top = (double)myShape.GetValue(Canvas.LeftProperty);
+                        var originalTop = (double)myShape.GetValue(Canvas.TopProperty);
+                        var originalLeft = (double)myShape.GetValue(Canvas.LeftProperty);
 
 
                         //Tak dziala pomiar w celu sprawdzenia czy myShape znajduje się w obrębie myCanvas 
-                        double bottom = descendantBounds.Size.Height + original_bottom;
-                        double right = descendantBounds.Size.Width + original_top;
+                        double bottom = descendantBounds.Size.Height + originalTop;
+                        double right = descendantBounds.Size.Width + originalLeft;
 
 
                         // An element counts toward the bounds only when it lies wholly inside
                         // myCanvas's ActualWidth and ActualHeight. Anything that sticks out, even
                         // partly, is ignored.
-                        if (original_bottom <= myCanvas.ActualHeight && bottom <= myCanvas.ActualHeight && original_top <= myCanvas.ActualWidth && right <= myCanvas.ActualWidth)
+                        if (originalTop <= myCanvas.ActualHeight && bottom <= myCanvas.ActualHeight && originalLeft <= myCanvas.ActualWidth && right <= myCanvas.ActualWidth)
                         {
 
                             if (bottom > ymax)
@@ -423,18 +423,18 @@ public static class Draftsman
                                 ymax = bottom; //lower left
                             }
 
-                            if (original_bottom < ymin)
+                            if (originalTop < ymin)
                             {
-                                ymin = original_bottom;
+                                ymin = originalTop;
                             }
 
                             if (right > xmax)
                             {
                                 xmax = right; //lower left
                             }
-                            if (original_top < xmin)
+                            if (originalLeft < xmin)
                             {
-                                xmin = original_top;
+                                xmin = originalLeft;
                             }
                         }
                     } 
@@ -470,25 +470,25 @@ public static class Draftsman
 
                 }
 
-            var cs = baseCanvas.ActualWidth / 2;
-            var cx = baseCanvas.ActualHeight / 2;
+            var halfWidth = baseCanvas.ActualWidth / 2;
+            var halfHeight = baseCanvas.ActualHeight / 2;
 
-            var mycanvasCenter = new Point(cs, cx);
+            var baseCenter = new Point(halfWidth, halfHeight);
 
             // The bounding box corners are mapped into baseCanvas coordinates, so the centre is
             // compared in the same space as baseCanvas's midpoint.
-            var myopPoint = myCanvas.TranslatePoint(new Point(xmin, ymin), baseCanvas);
-            var myopPoint2 = myCanvas.TranslatePoint(new Point(xmax, ymax), baseCanvas);
-            var myCenter = new Point(myopPoint.X + (myopPoint2.X - myopPoint.X) / 2, myopPoint.Y + (myopPoint2.Y - myopPoint.Y) / 2);
+            var topLeft = myCanvas.TranslatePoint(new Point(xmin, ymin), baseCanvas);
+            var bottomRight = myCanvas.TranslatePoint(new Point(xmax, ymax), baseCanvas);
+            var myCenter = new Point(topLeft.X + (bottomRight.X - topLeft.X) / 2, topLeft.Y + (bottomRight.Y - topLeft.Y) / 2);
 
-            var xxx = Canvas.GetLeft(myCanvas);
-            var yyy = Canvas.GetTop(myCanvas);
+            var left = Canvas.GetLeft(myCanvas);
+            var top = Canvas.GetTop(myCanvas);
 
-            var difference = new Point(mycanvasCenter.X - myCenter.X, mycanvasCenter.Y - myCenter.Y);
+            var difference = new Point(baseCenter.X - myCenter.X, baseCenter.Y - myCenter.Y);
 
             //********************Centering
-            Canvas.SetLeft(myCanvas, xxx + difference.X);
-            Canvas.SetTop(myCanvas, yyy + difference.Y);
+            Canvas.SetLeft(myCanvas, left + difference.X);
+            Canvas.SetTop(myCanvas, top + difference.Y);
 
 
             var tr2 = myCanvas.RenderTransform.Value;
