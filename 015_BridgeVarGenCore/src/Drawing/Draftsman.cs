@@ -17,9 +17,7 @@ public static class Draftsman
         // A null ElemDoNar draws nothing. Each list inside it is expected to be non-null.
         if (ElemDoNar != null)
         {
-            var danePolig = ElemDoNar.listaPoligonow;
-
-            foreach (var pol in danePolig)
+            foreach (var pol in ElemDoNar.listaPoligonow)
             {
                 var poly = new System.Windows.Shapes.Polygon();
 
@@ -28,8 +26,7 @@ public static class Draftsman
                 {
                     // A polygon marked as a chart is filled with a visual brush built from its
                     // fill colour, not with the plain colour.
-                    var vB = Options.DajVisualBrushObc(pol.kolorWypelnienia);
-                    poly.Fill = vB;
+                    poly.Fill = Options.DajVisualBrushObc(pol.kolorWypelnienia);
                 }
                 else poly.Fill = pol.kolorWypelnienia;
 
@@ -47,13 +44,11 @@ public static class Draftsman
                 kolekcjaObjNaCanvas.Add(CDMobject);
             }
 
-            var dane = ElemDoNar.listaLinii;
-
             // A failure while drawing lines shows a message and stops only the rest of the lines.
             // Polylines and the later lists are still drawn.
             try
             {
-                foreach (var lin in dane)
+                foreach (var lin in ElemDoNar.listaLinii)
                 {
                     var line = new System.Windows.Shapes.Line();
                     line.X1 = lin.X1;
@@ -76,11 +71,9 @@ public static class Draftsman
                 System.Windows.MessageBox.Show(e.Message);
             }
 
-            var dane2 = ElemDoNar.listaPolilinii;
-
             try
             {
-                foreach (var lin in dane2)
+                foreach (var lin in ElemDoNar.listaPolilinii)
                 {
                     var linet = new System.Windows.Shapes.Polyline();
                     linet.Points = lin.PC;
@@ -101,9 +94,7 @@ public static class Draftsman
                 System.Windows.MessageBox.Show(e.Message);
             }
 
-            var dane3 = ElemDoNar.listaCircle;
-
-            foreach (var cir in dane3)
+            foreach (var cir in ElemDoNar.listaCircle)
             {
                 var circle = new System.Windows.Shapes.Ellipse();
                 circle.Width = cir.R * 2;
@@ -125,9 +116,7 @@ public static class Draftsman
                 var CDMobject = new CDMObiekt("Circle", circle); kolekcjaObjNaCanvas.Add(CDMobject);
             }
 
-            var dane4 = ElemDoNar.listaLukow;
-
-            foreach (var luk in dane4)
+            foreach (var luk in ElemDoNar.listaLukow)
             {
                 Vector center = new Vector(luk.x, luk.y);
                 var DUGA = new System.Windows.Shapes.Path();
@@ -143,9 +132,7 @@ public static class Draftsman
                 kolekcjaObjNaCanvas.Add(CDMobject);
             }
 
-            var dane5 = ElemDoNar.listaPunktow;
-
-            foreach (var label in dane5)
+            foreach (var label in ElemDoNar.listaPunktow)
             {
                 // The " = " separator is added only when there is a variable name, so an unnamed
                 // value shows on its own.
@@ -198,9 +185,7 @@ public static class Draftsman
                 kolekcjaObjNaCanvas.Add(CDMobject);
             }
 
-            var dane6 = ElemDoNar.listaPunktow2;
-
-            foreach (var label in dane6)
+            foreach (var label in ElemDoNar.listaPunktow2)
             {
                 var myLabel = new System.Windows.Controls.Label()
                 {
@@ -231,9 +216,7 @@ public static class Draftsman
                 kolekcjaObjNaCanvas.Add(CDMobject);
             }
 
-            var dane7 = ElemDoNar.listaPunktow3;
-
-            foreach (var label in dane7)
+            foreach (var label in ElemDoNar.listaPunktow3)
             {
                 string tt = label.narzuconaJednostkaOpcj;
 
@@ -267,9 +250,7 @@ public static class Draftsman
                 kolekcjaObjNaCanvas.Add(CDMobject);
             }
 
-            var dane8 = ElemDoNar.listaTekstow;
-
-            foreach (var Attrlabel in dane8)
+            foreach (var Attrlabel in ElemDoNar.listaTekstow)
             {
                 var myLabel = new System.Windows.Controls.Label()
                 {
