@@ -309,7 +309,7 @@ public static class Draftsman
             //dodanie pełnego kąta do kąta końcowego gdy kąt końcowy jest mniejszy od początkowego  
             end_angle += 2 * Math.PI;
         }
-        double angle = (double)(end_angle - start_angle);
+        double angle = end_angle - start_angle;
         PathGeometry geom = new PathGeometry();
         PathFigure fig1 = new PathFigure();
 
@@ -365,7 +365,7 @@ public static class Draftsman
                     {
                         continue;
                     }
-                    var tr = ((Visual)myShape).TransformToAncestor(myCanvas);
+                    var tr = myShape.TransformToAncestor(myCanvas);
 
                     Rect descendantBounds = VisualTreeHelper.GetDescendantBounds(myShape);
 
