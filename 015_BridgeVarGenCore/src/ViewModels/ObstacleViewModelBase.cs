@@ -84,7 +84,7 @@ namespace BridgeVarGen.Core.ViewModels
         public string Name
         {
             get => Model.Name;
-            set => ((IObstacle)Model).Name = value;
+            set => Model.Name = value;
         }
         public double DistanceGaugeSuperstructure
         {
