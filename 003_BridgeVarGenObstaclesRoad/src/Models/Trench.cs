@@ -371,9 +371,9 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 // side the near slope shows RightSideSlope, matching the slope swap used for the
                 // outline.
                 hp1 = CDM.Symetria(_startPoint, p1).PolarG(Options.slopeDy).PolarP(Options.slopeDx);
-                elem.DodajTekst1(hp1, Options.inclinationFontColor, Options.inclinationBackground, Brushes.Transparent, 0.8, Options.inclinationFontSize, opis2, 40, 014, 1, 0, HorizontalAlignment.Center, VerticalAlignment.Center);
+                elem.DodajTekst1(hp1, Options.inclinationFontColor, Options.inclinationBackground, Brushes.Transparent, 0.8, Options.inclinationFontSize, opis2, 40, 14, 1, 0, HorizontalAlignment.Center, VerticalAlignment.Center);
                 hp2 = CDM.Symetria(p2, p3).PolarG(Options.slopeDy).PolarL(Options.slopeDx);
-                elem.DodajTekst1(hp2, Options.inclinationFontColor, Options.inclinationBackground, Brushes.Transparent, 0.8, Options.inclinationFontSize, opis1, 40, 014, 1, 0, HorizontalAlignment.Center, VerticalAlignment.Center);
+                elem.DodajTekst1(hp2, Options.inclinationFontColor, Options.inclinationBackground, Brushes.Transparent, 0.8, Options.inclinationFontSize, opis1, 40, 14, 1, 0, HorizontalAlignment.Center, VerticalAlignment.Center);
 
                 if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && CADdoc != null && hp1 != null && hp2 != null)
                 {
@@ -386,9 +386,9 @@ namespace BridgeVarGen.Obstacles.Road.Models
             else
             {
                 hp1 = CDM.Symetria(_startPoint, p1).PolarG(Options.slopeDy).PolarL(Options.slopeDx);
-                elem.DodajTekst1(hp1, Options.inclinationFontColor, Options.inclinationBackground, Brushes.Transparent, 0.8, Options.inclinationFontSize, opis1, 40, 014, 1, 0, HorizontalAlignment.Center, VerticalAlignment.Center);
+                elem.DodajTekst1(hp1, Options.inclinationFontColor, Options.inclinationBackground, Brushes.Transparent, 0.8, Options.inclinationFontSize, opis1, 40, 14, 1, 0, HorizontalAlignment.Center, VerticalAlignment.Center);
                 hp2 = CDM.Symetria(p2, p3).PolarG(Options.slopeDy).PolarP(Options.slopeDx);
-                elem.DodajTekst1(hp2, Options.inclinationFontColor, Options.inclinationBackground, Brushes.Transparent, 0.8, Options.inclinationFontSize, opis2, 40, 014, 1, 0, HorizontalAlignment.Center, VerticalAlignment.Center);
+                elem.DodajTekst1(hp2, Options.inclinationFontColor, Options.inclinationBackground, Brushes.Transparent, 0.8, Options.inclinationFontSize, opis2, 40, 14, 1, 0, HorizontalAlignment.Center, VerticalAlignment.Center);
 
                 if (ProgramWorkingMode == ProgramMode.BC_przeszkoda && CADdoc != null && hp1 != null && hp2 != null)
                 {
