@@ -816,7 +816,7 @@ namespace BridgeVarGen.Obstacles.Road.Models
                 elem.DodajLinie(axisPminimal.PolarG(2), axisPminimal.PolarG(6), Core.Drawing.Options.brushObstaclesAxis, BridgeVarGen.Core.Drawing.Options.lineThicknessObstacleAxis /
                     (1.5 * drawingLinesScale), 1, 2);
                 elem.DodajTekst(axisPminimal.PolarG(7).PolarP(0.5), Core.Drawing.Options.brushObstaclesAxis, 
-                    System.Windows.Media.Brushes.Transparent, Brushes.Transparent, 1, 8, String.Format("{0:F0}", RouteKm), 50, 16, 0, 0, HorizontalAlignment.Left);
+                    System.Windows.Media.Brushes.Transparent, Brushes.Transparent, 1, 8, String.Format("{0:F0}", RouteKm), 50, 16, Align.L, 0, HorizontalAlignment.Left);
             }
 
             if (ProgramWorkingMode == ProgramMode.BC_przeszkoda) CADdoc.AddLine_fromCDM(axisP.PolarG(0.5), axisP.PolarD(1), true, "DRPrzTyp-L", eWidth.G025, "CENTER2");

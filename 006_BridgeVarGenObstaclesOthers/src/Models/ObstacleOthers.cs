@@ -194,7 +194,7 @@ public class ObstacleOthers: ObstacleBase, ICopyable<ObstacleOthers>
 
 			//opisanie kilometra przeszkody
             elem.DodajTekst(pLgg.PolarG(8).PolarP(0.5), Options.brushObstaclesAxis, System.Windows.Media.Brushes.Transparent, System.Windows.Media.Brushes.Transparent, 
-                1.0, 8, string.Format("{0:F1}", RouteKm), 50, 16, 0, 0.0,
+                1.0, 8, string.Format("{0:F1}", RouteKm), 50, 16, Align.L, 0.0,
                 System.Windows.HorizontalAlignment.Left, System.Windows.VerticalAlignment.Center, 10, "");
 		}
 
