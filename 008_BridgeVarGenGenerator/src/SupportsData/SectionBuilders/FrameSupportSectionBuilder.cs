@@ -515,14 +515,14 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                         CDMPunkt intersectLowerWall45 = SegmentIntersectsLine(bodyBottom, wallpoint, point2normalP, point2normalL);
                         if (intersectLowerWall45 != null)
                         {
-                            CDMPunkt point4xxx = CDM.PunktPrzecieciaDwochProstych(P1, P2, intersectLowerWall45, intersectLowerWall45.PolarD(0.5));//x
+                            CDMPunkt point4 = CDM.PunktPrzecieciaDwochProstych(P1, P2, intersectLowerWall45, intersectLowerWall45.PolarD(0.5));//x
                             geomData.WingPoints.Add(wallTopBack);
                             geomData.WingPoints.listaPkt.Last().ID = "SZ";
                             geomData.WingPoints.Add(wingWallTopEnd);
                             geomData.WingPoints.listaPkt.Last().ID = "SG";
                             geomData.WingPoints.Add(startTopWingPoint);
                             geomData.WingPoints.Add(point3);
-                            geomData.WingPoints.Add(point4xxx);
+                            geomData.WingPoints.Add(point4);
                             geomData.WingPoints.listaPkt.Last().ID = "SW";
                             geomData.WingPoints.Add(intersectLowerWall45);
                             geomData.WingPoints.listaPkt.Last().ID = "SS";
@@ -536,14 +536,14 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                         }
                         else
                         {
-                            CDMPunkt point4xx = CDM.PunktPrzecieciaDwochProstych(P1, P2, wallpoint, wallpoint.PolarD(0.5));//x
+                            CDMPunkt point4 = CDM.PunktPrzecieciaDwochProstych(P1, P2, wallpoint, wallpoint.PolarD(0.5));//x
                             geomData.WingPoints.Add(wallTopBack);
                             geomData.WingPoints.listaPkt.Last().ID = "SZ";
                             geomData.WingPoints.Add(wingWallTopEnd);
                             geomData.WingPoints.listaPkt.Last().ID = "SG";
                             geomData.WingPoints.Add(startTopWingPoint);
                             geomData.WingPoints.Add(point3);
-                            geomData.WingPoints.Add(point4xx);
+                            geomData.WingPoints.Add(point4);
                             geomData.WingPoints.listaPkt.Last().ID = "SW";
                             geomData.WingPoints.Add(wallpoint);
                             geomData.WingPoints.listaPkt.Last().ID = "SS";
@@ -591,8 +591,8 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                             CDMPunkt pointXBodydown = left ? bodyBottom.PolarL(xaxisdist2) : bodyBottom.PolarP(xaxisdist2);
                             CDMPunkt pointXBodyup = pointXBodydown.PolarD(0.5);
 
-                            CDMPunkt point4xxxxx = CDM.PunktPrzecieciaDwochProstych(bodyBottom, fundEnd, pointXBodydown, pointXBodyup);
-                            CDMPunkt point4xxxxxx = CDM.PunktPrzecieciaDwochProstych(P1, P2, pointXBodydown, pointXBodyup);
+                            CDMPunkt lowerWallPoint = CDM.PunktPrzecieciaDwochProstych(bodyBottom, fundEnd, pointXBodydown, pointXBodyup);
+                            CDMPunkt point4 = CDM.PunktPrzecieciaDwochProstych(P1, P2, pointXBodydown, pointXBodyup);
 
                             geomData.WingPoints.Add(wallTopBack);
                             geomData.WingPoints.listaPkt.Last().ID = "SZ";
@@ -600,9 +600,9 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                             geomData.WingPoints.listaPkt.Last().ID = "SG";
                             geomData.WingPoints.Add(startTopWingPoint);
                             geomData.WingPoints.Add(point3);
-                            geomData.WingPoints.Add(point4xxxxxx);
+                            geomData.WingPoints.Add(point4);
                             geomData.WingPoints.listaPkt.Last().ID = "SW";
-                            geomData.WingPoints.Add(point4xxxxx);
+                            geomData.WingPoints.Add(lowerWallPoint);
                             geomData.WingPoints.listaPkt.Last().ID = "SS";
                             geomData.WingPoints.Add(bodyBottom);
                             geomData.WingPoints.listaPkt.Last().ID = "ZG";
@@ -654,14 +654,14 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                         }
                         else
                         {
-                            CDMPunkt point4xxx = CDM.PunktPrzecieciaDwochProstych(P1, P2, wallpoint, wallpoint.PolarD(0.5));//x
+                            CDMPunkt point4 = CDM.PunktPrzecieciaDwochProstych(P1, P2, wallpoint, wallpoint.PolarD(0.5));//x
                             geomData.WingPoints.Add(wallTopBack);
                             geomData.WingPoints.listaPkt.Last().ID = "SZ";
                             geomData.WingPoints.Add(wingWallTopEnd);
                             geomData.WingPoints.listaPkt.Last().ID = "SG";
                             geomData.WingPoints.Add(startTopWingPoint);
                             geomData.WingPoints.Add(point3);
-                            geomData.WingPoints.Add(point4xxx);
+                            geomData.WingPoints.Add(point4);
                             geomData.WingPoints.listaPkt.Last().ID = "SW";
                             geomData.WingPoints.Add(wallpoint);
                             geomData.WingPoints.listaPkt.Last().ID = "SS";
@@ -684,8 +684,8 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                         CDMPunkt pointXBodydown = left ? bodyBottom.PolarL(xaxisdist2) : bodyBottom.PolarP(xaxisdist2);
                         CDMPunkt pointXBodyup = pointXBodydown.PolarD(0.5);
 
-                        CDMPunkt point4xxxxx = CDM.PunktPrzecieciaDwochProstych(bodyBottom, fundEnd, pointXBodydown, pointXBodyup);
-                        CDMPunkt point4xxxxxx = CDM.PunktPrzecieciaDwochProstych(P1, P2, pointXBodydown, pointXBodyup);
+                        CDMPunkt lowerWallPoint = CDM.PunktPrzecieciaDwochProstych(bodyBottom, fundEnd, pointXBodydown, pointXBodyup);
+                        CDMPunkt point4 = CDM.PunktPrzecieciaDwochProstych(P1, P2, pointXBodydown, pointXBodyup);
 
                         geomData.WingPoints.Add(wallTopBack);
                         geomData.WingPoints.listaPkt.Last().ID = "SZ";
@@ -693,9 +693,9 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                         geomData.WingPoints.listaPkt.Last().ID = "SG";
                         geomData.WingPoints.Add(startTopWingPoint);
                         geomData.WingPoints.Add(point3);
-                        geomData.WingPoints.Add(point4xxxxxx);
+                        geomData.WingPoints.Add(point4);
                         geomData.WingPoints.listaPkt.Last().ID = "SW";
-                        geomData.WingPoints.Add(point4xxxxx);
+                        geomData.WingPoints.Add(lowerWallPoint);
                         geomData.WingPoints.listaPkt.Last().ID = "SS";
                         geomData.WingPoints.Add(bodyBottom);
                         geomData.WingPoints.listaPkt.Last().ID = "ZG";
@@ -734,7 +734,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                         }
                     }
 
-                    CDMPunkt intersectLowerShelfxxxx = SegmentIntersectsLine(fundEnd, wallpoint, startWallPoint, startWallPoint.PolarD(0.5));
+                    CDMPunkt intersectLowerWall = SegmentIntersectsLine(fundEnd, wallpoint, startWallPoint, startWallPoint.PolarD(0.5));
                     CDMPunkt intersectLowerShelf = SegmentIntersectsLine(fundEnd, pointFundTop3, startWallPoint, startWallPoint.PolarD(0.5));
                     CDMPunkt intersectLowerShelf2 = null;
                     if (intersectLowerShelf != null)
@@ -743,25 +743,25 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                     }
                     // A hit on the segment to wallpoint takes precedence over the hit on the
                     // extension.
-                    if (intersectLowerShelfxxxx != null)
+                    if (intersectLowerWall != null)
                     {
-                        intersectLowerShelf2 = intersectLowerShelfxxxx;
+                        intersectLowerShelf2 = intersectLowerWall;
                     }
-                    CDMPunkt point4xxxxx = CDM.PunktPrzecieciaDwochProstych(P1, P2, startWallPoint, startWallPoint.PolarD(0.5));//x
+                    CDMPunkt point4 = CDM.PunktPrzecieciaDwochProstych(P1, P2, startWallPoint, startWallPoint.PolarD(0.5));//x
                     geomData.WingPoints.Add(wallTopBack);
                     geomData.WingPoints.listaPkt.Last().ID = "SZ";
                     geomData.WingPoints.Add(wingWallTopEnd);
                     geomData.WingPoints.listaPkt.Last().ID = "SG";
                     geomData.WingPoints.Add(startTopWingPoint);
                     geomData.WingPoints.Add(point3);
-                    geomData.WingPoints.Add(point4xxxxx);
+                    geomData.WingPoints.Add(point4);
                     geomData.WingPoints.listaPkt.Last().ID = "SW";
                     geomData.WingPoints.Add(intersectLowerShelf2);
                     geomData.WingPoints.listaPkt.Last().ID = "SS";
                     // fundEnd is added only when the drop line misses the segment to wallpoint.
                     // When it is skipped, the following ID overwrites the "SS" label on the
                     // previous point.
-                    if (intersectLowerShelfxxxx == null)
+                    if (intersectLowerWall == null)
                     {
                         geomData.WingPoints.Add(fundEnd);
                     }
