@@ -919,7 +919,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
             return Math.Abs(p2.X - p1.X);
         }
 
-        private double GiveDistanceDistanceYFromPoints(CDMPunkt p1, CDMPunkt p2)
+        private double GiveDistanceYFromPoints(CDMPunkt p1, CDMPunkt p2)
         {
             return Math.Abs(p2.Y - p1.Y);
         }
