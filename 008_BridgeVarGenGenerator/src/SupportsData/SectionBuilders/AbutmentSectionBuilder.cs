@@ -468,9 +468,9 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
             CDMPunkt oldWallEndK = (left) ? wallTopBack.PolarL(oldWallLenK).PolarG(oldWallLenK * WallTSl)
                                           : wallTopBack.PolarP(oldWallLenK).PolarD(oldWallLenK * WallTSl);
 
-            CDMPunkt WallTobTempTemp = oldWallEndK.PolarG(structueDist);
+            CDMPunkt startTopWingPoint = oldWallEndK.PolarG(structueDist);
 
-            CDMPunkt oldPol = CDM.PunktPrzecieciaDwochProstych(WallTobTempTemp, (left) ? WallTobTempTemp.PolarL(1) : WallTobTempTemp.PolarP(1), poprzWall_OffsetBottom, poprzWall_OffsetTop);
+            CDMPunkt oldPol = CDM.PunktPrzecieciaDwochProstych(startTopWingPoint, (left) ? startTopWingPoint.PolarL(1) : startTopWingPoint.PolarP(1), poprzWall_OffsetBottom, poprzWall_OffsetTop);
 
             // Each check tests one edge of the body outline against the offset slope line. A
             // non-null result means the slope line crosses that edge.
@@ -527,7 +527,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                     geom.WingWallType = WingWallType.Cantilever;
                     geom.WingPoints.Add(wallTopBack); geom.WingPoints.listaPkt.Last().ID = "SZ";
                     geom.WingPoints.Add(oldWallEndK); geom.WingPoints.listaPkt.Last().ID = "SG";
-                    geom.WingPoints.Add(WallTobTempTemp);
+                    geom.WingPoints.Add(startTopWingPoint);
                     geom.WingPoints.Add(oldPol);
                     geom.WingPoints.Add(WCS); geom.WingPoints.listaPkt.Last().ID = "SW";
                     geom.WingPoints.Add(cantStem);
@@ -549,7 +549,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                             oldPol2 = CDM.PunktPrzecieciaDwochProstych(poprzWall_OffsetBottom, poprzWall_OffsetTop, conPol, conPol.PolarD(0.5));
                             geom.WingPoints.Add(wallTopBack); geom.WingPoints.listaPkt.Last().ID = "SZ";
                             geom.WingPoints.Add(oldWallEndK); geom.WingPoints.listaPkt.Last().ID = "SG";
-                            geom.WingPoints.Add(WallTobTempTemp);
+                            geom.WingPoints.Add(startTopWingPoint);
                             geom.WingPoints.Add(oldPol);
                             geom.WingPoints.Add(oldPol2); geom.WingPoints.listaPkt.Last().ID = "SW";
                             geom.WingPoints.Add(conPol); geom.WingPoints.listaPkt.Last().ID = "SS";
@@ -564,7 +564,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                             nowestuff = CDM.PunktPrzecieciaDwochProstych(poprzWall_OffsetBottom, poprzWall_OffsetTop, nowescianka, nowescianka.PolarD(0.5));
                             geom.WingPoints.Add(wallTopBack); geom.WingPoints.listaPkt.Last().ID = "SZ";
                             geom.WingPoints.Add(oldWallEndK); geom.WingPoints.listaPkt.Last().ID = "SG";
-                            geom.WingPoints.Add(WallTobTempTemp);
+                            geom.WingPoints.Add(startTopWingPoint);
                             geom.WingPoints.Add(oldPol);
                             geom.WingPoints.Add(nowestuff); geom.WingPoints.listaPkt.Last().ID = "SW";
                             geom.WingPoints.Add(nowescianka); geom.WingPoints.listaPkt.Last().ID = "SS";
@@ -607,7 +607,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                             CDMPunkt nowypol2 = CDM.PunktPrzecieciaDwochProstych(poprzWall_OffsetBottom, poprzWall_OffsetTop, nowyZero, nowyZeroKonc);
                             geom.WingPoints.Add(wallTopBack); geom.WingPoints.listaPkt.Last().ID = "SZ";
                             geom.WingPoints.Add(oldWallEndK); geom.WingPoints.listaPkt.Last().ID = "SG";
-                            geom.WingPoints.Add(WallTobTempTemp);
+                            geom.WingPoints.Add(startTopWingPoint);
                             geom.WingPoints.Add(oldPol);
                             geom.WingPoints.Add(nowypol2); geom.WingPoints.listaPkt.Last().ID = "SW";
                             geom.WingPoints.Add(nowypol); geom.WingPoints.listaPkt.Last().ID = "SS";
@@ -633,7 +633,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                         CDMPunkt oldPol2 = CDM.PunktPrzecieciaDwochProstych(poprzWall_OffsetBottom, poprzWall_OffsetTop, conPol, conPol.PolarD(0.5));
                         geom.WingPoints.Add(wallTopBack); geom.WingPoints.listaPkt.Last().ID = "SZ";
                         geom.WingPoints.Add(oldWallEndK); geom.WingPoints.listaPkt.Last().ID = "SG";
-                        geom.WingPoints.Add(WallTobTempTemp);
+                        geom.WingPoints.Add(startTopWingPoint);
                         geom.WingPoints.Add(oldPol);
                         geom.WingPoints.Add(oldPol2); geom.WingPoints.listaPkt.Last().ID = "SW";
                         geom.WingPoints.Add(conPol); geom.WingPoints.listaPkt.Last().ID = "SS";
@@ -648,7 +648,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                         CDMPunkt nowestuff = CDM.PunktPrzecieciaDwochProstych(poprzWall_OffsetBottom, poprzWall_OffsetTop, nowescianka, nowescianka.PolarD(0.5));
                         geom.WingPoints.Add(wallTopBack); geom.WingPoints.listaPkt.Last().ID = "SZ";
                         geom.WingPoints.Add(oldWallEndK); geom.WingPoints.listaPkt.Last().ID = "SG";
-                        geom.WingPoints.Add(WallTobTempTemp);
+                        geom.WingPoints.Add(startTopWingPoint);
                         geom.WingPoints.Add(oldPol);
                         geom.WingPoints.Add(nowestuff); geom.WingPoints.listaPkt.Last().ID = "SW";
                         geom.WingPoints.Add(nowescianka); geom.WingPoints.listaPkt.Last().ID = "SS";
@@ -670,7 +670,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                     CDMPunkt nowypol2 = CDM.PunktPrzecieciaDwochProstych(poprzWall_OffsetBottom, poprzWall_OffsetTop, nowyZero, nowyZeroKonc);
                     geom.WingPoints.Add(wallTopBack); geom.WingPoints.listaPkt.Last().ID = "SZ";
                     geom.WingPoints.Add(oldWallEndK); geom.WingPoints.listaPkt.Last().ID = "SG";
-                    geom.WingPoints.Add(WallTobTempTemp);
+                    geom.WingPoints.Add(startTopWingPoint);
                     geom.WingPoints.Add(oldPol);
                     geom.WingPoints.Add(nowypol2); geom.WingPoints.listaPkt.Last().ID = "SW";
                     geom.WingPoints.Add(nowypol); geom.WingPoints.listaPkt.Last().ID = "SS";
@@ -721,7 +721,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
 
                 geom.WingPoints.Add(wallTopBack); geom.WingPoints.listaPkt.Last().ID = "SZ";
                 geom.WingPoints.Add(oldWallEndK); geom.WingPoints.listaPkt.Last().ID = "SG";
-                geom.WingPoints.Add(WallTobTempTemp);
+                geom.WingPoints.Add(startTopWingPoint);
                 geom.WingPoints.Add(oldPol);
                 geom.WingPoints.Add(nowypolprzedTemp); geom.WingPoints.listaPkt.Last().ID = "SW";
                 geom.WingPoints.Add(int2calc); geom.WingPoints.listaPkt.Last().ID = "SS";
