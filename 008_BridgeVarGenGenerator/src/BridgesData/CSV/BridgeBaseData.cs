@@ -617,7 +617,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
             }
 
             double tdp_dx = leftSide ? dxTerrainOverSupAxis : -dxTerrainOverSupAxis;
-            return new CDMPunkt((double)tempDesPoint.X - tdp_dx, tempDesPoint.Y);
+            return new CDMPunkt(tempDesPoint.X - tdp_dx, tempDesPoint.Y);
         }
 
         /// <summary>
@@ -673,12 +673,12 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
 
                 if (leftSide)
                 {
-                    tempDesPoint2 = new CDMPunkt((double)tempDesPoint.X - dxTerrainOverSupAxis,
+                    tempDesPoint2 = new CDMPunkt(tempDesPoint.X - dxTerrainOverSupAxis,
                         tempPrevPoint.Y + tdp2_dy);
                 }
                 else
                 {
-                    tempDesPoint2 = new CDMPunkt((double)tempDesPoint.X + dxTerrainOverSupAxis,
+                    tempDesPoint2 = new CDMPunkt(tempDesPoint.X + dxTerrainOverSupAxis,
                         tempPrevPoint.Y + tdp2_dy);
                 }
 
@@ -711,8 +711,8 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
             if (p1 == null || p2 == null)
                 return 0;
 
-            double dx = Math.Abs((double)p1.X - (double)p2.X);
-            double dy = (double)p1.Y - (double)p2.Y;
+            double dx = Math.Abs(p1.X - p2.X);
+            double dy = p1.Y - p2.Y;
 
             if (dx == 0)
                 return 1000;
@@ -824,8 +824,8 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
 
             foreach (CDMPunkt obst in ObstaclesPoints)
             {
-                CDMPunkt pp1_bottom = HelpMet.FindNearestCDMPunktByX(bottomUNpoints, (double)obst.X, true);
-                CDMPunkt pp2_bottom = HelpMet.FindNearestCDMPunktByX(bottomUNpoints, (double)obst.X, false);
+                CDMPunkt pp1_bottom = HelpMet.FindNearestCDMPunktByX(bottomUNpoints, obst.X, true);
+                CDMPunkt pp2_bottom = HelpMet.FindNearestCDMPunktByX(bottomUNpoints, obst.X, false);
 
                 if (pp1_bottom == null || pp2_bottom == null)
                     continue;
@@ -861,10 +861,10 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
             CDMPunkt pp_right = RoadPoints.Last();
 
             // Ends closer than 0.005 in x are treated as level to avoid dividing by almost zero.
-            if (Math.Round((double)pp_right.X - (double)pp_left.X, 2) == 0)
+            if (Math.Round(pp_right.X - pp_left.X, 2) == 0)
                 return 0;
 
-            return ((double)pp_right.Y - (double)pp_left.Y) / ((double)pp_right.X - (double)pp_left.X);
+            return (pp_right.Y - pp_left.Y) / (pp_right.X - pp_left.X);
         }
 
         //called from generation and from parameters windows
@@ -1004,7 +1004,7 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
                 }
 
                 CAD?.AddInsert_fromCDM(CADoptions.kotaUN,
-                   new CDMPunkt((double)tempDesPoint.X - offsetX, offsetY - tempDesPoint.Y), true, 1, 1, 1, 0,
+                   new CDMPunkt(tempDesPoint.X - offsetX, offsetY - tempDesPoint.Y), true, 1, 1, 1, 0,
                   new List<BlockAttribute>() { new BlockAttribute() { sTag = CADoptions.kotaUNTag, sValue = $"{tempDesPoint.Y:F3}" } },
                    CADoptions.layerUN + "-T",
                   CADoptions.TextHeightNormal, "Continuous");
