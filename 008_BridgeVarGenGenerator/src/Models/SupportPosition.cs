@@ -252,8 +252,8 @@ namespace BridgeVarGen.Generator.Models
 
             var Pu = pc.Id("PD");
             // A null axis (the mark of an abutment) takes the X of the PD point instead.
-            CDMPunkt Pt = Pu != null ? new CDMPunkt(X_axis_km ?? (double)Pu.X, (double)Pu.Y - dzBaza) : null;
-            CDMPunkt PD = Pu != null ? new CDMPunkt(X_axis_km ?? (double)Pu.X, (double)Pu.Y) : null;
+            CDMPunkt Pt = Pu != null ? new CDMPunkt(X_axis_km ?? Pu.X, Pu.Y - dzBaza) : null;
+            CDMPunkt PD = Pu != null ? new CDMPunkt(X_axis_km ?? Pu.X, Pu.Y) : null;
 
             CAD.AddPolyline_fromCDM(pc, addFirstPointAtTheEnd: true, revertY, supLayerName + "-L", supLineThick);
             // Rzędna dna
@@ -279,7 +279,7 @@ namespace BridgeVarGen.Generator.Models
                 CAD.AddDimension_fromCDM(revertY, PD, Pu, Pt, iLevelIndex: 0, rLevelIndexAngle: 270d, rDimAngle: 0d, CADoptions.DimsLineNormal, supLayerName + "-W");
                 CAD.AddDimension_fromCDM(revertY, PL, Pu, Pt, iLevelIndex: 1, rLevelIndexAngle: 270d, rDimAngle: 0, CADoptions.DimsLineNormal, supLayerName + "-W");
 
-                var PO = Pu != null ? new CDMPunkt((double)Pu.X + dzBaza, (double)Pu.Y) : null;
+                var PO = Pu != null ? new CDMPunkt(Pu.X + dzBaza, Pu.Y) : null;
                 CAD.AddDimension_fromCDM(revertY, Pu, pc.Id("PU"), PO, iLevelIndex: 0, rLevelIndexAngle: 0d, rDimAngle: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
 
                 odsadzkaFund = CDM.Dist(pc.Id("PG"), pc.Id("PU")); // na podstawie obrysu fundamentu powierzchniowego i palowego
@@ -302,7 +302,7 @@ namespace BridgeVarGen.Generator.Models
 
                 // The offset dimension sits on the outer side: right of Pu for support 1, left of
                 // it otherwise.
-                var PO = Pu != null ? (SupportNum == 1 ? new CDMPunkt((double)Pu.X + dzBaza, (double)Pu.Y) : new CDMPunkt((double)Pu.X - dzBaza, (double)Pu.Y)) : null;
+                var PO = Pu != null ? (SupportNum == 1 ? new CDMPunkt(Pu.X + dzBaza, Pu.Y) : new CDMPunkt(Pu.X - dzBaza, Pu.Y)) : null;
                 double kat = SupportNum == 1 ? 0 : 180;
                 CAD.AddDimension_fromCDM(revertY, Pu, pc.Id("UP"), PO, iLevelIndex: 0, rLevelIndexAngle: kat, rDimAngle: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
 
@@ -344,7 +344,7 @@ namespace BridgeVarGen.Generator.Models
             double dzBaza = CADoptions.DimFundOffset + odsadzkaFund;
             // Pier dimensions always go to the right; abutments follow the same side rule as the
             // foundation.
-            var PO = Pg != null ? (SupportNum == 1 || geom.SupType == SupportType.Pillar ? new CDMPunkt((double)Pg.X + dzBaza, (double)Pg.Y) : new CDMPunkt((double)Pg.X - dzBaza, (double)Pg.Y)) : null;
+            var PO = Pg != null ? (SupportNum == 1 || geom.SupType == SupportType.Pillar ? new CDMPunkt(Pg.X + dzBaza, Pg.Y) : new CDMPunkt(Pg.X - dzBaza, Pg.Y)) : null;
             CAD.AddDimension_fromCDM(revertY, Pg, Pu, PO, iLevelIndex: 0, rLevelIndexAngle: 0, rDimAngle: 90d, CADoptions.DimsLineNormal, supLayerName + "-W");
 
             double dz = CADoptions.DimFundOffset;
@@ -420,7 +420,7 @@ namespace BridgeVarGen.Generator.Models
 
             var PD = pc.Id("CD");
             // As with the foundation, the X of the CD point stands in for a null axis.
-            CDMPunkt PDO = PD != null ? new CDMPunkt(X_axis_km ?? (double)PD.X, (double)PD.Y - dzBaza) : null;
+            CDMPunkt PDO = PD != null ? new CDMPunkt(X_axis_km ?? PD.X, PD.Y - dzBaza) : null;
 
             CAD.AddPolyline_fromCDM(pc, addFirstPointAtTheEnd: true, revertY, supLayerName + "-L", supLineThick);
             CAD.AddDimension_fromCDM(revertY, PD, pc.Id("ZD"), PDO, iLevelIndex: 1, rLevelIndexAngle: 270d, rDimAngle: 0, CADoptions.DimsLineNormal, supLayerName + "-W");
