@@ -816,7 +816,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                 if (pilesNumber % 2 == 1)
                 {
                     mainFoundationPoints.Add(startPoint);
-                    int iters = (int)pilesNumber / 2;
+                    int iters = pilesNumber / 2;
                     for (int i = 1; i <= iters; i++)
                     {
                         mainFoundationPoints.Add(startPoint.PolarL(i * step));
@@ -825,7 +825,7 @@ namespace BridgeVarGen.Generator.SupportsData.SectionBuilders
                 }
                 else
                 {
-                    int iters = (int)pilesNumber / 2;
+                    int iters = pilesNumber / 2;
 
                     for (int i = 0; i < iters; i++)
                     {
