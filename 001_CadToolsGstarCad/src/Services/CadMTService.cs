@@ -134,7 +134,7 @@ public class CadMTService
             var dbId = f.Id.ToObjectId(_db);
             var face = (Face)_tr.GetObject(dbId, OpenMode.ForWrite);
             for (short i = 0; i < f.Vertices.Count; i++)
-                face.SetVertexAt(i, f.Vertices[(int)i].ToCad());
+                face.SetVertexAt(i, f.Vertices[i].ToCad());
 
             // Zero volume counts as fill, matching CalculateVolume.
             if (f.Volume >= 0)
