@@ -237,9 +237,9 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
 
 			if (CAD != null)
 			{
-				int Hatch_value_1 = CADoptions.HatchRGBConcrete;
+				int HatchRGB = CADoptions.HatchRGBConcrete;
 				CAD.AddHatch_fromCDM(frame, true, true,
-					CADoptions.layerUN + "-S", eWidth.G035, CADoptions.HatchPatternConcrete, CADoptions.HatchScaleConcrete, Hatch_value_1, Hatch_value_1, Hatch_value_1, 0.0);
+					CADoptions.layerUN + "-S", eWidth.G035, CADoptions.HatchPatternConcrete, CADoptions.HatchScaleConcrete, HatchRGB, HatchRGB, HatchRGB, 0.0);
 
 				CAD.AddPolyline_fromCDM(frame, true, true,
 					CADoptions.layerUN + "-L", CADoptions.UNlineThick);
