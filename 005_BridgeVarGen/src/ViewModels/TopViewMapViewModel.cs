@@ -498,10 +498,10 @@ namespace BridgeVarGen.ViewModels
       // after the line has been redrawn at least once.
       if (CurrentDrawnedElement.polyline is null || CurrentDrawnedElement.polylineOld is null) { return; }
 
-      (CanvasTopView as Panel).Children.Remove(CurrentDrawnedElement.polyline);
-      (CanvasTopView as Panel).Children.Remove(CurrentDrawnedElement.polylineOld);
-      (CanvasTopView as Panel).Children.Remove(CurrentDrawnedElement.rectP1);
-      (CanvasTopView as Panel).Children.Remove(CurrentDrawnedElement.rectP2);
+      CanvasTopView.Children.Remove(CurrentDrawnedElement.polyline);
+      CanvasTopView.Children.Remove(CurrentDrawnedElement.polylineOld);
+      CanvasTopView.Children.Remove(CurrentDrawnedElement.rectP1);
+      CanvasTopView.Children.Remove(CurrentDrawnedElement.rectP2);
       CurrentDrawnedElement.ClearData();
 
       // Setting 0 makes the scale setters recompute the chainages (reported as 0) and retry the
@@ -695,7 +695,7 @@ namespace BridgeVarGen.ViewModels
 
       if (PointPickingUpMode == MapPointPickingUpMode.PickingSecondPoint) // New Line definition
       {
-        (CanvasTopView as Panel).Children.Remove(elem.polyline);
+        CanvasTopView.Children.Remove(elem.polyline);
 
         elem.P2 = new CDMPunkt(location.X, location.Y);
         var imageSource = LoadedImage as BitmapImage;
@@ -814,8 +814,8 @@ namespace BridgeVarGen.ViewModels
 
         foreach (TopViewMapDrawnBorders bline in elem.borderLines.Values)
         {
-          (CanvasTopView as Panel).Children.Remove(bline.polyline);
-          (CanvasTopView as Panel).Children.Remove(bline.polylineOld);
+          CanvasTopView.Children.Remove(bline.polyline);
+          CanvasTopView.Children.Remove(bline.polylineOld);
         }
 
         // 2. remove pairs by clearing
@@ -879,7 +879,7 @@ namespace BridgeVarGen.ViewModels
     {
       // Runs while defining axis point P2
       // 1. Remove previously drawned polyline
-      if (elem.polylineOld != null) { (CanvasTopView as Panel).Children.Remove(elem.polylineOld); }
+      if (elem.polylineOld != null) { CanvasTopView.Children.Remove(elem.polylineOld); }
 
 
       //2. Create string with points coordinates
@@ -893,7 +893,7 @@ namespace BridgeVarGen.ViewModels
       elem.polyline = GiveSinglePolyline(polylinePoints, elem.lineBrush);
 
       // 4. Draw the polyline on the Canvas
-      (CanvasTopView as Panel).Children.Add(elem.polyline);
+      CanvasTopView.Children.Add(elem.polyline);
     }
 
     private void RedrawPolyline(TopViewMapDrawnElements elem)
@@ -902,8 +902,8 @@ namespace BridgeVarGen.ViewModels
 
       // Runs just in specific cases
       // 1. Remove previously drawned polyline
-      if (elem.polylineOld != null) { (CanvasTopView as Panel).Children.Remove(elem.polylineOld); }
-      if (elem.polyline != null) { (CanvasTopView as Panel).Children.Remove(elem.polyline); }
+      if (elem.polylineOld != null) { CanvasTopView.Children.Remove(elem.polylineOld); }
+      if (elem.polyline != null) { CanvasTopView.Children.Remove(elem.polyline); }
 
 
       //2. Create string with points coordinates
@@ -916,7 +916,7 @@ namespace BridgeVarGen.ViewModels
       elem.polyline = GiveSinglePolyline(polylinePoints, elem.lineBrush);
 
       // Draw the polyline on the Canvas
-      (CanvasTopView as Panel).Children.Add(elem.polyline);
+      CanvasTopView.Children.Add(elem.polyline);
 
       if (elem.borderLines != null)
       {
@@ -935,8 +935,8 @@ namespace BridgeVarGen.ViewModels
       if (elem.borderLines.ContainsKey(obt))
       {
         TopViewMapDrawnBorders bline = elem.borderLines[obt];
-        if (bline.polylineOld != null) { (CanvasTopView as Panel).Children.Remove(bline.polylineOld); }
-        if (bline.polyline != null) { (CanvasTopView as Panel).Children.Remove(bline.polyline); }
+        if (bline.polylineOld != null) { CanvasTopView.Children.Remove(bline.polylineOld); }
+        if (bline.polyline != null) { CanvasTopView.Children.Remove(bline.polyline); }
 
         PointCollection polylinePoints = new PointCollection
         {
@@ -946,7 +946,7 @@ namespace BridgeVarGen.ViewModels
 
         bline.polylineOld = bline.polyline;
         bline.polyline = GiveSinglePolyline(polylinePoints, Options.brushObstaclesBorders);
-        (CanvasTopView as Panel).Children.Add(bline.polyline);
+        CanvasTopView.Children.Add(bline.polyline);
       }
     }
 
@@ -971,7 +971,7 @@ namespace BridgeVarGen.ViewModels
       if (LoadedImage == null) { return; }
 
       // Remove the previous polygon
-      if (elem.bridgeTopViewPolygon != null) { (CanvasTopView as Panel).Children.Remove(elem.bridgeTopViewPolygon); }
+      if (elem.bridgeTopViewPolygon != null) { CanvasTopView.Children.Remove(elem.bridgeTopViewPolygon); }
 
       // 1. obliczyć rozmiar w pixelach: pointsDist, UNwidth, ScaleMeters, ScalePixels
       if (ScalePixels == 0) { return; }
@@ -1009,7 +1009,7 @@ namespace BridgeVarGen.ViewModels
         Opacity = 0.5
       };
 
-      (CanvasTopView as Panel).Children.Add(elem.bridgeTopViewPolygon);
+      CanvasTopView.Children.Add(elem.bridgeTopViewPolygon);
     }
 
     private void AddSingleGripRectangleAtTheEndOfPolyline(CDMPunkt pt, TopViewMapDrawnElements elem, bool p1)
@@ -1024,7 +1024,7 @@ namespace BridgeVarGen.ViewModels
 
       Canvas.SetLeft(rect, pt.X - 5);
       Canvas.SetTop(rect, pt.Y - 5);
-      (CanvasTopView as Panel).Children.Add(rect);
+      CanvasTopView.Children.Add(rect);
 
       if (p1) { elem.rectP1 = rect; } else { elem.rectP2 = rect; }
     }
@@ -1041,7 +1041,7 @@ namespace BridgeVarGen.ViewModels
 
       Canvas.SetLeft(rect, pt.X - 10);
       Canvas.SetTop(rect, pt.Y - 10);
-      (CanvasTopView as Panel).Children.Add(rect);
+      CanvasTopView.Children.Add(rect);
 
       if (p1) { tempRectHL_p1 = rect; } else { tempRectHL_p2 = rect; }
     }
@@ -1052,8 +1052,8 @@ namespace BridgeVarGen.ViewModels
       // removes the same elements again.
       if (!(tempRectHL_p1 == null || tempRectHL_p2 == null))
       {
-        (CanvasTopView as Panel).Children.Remove(tempRectHL_p1);
-        (CanvasTopView as Panel).Children.Remove(tempRectHL_p2);
+        CanvasTopView.Children.Remove(tempRectHL_p1);
+        CanvasTopView.Children.Remove(tempRectHL_p2);
       }
     }
 
@@ -1144,8 +1144,8 @@ namespace BridgeVarGen.ViewModels
       {
         foreach (TopViewMapDrawnBorders bline in CurrentDrawnedElement.borderLines.Values)
         {
-          (CanvasTopView as Panel).Children.Remove(bline.polyline);
-          (CanvasTopView as Panel).Children.Remove(bline.polylineOld);
+          CanvasTopView.Children.Remove(bline.polyline);
+          CanvasTopView.Children.Remove(bline.polylineOld);
         }
 
         // Borders are rebuilt from scratch on every move event. Clear must come before rebuilding,
@@ -1230,17 +1230,17 @@ namespace BridgeVarGen.ViewModels
       if (DrawnedElements.ContainsKey(key))
       {
         CurrentDrawnedElement = DrawnedElements[key];
-        (CanvasTopView as Panel).Children.Remove(CurrentDrawnedElement.polyline);
-        (CanvasTopView as Panel).Children.Remove(CurrentDrawnedElement.polylineOld);
-        (CanvasTopView as Panel).Children.Remove(CurrentDrawnedElement.rectP1);
-        (CanvasTopView as Panel).Children.Remove(CurrentDrawnedElement.rectP2);
+        CanvasTopView.Children.Remove(CurrentDrawnedElement.polyline);
+        CanvasTopView.Children.Remove(CurrentDrawnedElement.polylineOld);
+        CanvasTopView.Children.Remove(CurrentDrawnedElement.rectP1);
+        CanvasTopView.Children.Remove(CurrentDrawnedElement.rectP2);
 
         if (CurrentDrawnedElement.borderLines != null)
         {
           foreach (TopViewMapDrawnBorders bline in CurrentDrawnedElement.borderLines.Values)
           {
-            (CanvasTopView as Panel).Children.Remove(bline.polyline);
-            (CanvasTopView as Panel).Children.Remove(bline.polylineOld);
+            CanvasTopView.Children.Remove(bline.polyline);
+            CanvasTopView.Children.Remove(bline.polylineOld);
           }
         }
 
@@ -1614,18 +1614,18 @@ double coordX, double coordY, Skala scale, Jednostki units, ref double offsetX)
       {
         if (elem.polyline != null)
         {
-          (CanvasTopView as Panel).Children.Remove(elem.polyline);
-          (CanvasTopView as Panel).Children.Remove(elem.polylineOld);
+          CanvasTopView.Children.Remove(elem.polyline);
+          CanvasTopView.Children.Remove(elem.polylineOld);
         }
 
         if (elem.rectP1 != null)
         {
-          (CanvasTopView as Panel).Children.Remove(elem.rectP1);
+          CanvasTopView.Children.Remove(elem.rectP1);
         }
 
         if (elem.rectP2 != null)
         {
-          (CanvasTopView as Panel).Children.Remove(elem.rectP2);
+          CanvasTopView.Children.Remove(elem.rectP2);
         }
 
         if (elem.borderLines != null)
@@ -1634,8 +1634,8 @@ double coordX, double coordY, Skala scale, Jednostki units, ref double offsetX)
           {
             if (bline.polyline != null)
             {
-              (CanvasTopView as Panel).Children.Remove(bline.polyline);
-              (CanvasTopView as Panel).Children.Remove(bline.polylineOld);
+              CanvasTopView.Children.Remove(bline.polyline);
+              CanvasTopView.Children.Remove(bline.polylineOld);
             }
           }
         }
