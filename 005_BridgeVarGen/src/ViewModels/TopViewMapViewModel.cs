@@ -1175,7 +1175,7 @@ namespace BridgeVarGen.ViewModels
         double left = Canvas.GetLeft(rect) + 5; // the center of rectangle
         double top = Canvas.GetTop(rect) + 5;
         Point pt = new Point(left, top);
-        if (FindDistanceToPointSquared(mouse_pt, pt) < dx_pixels) // is in rectangle
+        if (FindDistanceToPoint(mouse_pt, pt) < dx_pixels) // is in rectangle
         {
           return true;
         }
@@ -1185,7 +1185,7 @@ namespace BridgeVarGen.ViewModels
       return false;
     }
 
-    private int FindDistanceToPointSquared(Point mouse_pt, Point point)
+    private int FindDistanceToPoint(Point mouse_pt, Point point)
     {
       // Returns the plain Euclidean distance truncated to an int, not its square. So
       // MouseIsOverGrip compares a real distance against BRec: a click within 9 whole pixels of a
@@ -1569,7 +1569,7 @@ double coordX, double coordY, Skala scale, Jednostki units, ref double offsetX)
       if (DrawnedElements == null) { return; }
       // Old visuals are removed first, so rebuilding does not leave duplicate lines and grips on
       // the canvas.
-      ClearAllDataIfNeeeded();
+      ClearAllDataIfNeeded();
       if (LoadedImagePath != null && System.IO.File.Exists(LoadedImagePath))
       {
         var bitmap = LoadBitmapImage(LoadedImagePath);
@@ -1608,7 +1608,7 @@ double coordX, double coordY, Skala scale, Jednostki units, ref double offsetX)
       return Options.brushLineObstacleAxis;
     }
 
-    private void ClearAllDataIfNeeeded()
+    private void ClearAllDataIfNeeded()
     {
       foreach (TopViewMapDrawnElements elem in DrawnedElements.Values)
       {
