@@ -1159,7 +1159,6 @@ namespace BridgeVarGen.ViewModels
     private bool MouseIsOverGrip(Point mouse_pt, TopViewMapDrawnElements elem, ref int pointNr)
     {
       if (elem == null || elem.rectP1 == null || elem.rectP2 == null) { return false; }
-      int dx_pixels = BRec; // pixel radius around line's end
 
       List<Rectangle> rectangles = [elem.rectP1, elem.rectP2];
 
@@ -1175,7 +1174,7 @@ namespace BridgeVarGen.ViewModels
         double left = Canvas.GetLeft(rect) + 5; // the center of rectangle
         double top = Canvas.GetTop(rect) + 5;
         Point pt = new Point(left, top);
-        if (FindDistanceToPoint(mouse_pt, pt) < dx_pixels) // is in rectangle
+        if (FindDistanceToPoint(mouse_pt, pt) < BRec) // is in rectangle
         {
           return true;
         }
