@@ -637,7 +637,7 @@ namespace NiweletaDrogi
             else
             {
                 canvas.MouseMove -= CanDrawing_MouseMove_NotDown;
-                DodajPunktDoPoliliniiii(mouse_pt);
+                DodajPunktDoPolilinii(mouse_pt);
                 UporzadkujIPrzerysujPolylinieNiweletyZeSpadkami();
                 ZAPISZ_STAN_lstPktPolyline();
                 codePopup.IsOpen = false;
@@ -983,7 +983,7 @@ namespace NiweletaDrogi
                 double y = Canvas.GetTop(t) + BRec / 2;
                 Point point = new Point(x, y);
 
-                if (FindDistanceToPointSquared(mouse_pt, point) < Maxscore)
+                if (FindDistanceToPoint(mouse_pt, point) < Maxscore)
                 {
                     radius = lstPktPolyline[numer].r;
                     return true;
@@ -1067,7 +1067,7 @@ namespace NiweletaDrogi
         /// <summary>
         /// Returns the plain Euclidean distance in pixels, truncated to an integer, not its square.
         /// </summary>
-        private int FindDistanceToPointSquared(Point mouse_pt, Point point)
+        private int FindDistanceToPoint(Point mouse_pt, Point point)
         {
             return ((int)Math.Sqrt(Math.Pow(mouse_pt.X - point.X, 2) + Math.Pow(mouse_pt.Y - point.Y, 2)));
         }
@@ -1077,7 +1077,7 @@ namespace NiweletaDrogi
         /// Adds a vertex at the clicked point with the current radius, clamping chainage to the
         /// chart extent. The click is ignored if any vertex lies less than 3 m away horizontally.
         /// </summary>
-        private void DodajPunktDoPoliliniiii(Point location)
+        private void DodajPunktDoPolilinii(Point location)
         {
 
 
@@ -1094,7 +1094,7 @@ namespace NiweletaDrogi
             var pkt = (X, Y);
             if (pkt.X < DN.XStart) pkt.X = DN.XStart;
             if (pkt.X > DN.XEnd) pkt.X = DN.XEnd;
-            var minimalnePunkty = lstPktPolyline.Where(ppp => (ppp.x == pkt.X && ppp.y == pkt.Y) || FindDistanceXToPoint(ppp, pkt) < 3).ToList();
+            var minimalnePunkty = lstPktPolyline.Where(p => (p.x == pkt.X && p.y == pkt.Y) || FindDistanceXToPoint(p, pkt) < 3).ToList();
 
             if (minimalnePunkty.Count == 0)
             {
