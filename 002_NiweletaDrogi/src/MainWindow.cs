@@ -974,7 +974,6 @@ namespace NiweletaDrogi
         /// </summary>
         private bool MouseIsOverGrip(Point mouse_pt, out int numer, out double radius)
         {
-            int Maxscore = BRec;
             numer = 0;
             radius = 0;
             foreach (Rectangle t in LstGrayRectangle)
@@ -983,7 +982,7 @@ namespace NiweletaDrogi
                 double y = Canvas.GetTop(t) + BRec / 2;
                 Point point = new Point(x, y);
 
-                if (FindDistanceToPoint(mouse_pt, point) < Maxscore)
+                if (FindDistanceToPoint(mouse_pt, point) < BRec)
                 {
                     radius = lstPktPolyline[numer].r;
                     return true;
@@ -1363,12 +1362,8 @@ namespace NiweletaDrogi
             {
                 double v = Interpoluj(lstPktPolyline, x);
                 double t = Interpoluj(DN.TEREN, x);
-                double h = step;
-                double n1 = v;
-                double n2 = t;
-
-                sumaLewa += h * n1;
-                sumaPrawa += h * n2;
+                sumaLewa += step * v;
+                sumaPrawa += step * t;
 
             }
             return sumaLewa - sumaPrawa;
