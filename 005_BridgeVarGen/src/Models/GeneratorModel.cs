@@ -7,7 +7,7 @@ namespace BridgeVarGen.Models
     public class GeneratorModel
     {
         public InitialData initialData { get; set; }
-        public Obstaclesss obstacles { get; set; }
+        public Obstacles obstacles { get; set; }
         public TopViewMap topViewMap { get; set; }
         public Levels levels { get; set; }
         public BridgeResults bridgesResults { get; set; }

@@ -20,7 +20,7 @@ namespace BridgeVarGen.Services
                 var model = new GeneratorModel
                 {
                     initialData = InitialData.CreateTestData(),
-                    obstacles = Obstaclesss.CreateTestData(),
+                    obstacles = Models.Obstacles.CreateTestData(),
                     topViewMap = new TopViewMap(),
                     levels = Levels.CreateTestData(),
                     bridgesResults = new BridgeResults()

@@ -13,7 +13,7 @@ namespace BridgeVarGen.ViewModels
     /// Wraps the obstacle collection of the model; ObstaclesList reads and writes the model
     /// directly, with no copy.
     /// </summary>
-    public class ObstaclesViewModel : ViewModelBase<Obstaclesss>
+    public class ObstaclesViewModel : ViewModelBase<Models.Obstacles>
     {
         public ObservableCollection<IObstacle> ObstaclesList
         {
@@ -45,7 +45,7 @@ namespace BridgeVarGen.ViewModels
         public event EventHandler AnyObstaclesDataChanged;
         private ObstacleWindow window;
 
-        public ObstaclesViewModel(Obstaclesss model) : base(model)
+        public ObstaclesViewModel(Models.Obstacles model) : base(model)
         {
             OpenNewObstacleCommand = new RelayCommand<ObstacleCommandParameter>(OpenNewOrEditObstacle);
             RemoveObstacleCommand = new RelayCommand(RemoveCurrentObstacle);

@@ -12,12 +12,12 @@ namespace BridgeVarGen.Models
     /// <summary>
     /// Holds the list of obstacles crossed; the list is never null after construction.
     /// </summary>
-    public class Obstaclesss : INotifyPropertyChanged
+    public class Obstacles : INotifyPropertyChanged
     {
         public ObservableCollection<IObstacle> ObstaclesList { get; set; }
         public event PropertyChangedEventHandler PropertyChanged = (sender, e) => { };
 
-        public Obstaclesss()
+        public Obstacles()
         {
             ObstaclesList = new();
         }
@@ -25,9 +25,9 @@ namespace BridgeVarGen.Models
         /// <summary>
         /// Only the road is added to the list; the river object is created but never added.
         /// </summary>
-        public static Obstaclesss CreateTestData()
+        public static Obstacles CreateTestData()
         {
-            Obstaclesss obstacles = new();
+            Obstacles obstacles = new();
             ObstacleRoad road = ObstacleRoad.CreateTestData(1, 10550, 93.0, 80.0, 7, false, false, false, false);
             ObstacleRiver river = ObstacleRiver.CreateTestData(2, 10580, 92.5, 75.0);
             obstacles.ObstaclesList.Add(road);
