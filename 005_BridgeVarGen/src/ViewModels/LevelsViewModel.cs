@@ -640,9 +640,9 @@ namespace BridgeVarGen.ViewModels
             // The 14 offset is divided by ed.Mnoznik so the tick sits a set distance below the km
             // label at the current drawing scale.
             double indent = 14.0 / ed.Mnoznik;
-            ed.DodajTekst1(ptP_min2, Options.brushBridgeAreaKm, Brushes.Transparent, Brushes.Transparent, 1.0, 8, $"{P1_minKM:F1}", 40, 14, 0, 0, HorizontalAlignment.Center, VerticalAlignment.Center, 2);
+            ed.DodajTekst1(ptP_min2, Options.brushBridgeAreaKm, Brushes.Transparent, Brushes.Transparent, 1.0, 8, $"{P1_minKM:F1}", 40, 14, Align.L, 0, HorizontalAlignment.Center, VerticalAlignment.Center, 2);
             ed.DodajLinie(ptP_min2.PolarD(indent), ptP_min2.PolarD(indent + 1), Options.brushBridgeAreaKm, 0.7);
-            ed.DodajTekst1(ptP_max2, Options.brushBridgeAreaKm, Brushes.Transparent, Brushes.Transparent, 1.0, 8, $"{P1_maxKM:F1}", 40, 14, 0, 0, HorizontalAlignment.Center, VerticalAlignment.Center, 2);
+            ed.DodajTekst1(ptP_max2, Options.brushBridgeAreaKm, Brushes.Transparent, Brushes.Transparent, 1.0, 8, $"{P1_maxKM:F1}", 40, 14, Align.L, 0, HorizontalAlignment.Center, VerticalAlignment.Center, 2);
             ed.DodajLinie(ptP_max2.PolarD(indent), ptP_max2.PolarD(indent + 1), Options.brushBridgeAreaKm, 0.7);
             return ed;
         }
