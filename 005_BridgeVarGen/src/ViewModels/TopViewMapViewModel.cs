@@ -635,11 +635,11 @@ namespace BridgeVarGen.ViewModels
       // --------------------------------------------------------- picking point up for road route
       if (MapMode == TopViewMapMode.AddingRouteLine)
       {
+        // Read before SetPoints, which ends the picking: the route is recalculated once its
+        // second point is placed.
+        bool pickingSecondPoint = PointPickingUpMode == MapPointPickingUpMode.PickingSecondPoint;
         SetPoints_P1P2_whileMouseLeftButtonDown(location, CurrentDrawnedElement, Options.brushPickingRoutePopUp);
-        // Checked after SetPoints: P2 here means P1 was just placed, so the route is recalculated
-        // with the line not yet complete. The route line's own bitmap points are still null, so
-        // the loop finds nothing to update.
-        if (PointPickingUpMode == MapPointPickingUpMode.PickingSecondPoint)
+        if (pickingSecondPoint)
         {
           CalculateNewRouteKmAndAngleForAllObstaclesAndPassDataToObstaclesVM();
         }
@@ -647,10 +647,10 @@ namespace BridgeVarGen.ViewModels
       // --------------------------------------------------------- picking up axis line for one of obstacles
       if (MapMode == TopViewMapMode.AddingObstacleAxis)
       {
+        // As for the route: the chainage and angle are calculated once the axis has both points.
+        bool pickingSecondPoint = PointPickingUpMode == MapPointPickingUpMode.PickingSecondPoint;
         SetPoints_P1P2_whileMouseLeftButtonDown(location, CurrentDrawnedElement, Options.brushDistinctColor);
-        // Checked after SetPoints, where P2 means only P1 was just placed. The obstacle's P2_bmp
-        // is still null, so the calculation returns early.
-        if (PointPickingUpMode == MapPointPickingUpMode.PickingSecondPoint)
+        if (pickingSecondPoint)
         {
           CalculateCurrentObstacleRouteKm_and_Angle(CurrentObstacle);
         }
@@ -1587,13 +1587,14 @@ double coordX, double coordY, Skala scale, Jednostki units, ref double offsetX)
             withInitial: true);
       }
       // Every element is redrawn with its colour picked by name, since brushes are chosen here
-      // rather than kept from earlier. Each element needs both points: RedrawPolyline skips an
-      // element without them, but the grip step reads them regardless.
+      // rather than kept from earlier. A line not yet drawn has no points, and gets no polyline
+      // and no grips.
       foreach (TopViewMapDrawnElements elem in DrawnedElements.Values)
       {
         SolidColorBrush drawingElementColor = GivePolylineColor(elem.Name);
         elem.lineBrush = drawingElementColor;
         RedrawPolyline(elem);
+        if (elem.P1 == null || elem.P2 == null) { continue; }
         AddSingleGripRectangleAtTheEndOfPolyline(elem.P1, elem, true);
         AddSingleGripRectangleAtTheEndOfPolyline(elem.P2, elem, false);
       }
