@@ -10,10 +10,7 @@ public class LaderGeometry : GeometryBase
     public List<string> strings { get; set; } = new();
     public eWidth iHeightEGrubosc { get; set; }
     public string sTextStyle { get; set; }
-    /// <summary>
-    /// Private, so the JSON serializer neither writes it nor reads it back; a read-back gives 0.
-    /// </summary>
-    private double rWidthFactor {get;set;}
+    public double rWidthFactor {get;set;}
 
     /// <summary>
     /// Two points plus a list of strings, with style CDMSTYLE by default.

@@ -11,10 +11,7 @@ public class LegendGeometry : GeometryBase
     public eWidth iHeightEGrubosc { get; set; }
     public eWidth iHeightEGruboscTitle { get; set; }
     public string sTextStyle { get; set; }
-    /// <summary>
-    /// Private, so it is not part of the JSON and comes back as 0.
-    /// </summary>
-    private double rWidthFactor {get;set;}
+    public double rWidthFactor {get;set;}
 
     /// <summary>
     /// The title defaults to "Legenda:" and is drawn at G035, larger than the G025 lines.

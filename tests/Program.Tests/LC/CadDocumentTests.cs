@@ -34,4 +34,23 @@ public class CadDocumentTests
         }
         finally { File.Delete(file); }
     }
+
+    [Fact]
+    public void LegendAndLeaderKeepTheirTextWidthFactor()
+    {
+        var doc = new CadDocument();
+        doc.AddLegend_fromCDM(new CDMPunkt(0, 0), new List<string> { "a" }, "Legenda:", false, eWidth.G025, eWidth.G035, "L", eWidth.G025, 0.7);
+        doc.AddLader_fromCDM(new CDMPunkt(0, 0), new CDMPunkt(1, 1), new List<string> { "b" }, false, eWidth.G025, "L", eWidth.G025, 0.6);
+
+        string file = Path.Combine(Path.GetTempPath(), $"cad-{Guid.NewGuid():N}.json");
+        try
+        {
+            doc.SaveToJson(file);
+            var back = CadDocument.LoadFromJson(file);
+
+            Assert.Equal(0.7, Assert.IsType<LegendGeometry>(back.Entities[0].geometry).rWidthFactor);
+            Assert.Equal(0.6, Assert.IsType<LaderGeometry>(back.Entities[1].geometry).rWidthFactor);
+        }
+        finally { File.Delete(file); }
+    }
 }
