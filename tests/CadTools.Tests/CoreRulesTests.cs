@@ -46,6 +46,14 @@ namespace CadTools.Tests
         }
 
         [Fact]
+        public void Contour_levels_reach_the_last_step_below_the_top_of_the_terrain()
+        {
+            var faces = new List<List<Point3>> { new List<Point3> { new Point3(0, 0, 101.3), new Point3(10, 0, 104.9), new Point3(0, 10, 102) } };
+
+            Assert.Equal(new List<double> { 101, 102, 103, 104 }, CadTools._Core.Contours.ContourCalculator.GetLevels(faces, 1));
+        }
+
+        [Fact]
         public void A_vertical_terrain_face_has_no_height()
         {
             var face = new TinFaceData { P1 = new Point3(0, 0, 0), P2 = new Point3(10, 0, 0), P3 = new Point3(5, 0, 10) };

@@ -10,7 +10,7 @@ namespace CadTools._Core.Contours
     {
         /// <summary>
         /// Levels start at the multiple of step at or below the lowest Z. Example: min 101.3, max
-        /// 104.9, step 1 gives minLevel 101 and levels 101, 102, 103.
+        /// 104.9, step 1 gives minLevel 101 and levels 101, 102, 103, 104.
         /// </summary>
         public static List<double> GetLevels(List<List<Point3>> faces, double step)
         {
@@ -23,9 +23,9 @@ namespace CadTools._Core.Contours
 
             // Oblicz zakres Z, zaokrąglając min w dół
             var minLevel = Math.Floor(min / step) * step;
-            // The count is truncated, so a level equal to or near max is not produced. Zero faces
-            // make Min throw, and a zero step divides by zero.
-            var count = (int)((max - minLevel) / step);
+            // The count is rounded up, so every level below max is produced; a level equal to max
+            // is not. Zero faces make Min throw, and a zero step divides by zero.
+            var count = (int)Math.Ceiling((max - minLevel) / step);
 
             // Wygeneruj listę poziomów od minLevel wzwyż, co step
             var levels = new List<double>();
