@@ -35,6 +35,18 @@ namespace CadTools.Tests
         }
 
         [Fact]
+        public void Height_comes_from_the_face_that_holds_the_point_where_the_faces_boxes_overlap()
+        {
+            var db = Host.OpenDrawing();
+            Host.AddTriangle(db, Terrain, P(0, 0, 100), P(10, 0, 100), P(0, 10, 100));
+            Host.AddTriangle(db, Terrain, P(10, 0, 200), P(10, 10, 200), P(0, 10, 200));
+
+            var result = Host.Call("MT_DajWysokoscTerenuWPktFFF", Pt2(8, 8));
+
+            Assert.Equal(200, (double)result[0].Value, 9);
+        }
+
+        [Fact]
         public void Height_where_no_terrain_face_lies_is_an_error()
         {
             var db = Host.OpenDrawing();
