@@ -483,12 +483,13 @@ namespace BridgeVarGen.ViewModels
 
 
       // Point picking starts only when the line is incomplete. A complete line is edited by
-      // dragging its grips instead.
+      // dragging its grips instead, so picking left from another line ends here.
       if (CurrentDrawnedElement.P1 == null || CurrentDrawnedElement.P2 == null)
       {
         PointPickingUpMode = MapPointPickingUpMode.PickingFirstPoint;
         ShowPopUpUnderTheControl("Wskaż pierwszy punkt linii\nlub użyj ESC, by zakończyć", popupBackgroundBrush);
       }
+      else { PointPickingUpMode = MapPointPickingUpMode.None; codePopup.IsOpen = false; }
     }
 
     private void RemoveScaleData()
@@ -1199,9 +1200,10 @@ namespace BridgeVarGen.ViewModels
     public new void NewObstacleAdded(IObstacle obstacle)
     {
       if (DrawnedElements == null) { return; }
-      CurrentObstacle = obstacle;
-      // Obstacles are keyed by their Id text. Adding an Id already present throws.
+      // Obstacles are keyed by their Id text. Adding an Id already present throws. The element
+      // is added first, so that the CurrentObstacle setter finds it.
       DrawnedElements.Add(obstacle.Id.ToString(), new TopViewMapDrawnElements(obstacle.Id, obstacle.Name, Options.brushLineObstacleAxis));
+      CurrentObstacle = obstacle;
     }
 
     public new void CurrentObstacleUpdated(IObstacle obstacle)
