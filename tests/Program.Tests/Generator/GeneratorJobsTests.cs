@@ -85,6 +85,20 @@ public class GeneratorJobsTests
     }
 
     [Fact]
+    public void Precast_beam_bridge_length_reaches_the_outer_faces_of_its_end_crossbeams()
+    {
+        var precast = new Bridge_Z5_BelPref { ImportedBridgeVariantsData = new() };
+        precast.ImportedBridgeVariantsData.Add("Z5", new Bridge_Z5_BelPref_data { Kod = "Z5", SpansNr = 1, LT1 = 14, BTS = "T15", BTW = "T15", G1 = 1.0 });
+        var data = new BridgesData();
+        data.ImportedBridgesData.Add(BridgeType.BelPref, precast);
+
+        data.PrepareBridgesSingleVariants(0);
+
+        // the end crossbeams reach G1 - DxPopSeat = 0.7 past each end axis, as drawn
+        Assert.Equal(15.4, precast.CreatedSingleVariants.Values.Single().TotalBridgeLength, 9);
+    }
+
+    [Fact]
     public void Cable_girder_depth_of_a_step_is_interpolated_from_the_lower_row()
     {
         S.dxUN = 1.0;

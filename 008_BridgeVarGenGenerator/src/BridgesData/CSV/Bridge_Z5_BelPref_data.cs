@@ -71,7 +71,8 @@ namespace BridgeVarGen.Generator.BridgesData.CSV
 
 		public override double GiveTotalBridgeLenght()
 		{
-			return LT1 + LT2 + LT3 + LT4 + G1;
+			// Each end crossbeam reaches G1 - DxPopSeat past its end axis, as drawn.
+			return LT1 + LT2 + LT3 + LT4 + 2 * (G1 - DxPopSeat);
 		}
 
 		public override double GiveTotalSlabVolume(double bridgeWidth)
