@@ -623,6 +623,10 @@ namespace BridgeVarGen.ViewModels
 
       if (CurrentDrawnedElement == null) { return; }
 
+      // Read before SetPoints, which ends the picking: the route and an obstacle axis are
+      // recalculated once their second point is placed.
+      bool pickingSecondPoint = PointPickingUpMode == MapPointPickingUpMode.PickingSecondPoint;
+
       // --------------------------------------------------------- picking up scale line points
       if (MapMode == TopViewMapMode.DefiningScale)
       {
@@ -636,9 +640,6 @@ namespace BridgeVarGen.ViewModels
       // --------------------------------------------------------- picking point up for road route
       if (MapMode == TopViewMapMode.AddingRouteLine)
       {
-        // Read before SetPoints, which ends the picking: the route is recalculated once its
-        // second point is placed.
-        bool pickingSecondPoint = PointPickingUpMode == MapPointPickingUpMode.PickingSecondPoint;
         SetPoints_P1P2_whileMouseLeftButtonDown(location, CurrentDrawnedElement, Options.brushPickingRoutePopUp);
         if (pickingSecondPoint)
         {
@@ -648,8 +649,6 @@ namespace BridgeVarGen.ViewModels
       // --------------------------------------------------------- picking up axis line for one of obstacles
       if (MapMode == TopViewMapMode.AddingObstacleAxis)
       {
-        // As for the route: the chainage and angle are calculated once the axis has both points.
-        bool pickingSecondPoint = PointPickingUpMode == MapPointPickingUpMode.PickingSecondPoint;
         SetPoints_P1P2_whileMouseLeftButtonDown(location, CurrentDrawnedElement, Options.brushDistinctColor);
         if (pickingSecondPoint)
         {
